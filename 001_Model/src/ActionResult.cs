@@ -1,0 +1,63 @@
+using System.Collections;
+using System.Text;
+
+namespace Model
+{
+    /// <summary>
+    /// 封装用于表示网络操做的返回结果状态码
+    /// </summary>
+    public class ActionResult
+    {
+        /// <summary>
+        /// 0 means success; any other value, negative included, is a failure code (see isOK).
+        /// </summary>
+        public long state;
+        public string message;        
+
+		public ActionResult() {}
+
+		/// <summary>
+        /// 代表网络操做的返回是否成功
+        /// </summary>
+		public bool isOK
+		{
+			get
+			{
+				// Only an exact 0 counts as OK. The meaning of non-zero codes is not defined here.
+				return state == 0;
+			}
+		}
+
+        /// <summary>
+        /// 返回hashtable键值对
+        /// </summary>
+        /// <returns></returns>
+		public Hashtable ToHashtable()
+		{
+			Hashtable msg = new Hashtable();
+			// The keys "ret" and "msg" match the ones ToString writes, so both forms carry the
+			// same two fields.
+			msg.Add("ret", state);
+			msg.Add("msg", message);
+			return msg;
+		}
+
+        /// <summary>
+        /// 返回string
+        /// </summary>
+        /// <returns></returns>
+		public override string ToString()
+		{
+			// Builds JSON-like text by hand. For example, state 3 and message "x" give
+			// {"ret":3,"msg":"x"}.
+			StringBuilder builder = new StringBuilder();
+			builder.Append("{\"ret\":");
+			builder.Append(state);
+			builder.Append(",\"msg\":\"");
+			builder.Append(message);
+			builder.Append("\"}");
+			return builder.ToString();
+		}
+    }
+
+}

@@ -1,0 +1,117 @@
+using System;
+
+namespace Model
+{
+    /// <summary>
+    /// 答案类型
+    /// </summary>
+    public enum AnswerType
+    {
+        /// <summary>
+        /// Starts at 1, like the other enums in this model.
+        /// </summary>
+        Order = 1, //有序
+        Random //无序
+    }
+
+    /// <summary>
+    /// 题目类型
+    /// </summary>
+    [Serializable]
+    public class Question
+    {
+        /// <summary>
+        /// 是否是Tab
+        /// </summary>
+        public bool isTabHost;
+
+        /// <summary>
+        /// 是否是多选
+        /// </summary>
+        public bool isMultiselect;
+
+        /// <summary>
+        /// 题目区域
+        /// </summary>
+        public CardRect questionZone;
+
+        /// <summary>
+        /// 主体区域
+        /// </summary>
+        public CardRect subjectZone;
+
+        /// <summary>
+        /// 答案区域
+        /// </summary>
+        public CardRect answerZone;
+
+        /// <summary>
+        /// 主体列表
+        /// </summary>
+        public SubjectItem[] subjectItems;
+
+        /// <summary>
+        /// 答案列表
+        /// </summary>
+        public InteractionZone[] answerItems;
+
+        /// <summary>
+        /// 交互类型
+        /// </summary>
+        public CardType type;
+
+        /// <summary>
+        /// 答案类型
+        /// </summary>
+        public AnswerType answerType;
+
+        /// <summary>
+        /// 回答结果
+        /// </summary>
+        public AnswerResultType result;
+
+        /// <summary>
+        /// 检查答案
+        /// </summary>
+        public AnswerResultType CheckAnswer()
+        {
+            // Starts as ErrorAll, so a question with no subject items returns ErrorAll.
+            result = AnswerResultType.ErrorAll;
+            int success = 0;
+            for (int i = 0; i < subjectItems.Length; i++)
+            {
+                // Always passes false, so subjects are matched without order, whatever answerType
+                // holds.
+                result = subjectItems[i].CheckAnswer(false);
+                if (result == AnswerResultType.Right)
+                {
+                    success++;
+                }
+                else if (result == AnswerResultType.NotAnswer)
+                {
+                    // An unanswered subject makes the whole question NotAnswer at once. Later
+                    // subjects keep their previous result.
+                    return result;
+                }
+            }
+            // The same aggregation as CardDetail.CheckAnswer. For example, 1 of 2 subjects right
+            // gives ErrorPart, and a single subject passes its own result through.
+            if (subjectItems.Length > 1)
+            {
+                if (success == 0)
+                {
+                    result = AnswerResultType.ErrorAll;
+                }
+                else if (success != subjectItems.Length)
+                {
+                    result = AnswerResultType.ErrorPart;
+                }
+                else if (success == subjectItems.Length)
+                {
+                    result = AnswerResultType.Right;
+                }
+            }
+            return result;
+        }
+    }
+}
