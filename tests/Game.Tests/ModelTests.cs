@@ -1,0 +1,7 @@
+using Xunit;
+
+public class ModelTests
+{
+    [Fact]
+    public void Placeholder() { Assert.True(true); }
+}
