@@ -1,0 +1,63 @@
+// Stand-in for Unity's Color, Color32 and Rect (engine not rebuilt): plain value types.
+using System;
+
+namespace UnityEngine
+{
+    public partial struct Color
+    {
+        public float r, g, b, a;
+        public Color(float r, float g, float b, float a) { this.r = r; this.g = g; this.b = b; this.a = a; }
+        public Color(float r, float g, float b) : this(r, g, b, 1f) { }
+
+        public static Color white { get { return new Color(1f, 1f, 1f, 1f); } }
+        public static Color black { get { return new Color(0f, 0f, 0f, 1f); } }
+        public static Color clear { get { return new Color(0f, 0f, 0f, 0f); } }
+        public static Color gray { get { return new Color(0.5f, 0.5f, 0.5f, 1f); } }
+        public static Color red { get { return new Color(1f, 0f, 0f, 1f); } }
+
+        public static bool operator ==(Color x, Color y) { return x.r == y.r && x.g == y.g && x.b == y.b && x.a == y.a; }
+        public static bool operator !=(Color x, Color y) { return !(x == y); }
+        public override bool Equals(object o) { return o is Color && this == (Color)o; }
+        public override int GetHashCode() { return r.GetHashCode() ^ (g.GetHashCode() << 2) ^ (b.GetHashCode() >> 2) ^ (a.GetHashCode() >> 1); }
+        public static implicit operator Color(Color32 c) { return new Color(c.r / 255f, c.g / 255f, c.b / 255f, c.a / 255f); }
+        public static implicit operator Color32(Color c)
+        {
+            Func<float, byte> f = v => (byte)Math.Round(Mathf.Clamp01(v) * 255f);
+            return new Color32(f(c.r), f(c.g), f(c.b), f(c.a));
+        }
+        public override string ToString() { return string.Format("RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})", r, g, b, a); }
+    }
+
+    public partial struct Color32
+    {
+        public byte r, g, b, a;
+        public Color32(byte r, byte g, byte b, byte a) { this.r = r; this.g = g; this.b = b; this.a = a; }
+        public override string ToString() { return string.Format("RGBA({0}, {1}, {2}, {3})", r, g, b, a); }
+    }
+
+    public partial struct Rect
+    {
+        public float x, y, width, height;
+        public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
+        public Rect(Vector2 position, Vector2 size) : this(position.x, position.y, size.x, size.y) { }
+
+        public static Rect zero { get { return new Rect(0f, 0f, 0f, 0f); } }
+        public Vector2 position { get { return new Vector2(x, y); } set { x = value.x; y = value.y; } }
+        public Vector2 size { get { return new Vector2(width, height); } set { width = value.x; height = value.y; } }
+        public Vector2 center { get { return new Vector2(x + width / 2f, y + height / 2f); } }
+        public float xMin { get { return x; } }
+        public float yMin { get { return y; } }
+        public float xMax { get { return x + width; } }
+        public float yMax { get { return y + height; } }
+        public Vector2 min { get { return new Vector2(xMin, yMin); } }
+        public Vector2 max { get { return new Vector2(xMax, yMax); } }
+        public bool Contains(Vector2 p) { return p.x >= xMin && p.x < xMax && p.y >= yMin && p.y < yMax; }
+        public bool Overlaps(Rect o) { return o.xMax > xMin && o.xMin < xMax && o.yMax > yMin && o.yMin < yMax; }
+
+        public static bool operator ==(Rect a, Rect b) { return a.x == b.x && a.y == b.y && a.width == b.width && a.height == b.height; }
+        public static bool operator !=(Rect a, Rect b) { return !(a == b); }
+        public override bool Equals(object o) { return o is Rect && this == (Rect)o; }
+        public override int GetHashCode() { return x.GetHashCode() ^ (width.GetHashCode() << 2) ^ (y.GetHashCode() >> 2) ^ (height.GetHashCode() >> 1); }
+        public override string ToString() { return string.Format("(x:{0:F2}, y:{1:F2}, width:{2:F2}, height:{3:F2})", x, y, width, height); }
+    }
+}

@@ -1,0 +1,77 @@
+// Stand-in for Unity's coroutine and yield instruction types (engine not rebuilt); EngineHost runs them.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public partial class YieldInstruction { }
+
+    public sealed partial class Coroutine : YieldInstruction
+    {
+        internal MonoBehaviour m_Owner;
+        internal IEnumerator m_Root;
+        internal string m_MethodName;
+        internal readonly Stack<IEnumerator> m_Stack = new Stack<IEnumerator>();
+        internal object m_Wait;
+        internal float m_WaitUntil;
+        internal int m_YieldFrame;
+        internal bool m_Done;
+        internal Coroutine() { }
+    }
+
+    public sealed partial class WaitForSeconds : YieldInstruction
+    {
+        internal float m_Seconds;
+        public WaitForSeconds(float seconds) { m_Seconds = seconds; }
+    }
+
+    public sealed partial class WaitForEndOfFrame : YieldInstruction { }
+
+    public abstract partial class CustomYieldInstruction
+    {
+        /// <summary>The coroutine waits while this is true.</summary>
+        public abstract bool keepWaiting { get; }
+    }
+
+    public sealed partial class WaitForSecondsRealtime : CustomYieldInstruction
+    {
+        readonly float m_End;
+        public WaitForSecondsRealtime(float time) { m_End = Time.realtimeSinceStartup + time; }
+        public override bool keepWaiting { get { return Time.realtimeSinceStartup < m_End; } }
+    }
+
+    public sealed partial class WaitUntil : CustomYieldInstruction
+    {
+        readonly Func<bool> m_Predicate;
+        public WaitUntil(Func<bool> predicate) { m_Predicate = predicate; }
+        public override bool keepWaiting { get { return !m_Predicate(); } }
+    }
+
+    public sealed partial class WaitWhile : CustomYieldInstruction
+    {
+        readonly Func<bool> m_Predicate;
+        public WaitWhile(Func<bool> predicate) { m_Predicate = predicate; }
+        public override bool keepWaiting { get { return m_Predicate(); } }
+    }
+
+    /// <summary>A coroutine yielding one waits until isDone.</summary>
+    public partial class AsyncOperation : YieldInstruction
+    {
+        internal bool m_IsDone;
+        public virtual bool isDone { get { return m_IsDone; } }
+        public virtual float progress { get { return isDone ? 1f : 0f; } }
+        public bool allowSceneActivation { get; set; }
+        public int priority { get; set; }
+        public event Action<AsyncOperation> completed;
+        public AsyncOperation() { allowSceneActivation = true; }
+
+        /// <summary>Marks it done and raises completed (stand-ins deriving from it call this).</summary>
+        protected internal void SetDone()
+        {
+            if (m_IsDone) return;
+            m_IsDone = true;
+            if (completed != null) completed(this);
+        }
+    }
+}

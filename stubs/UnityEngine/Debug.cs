@@ -1,0 +1,27 @@
+// Stand-in for Unity's Debug (engine not rebuilt): prints to the console and keeps the lines in EngineHost.Log.
+using System;
+
+namespace UnityEngine
+{
+    public static partial class Debug
+    {
+        static void Write(string kind, object message)
+        {
+            string line = kind + ": " + (message == null ? "Null" : message.ToString());
+            EngineHost.Log.Add(line);
+            Console.WriteLine(line);
+        }
+
+        public static void Log(object message) { Write("Log", message); }
+        public static void Log(object message, Object context) { Write("Log", message); }
+        public static void LogWarning(object message) { Write("Warning", message); }
+        public static void LogWarning(object message, Object context) { Write("Warning", message); }
+        public static void LogError(object message) { Write("Error", message); }
+        public static void LogError(object message, Object context) { Write("Error", message); }
+        public static void LogFormat(string format, params object[] args) { Write("Log", string.Format(format, args)); }
+        public static void LogWarningFormat(string format, params object[] args) { Write("Warning", string.Format(format, args)); }
+        public static void LogErrorFormat(string format, params object[] args) { Write("Error", string.Format(format, args)); }
+        public static void LogException(Exception exception) { Write("Exception", exception); }
+        public static void LogException(Exception exception, Object context) { Write("Exception", exception); }
+    }
+}
