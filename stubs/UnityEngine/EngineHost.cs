@@ -333,6 +333,7 @@ namespace UnityEngine
                     Disable(mb);
                     if (mb.m_Awoken) Call(mb, "OnDestroy");
                     behaviours.Remove(mb);
+                    CancelInvoke(mb, null);
                 }
                 if (c.m_GameObject != null) c.m_GameObject.m_Components.Remove(c);
             }

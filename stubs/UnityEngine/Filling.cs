@@ -26,10 +26,17 @@ namespace UnityEngine
                         yield return f;
         }
 
+        /// <summary>Unity serializes the scripts' own classes, not the framework's or libraries' ones.</summary>
+        static bool IsScriptAssembly(Type t)
+        {
+            string n = t.Assembly.GetName().Name;
+            return !t.Assembly.GlobalAssemblyCache && n != "mscorlib" && !n.StartsWith("System") && n != "Newtonsoft.Json" && n != "LitJSON";
+        }
+
         static bool IsPlainSerializable(Type t)
         {
             return t.IsClass && !t.IsAbstract && t.IsSerializable && !typeof(Object).IsAssignableFrom(t)
-                && !typeof(Delegate).IsAssignableFrom(t) && t.Assembly == typeof(Filling).Assembly
+                && !typeof(Delegate).IsAssignableFrom(t) && IsScriptAssembly(t)
                 && t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null;
         }
 
@@ -80,14 +87,12 @@ namespace UnityEngine
         /// <summary>Delegates are not serialized: a clone keeps none of the original's listeners.</summary>
         static bool IsDelegate(Type t) { return typeof(Delegate).IsAssignableFrom(t); }
 
-        /// <summary>Copies the script's fields onto its clone; references inside the cloned tree point to the clones.</summary>
+        /// <summary>Copies the script's serialized fields onto its clone, as Unity's Instantiate does (other fields keep the
+        /// clone's own initial values); references inside the cloned tree point to the clones.</summary>
         internal static void CopyFields(Component src, Component dst, Dictionary<object, object> map)
         {
-            for (Type t = src.GetType(); t != null && !IsEngineBase(t); t = t.BaseType)
-                foreach (FieldInfo f in t.GetFields(Fields))
-                    if (IsDelegate(f.FieldType)) continue;
-                    else if (!f.IsInitOnly && !f.IsLiteral) f.SetValue(dst, CopyValue(f.GetValue(src), map, 0));
-                    else if (f.IsInitOnly && !f.FieldType.IsValueType) CopyInto(f.GetValue(src), f.GetValue(dst), map);
+            foreach (FieldInfo f in SerializedFields(src.GetType()))
+                if (!IsDelegate(f.FieldType)) f.SetValue(dst, CopyValue(f.GetValue(src), map, 0));
         }
 
         static object CopyValue(object v, Dictionary<object, object> map, int depth)
@@ -114,22 +119,11 @@ namespace UnityEngine
             if (IsPlainSerializable(type))
             {
                 object o = Activator.CreateInstance(type, true);
-                for (Type t = type; t != null && t != typeof(object); t = t.BaseType)
-                    foreach (FieldInfo f in t.GetFields(Fields))
-                        if (!f.IsLiteral && !IsDelegate(f.FieldType)) f.SetValue(o, CopyValue(f.GetValue(v), map, depth + 1));
+                foreach (FieldInfo f in SerializedFields(type))
+                    if (!IsDelegate(f.FieldType)) f.SetValue(o, CopyValue(f.GetValue(v), map, depth + 1));
                 return o;
             }
             return v;
-        }
-
-        /// <summary>A readonly list the clone made itself gets the original's items.</summary>
-        static void CopyInto(object src, object dst, Dictionary<object, object> map)
-        {
-            var s = src as IList;
-            var d = dst as IList;
-            if (s == null || d == null || s == d || d.IsFixedSize) return;
-            d.Clear();
-            foreach (object item in s) d.Add(CopyValue(item, map, 1));
         }
 
         /// <summary>Instantiate of an asset (texture, clip...): a field-by-field copy.</summary>
