@@ -116,6 +116,8 @@ namespace UnityEngine
             quitRequested = quitDone = inFrame = false;
             Time.ResetClock();
             Input.Clear();
+            Application.version = "1.0.0";
+            Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
             SceneManagement.SceneManager.ResetState();
             PlayerPrefs.Reload();
         }
@@ -198,9 +200,10 @@ namespace UnityEngine
         {
             try { return m.Invoke(target, args); }
             catch (TargetInvocationException e) { Report(e.InnerException); return null; }
+            catch (ArgumentException e) { Report(e); return null; }
         }
 
-        static void Report(Exception e)
+        internal static void Report(Exception e)
         {
             Exceptions.Add(e);
             Debug.LogException(e);

@@ -72,7 +72,12 @@ namespace UnityEngine.SceneManagement
             Time.LevelLoaded();
             EngineHost.Scenes[name]();
             if (op != null) op.SetDone();
-            if (sceneLoaded != null) sceneLoaded(active, LoadSceneMode.Single);
+            if (sceneLoaded == null) return;
+            foreach (Action<Scene, LoadSceneMode> handler in sceneLoaded.GetInvocationList())
+            {
+                try { handler(active, LoadSceneMode.Single); }
+                catch (Exception e) { EngineHost.Report(e); }
+            }
         }
 
         internal static void ResetState()
