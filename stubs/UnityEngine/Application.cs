@@ -38,11 +38,11 @@ namespace UnityEngine
             get { return Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data"); }
         }
 
-        /// <summary>Ends the frame loop (EngineHost.Run stops; OnApplicationQuit is sent at the end of the frame).</summary>
+        /// <summary>Ends the frame loop (EngineHost.Run stops; scripts get OnApplicationQuit at the end of the frame).</summary>
         public static void Quit()
         {
             Debug.Log("Application.Quit");
-            EngineHost.quitRequested = true;
+            EngineHost.RequestQuit();
         }
 
         public static void OpenURL(string url) { Debug.Log("Application.OpenURL: " + url); }

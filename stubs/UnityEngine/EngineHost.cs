@@ -58,12 +58,7 @@ namespace UnityEngine
                 RunCoroutines(true);
                 RunDestroys(false);
                 SceneManagement.SceneManager.RunPending();
-                if (quitRequested && !quitDone)
-                {
-                    quitDone = true;
-                    foreach (MonoBehaviour mb in behaviours.ToArray())
-                        if (!mb.m_Destroyed) Call(mb, "OnApplicationQuit");
-                }
+                if (quitRequested) SendQuit();
             }
             finally
             {
@@ -89,6 +84,20 @@ namespace UnityEngine
                 if (quitRequested || Time.unscaledTime >= end - 1e-4f) return false;
                 Step();
             }
+        }
+
+        internal static void RequestQuit()
+        {
+            quitRequested = true;
+            if (!inFrame) SendQuit();
+        }
+
+        static void SendQuit()
+        {
+            if (quitDone) return;
+            quitDone = true;
+            foreach (MonoBehaviour mb in behaviours.ToArray())
+                if (!mb.m_Destroyed) Call(mb, "OnApplicationQuit");
         }
 
         /// <summary>Whether Application.Quit was called.</summary>
@@ -413,10 +422,13 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>Ends the coroutine; one waiting for it goes on in the same frame.</summary>
         static void Finish(Coroutine co)
         {
             co.m_Done = true;
             coroutines.Remove(co);
+            foreach (Coroutine waiting in coroutines.ToArray())
+                if (waiting.m_Wait == co && !waiting.m_Done && waiting.m_YieldFrame < Time.frameCount) Advance(waiting);
         }
 
         static bool Ready(Coroutine co, bool endOfFrame)

@@ -21,6 +21,7 @@ namespace UnityEngine.SceneManagement
         static Scene active;
         static string pending;
         static AsyncOperation pendingOp;
+        static bool building;
 
         /// <summary>Raised after a scene is built.</summary>
         public static event Action<Scene, LoadSceneMode> sceneLoaded;
@@ -28,11 +29,12 @@ namespace UnityEngine.SceneManagement
         public static Scene GetActiveScene() { return active; }
         public static int sceneCountInBuildSettings { get { return EngineHost.Scenes.Count; } }
 
-        /// <summary>Loads at the end of the current frame (at once when no frame runs).</summary>
+        /// <summary>Loads at the end of the current frame (at once when no frame runs and no scene is being built).</summary>
         public static void LoadScene(string sceneName) { Request(sceneName, null); }
         /// <summary>The index counts the scene table's entries in the order they were added.</summary>
         public static void LoadScene(int sceneBuildIndex) { Request(NameAt(sceneBuildIndex), null); }
 
+        /// <summary>Always loads at the end of a frame; the operation is done once the scene is built.</summary>
         public static AsyncOperation LoadSceneAsync(string sceneName)
         {
             var op = new AsyncOperation();
@@ -56,7 +58,7 @@ namespace UnityEngine.SceneManagement
             }
             pending = name;
             pendingOp = op;
-            if (!EngineHost.inFrame) RunPending();
+            if (!EngineHost.inFrame && !building && op == null) RunPending();
         }
 
         internal static void RunPending()
@@ -70,7 +72,9 @@ namespace UnityEngine.SceneManagement
                 if (!go.m_DontDestroy) EngineHost.DestroyNow(go);
             active = new Scene { m_Name = name, m_BuildIndex = EngineHost.Scenes.Keys.ToList().IndexOf(name) };
             Time.LevelLoaded();
-            EngineHost.Scenes[name]();
+            building = true;
+            try { EngineHost.Scenes[name](); }
+            finally { building = false; }
             if (op != null) op.SetDone();
             if (sceneLoaded == null) return;
             foreach (Action<Scene, LoadSceneMode> handler in sceneLoaded.GetInvocationList())
