@@ -58,12 +58,7 @@ namespace UnityEngine
                 RunCoroutines(true);
                 RunDestroys(false);
                 SceneManagement.SceneManager.RunPending();
-                if (quitRequested && !quitDone)
-                {
-                    quitDone = true;
-                    foreach (MonoBehaviour mb in behaviours.ToArray())
-                        if (!mb.m_Destroyed) Call(mb, "OnApplicationQuit");
-                }
+                if (quitRequested) SendQuit();
             }
             finally
             {
@@ -91,6 +86,20 @@ namespace UnityEngine
             }
         }
 
+        internal static void RequestQuit()
+        {
+            quitRequested = true;
+            if (!inFrame) SendQuit();
+        }
+
+        static void SendQuit()
+        {
+            if (quitDone) return;
+            quitDone = true;
+            foreach (MonoBehaviour mb in behaviours.ToArray())
+                if (!mb.m_Destroyed) Call(mb, "OnApplicationQuit");
+        }
+
         /// <summary>Whether Application.Quit was called.</summary>
         public static bool QuitRequested { get { return quitRequested; } }
 
@@ -116,6 +125,8 @@ namespace UnityEngine
             quitRequested = quitDone = inFrame = false;
             Time.ResetClock();
             Input.Clear();
+            Application.version = "1.0.0";
+            Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
             SceneManagement.SceneManager.ResetState();
             PlayerPrefs.Reload();
         }
@@ -198,9 +209,10 @@ namespace UnityEngine
         {
             try { return m.Invoke(target, args); }
             catch (TargetInvocationException e) { Report(e.InnerException); return null; }
+            catch (ArgumentException e) { Report(e); return null; }
         }
 
-        static void Report(Exception e)
+        internal static void Report(Exception e)
         {
             Exceptions.Add(e);
             Debug.LogException(e);
@@ -410,10 +422,13 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>Ends the coroutine; one waiting for it goes on in the same frame.</summary>
         static void Finish(Coroutine co)
         {
             co.m_Done = true;
             coroutines.Remove(co);
+            foreach (Coroutine waiting in coroutines.ToArray())
+                if (waiting.m_Wait == co && !waiting.m_Done && waiting.m_YieldFrame < Time.frameCount) Advance(waiting);
         }
 
         static bool Ready(Coroutine co, bool endOfFrame)
