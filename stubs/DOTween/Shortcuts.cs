@@ -83,7 +83,7 @@ namespace DG.Tweening
 
         internal PathTween(List<Vector3> points) { this.points = points; }
 
-        public override bool IsPlaying() { return false; }
+        internal override bool Playing { get { return false; } }
 
         /// <summary>The point at that fraction of the path's length.</summary>
         public override Vector3 PathGetPoint(float pathPercentage)

@@ -30,15 +30,13 @@ namespace DG.Tweening
         internal bool killed, completed;
         internal int createdFrame;
 
-        /// <summary>Stops the tween where it is (complete: jumps to the end and calls OnComplete).</summary>
-        public void Kill(bool complete = false)
+        internal void Stop(bool complete)
         {
             if (killed || completed) return;
             if (complete) Finish(); else killed = true;
         }
 
-        /// <summary>True until the tween is killed or complete.</summary>
-        public virtual bool IsPlaying() { return !killed && !completed; }
+        internal virtual bool Playing { get { return !killed && !completed; } }
 
         /// <summary>A point of a path tween (0 = start, 1 = end); other tweens have no path.</summary>
         public virtual Vector3 PathGetPoint(float pathPercentage) { return Vector3.zero; }
@@ -121,6 +119,15 @@ namespace DG.Tweening
             completed = true;
             if (onComplete != null) onComplete();
         }
+    }
+
+    public static partial class TweenExtensions
+    {
+        /// <summary>Stops the tween where it is (complete: jumps to the end and calls OnComplete); nothing for no tween.</summary>
+        public static void Kill(this Tween t, bool complete = false) { if (t != null) t.Stop(complete); }
+
+        /// <summary>True until the tween is killed or complete.</summary>
+        public static bool IsPlaying(this Tween t) { return t != null && t.Playing; }
     }
 
     public static partial class TweenSettingsExtensions
