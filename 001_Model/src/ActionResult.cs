@@ -48,15 +48,9 @@ namespace Model
         /// <returns></returns>
 		public override string ToString()
 		{
-			// Builds JSON-like text by hand. For example, state 3 and message "x" give
-			// {"ret":3,"msg":"x"}.
-			StringBuilder builder = new StringBuilder();
-			builder.Append("{\"ret\":");
-			builder.Append(state);
-			builder.Append(",\"msg\":\"");
-			builder.Append(message);
-			builder.Append("\"}");
-			return builder.ToString();
+			// Written by LitJson's writer, so quotes and new lines in the message are escaped. For
+			// example, state 3 and message "x" give {"ret":3,"msg":"x"}.
+			return LitJsonUtils.ToJsonString(this);
 		}
     }
 

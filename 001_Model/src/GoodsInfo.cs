@@ -14,7 +14,8 @@ namespace Model
         /// </summary>
         All = -1,   // 全部（不存在的一个类型，只在动态获取的时候使用）
         Vip = 0,    // Vip物品
-        Crystal     // 神晶物品
+        Crystal,    // 神晶物品
+        Health      // 体力物品（用神晶购买）
     }
     /// <summary>
     /// 物品封装类

@@ -211,7 +211,7 @@ public class JsonUtils
         hash.Add("id", (int)model.id);
         hash.Add("name", model.name);
         hash.Add("type", model.type);
-        hash.Add("monsterID", model.monsterId);
+        hash.Add("mosterID", model.monsterId);
         hash.Add("description", model.description);
         hash.Add("isBuy", model.isBuyed);
         return MiniJson.MiniJSON.jsonEncode(hash);
@@ -1022,7 +1022,8 @@ public class JsonUtils
         hash.Add("qqNickname", model.qqNickname);
         hash.Add("wechatNickname", model.wechatNickname);
         hash.Add("realName", model.realName);
-        hash.Add("roleType", (int)model.roleType);
+        // Written as ParseUser reads it: 2 is Student, any other value Teacher.
+        hash.Add("roleType", model.roleType == RoleType.Student ? 2 : (int)model.roleType);
         return MiniJson.MiniJSON.jsonEncode(hash);
     }
 
@@ -1343,7 +1344,7 @@ public class JsonUtils
         item.url = Convert.ToString(hash["url"]);
         // For friend-request and encourage messages, otherId and url also serve as the other
         // user's id and avatar. Other message types leave user as constructed.
-        if (item.type == MessageType.AddFriend || item.type == MessageType.Encourage)
+        if (item.type == MessageType.Friend || item.type == MessageType.Encourage)
         {
             item.user.id = item.otherId;
             item.user.avatarUrl = item.url;
@@ -1488,7 +1489,7 @@ public class JsonUtils
         // name. Any other type keeps only id, type and description.
         switch (type)
         {
-            case GoodsType.Card:
+            case GoodsType.Vip:
                 item.name = Convert.ToString(hash["name"]);
                 // Prices are floats here because crystal goods carry a money price while card and
                 // health goods carry a crystal count.

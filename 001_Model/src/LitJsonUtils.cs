@@ -734,7 +734,7 @@ public class LitJsonUtils
         // id, type and description.
         switch (type)
         {
-            case GoodsType.Card:
+            case GoodsType.Vip:
                 info.name = data.OptString("name");
                 // For cards the price is a crystal count, while for crystals it is the money price
                 // and info holds the crystal count.
@@ -946,7 +946,7 @@ public class LitJsonUtils
         msg.url = data.OptString("url");
         // For friend requests and encouragement, the other party's id and url fill the sender so
         // it can be shown.
-        if (msg.type == MessageType.AddFriend || msg.type == MessageType.Encourage)
+        if (msg.type == MessageType.Friend || msg.type == MessageType.Encourage)
         {
             msg.user.id = msg.otherId;
             msg.user.avatarUrl = msg.url;

@@ -14,6 +14,7 @@ namespace Model
         /// </summary>
         Missive = 1,    // 用户私信消息
         Friend = 2,     // 好友申请消息
+        Encourage = 3,  // 鼓励消息（the server's number is not shown by the repo）
     }
 
     /// <summary>
