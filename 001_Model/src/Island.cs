@@ -10,13 +10,17 @@ namespace Model
         /// <summary>
         /// Starts at 1. Island.id and Chapter.islandId hold these values, so 0 names no island.
         /// </summary>
-        IceberBenryIsland = 1, // 冰山莓岛
+        Learn = 1,             // 学习岛 (the learn island; was IceberBenryIsland)
         SummerCreekIsland,     // 夏溪岛
         GiganticSnowIsland,    // 巨雪岛
-        FlyMonster,            // 飞行怪兽
-        SeaMonster,            // 海洋怪兽
-        TreeMonster,           // 树木怪兽
-        Yu                     // 雨岛
+        Fire,                  // 火妖岛 (was FlyMonster)
+        Ice,                   // 冰妖岛 (was SeaMonster)
+        Wood,                  // 木妖岛 (was TreeMonster)
+        Yu,                    // 雨岛
+        Event,                 // 活动章节
+        NewYear,               // 2017新年关卡
+        APK,                   // 好友PK
+        HOMEWORK               // 课后作业
     }
 
     /// <summary>
