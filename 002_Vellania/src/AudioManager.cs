@@ -82,8 +82,6 @@ public class AudioManager : MonoBehaviour
 
         GameObject mobj = GameObject.FindGameObjectWithTag("Music");
 
-        // Settings are loaded only when the Music object is created. If the tagged object already
-        // existed, stored volumes stay at zero.
         if (mobj == null)
         {
             mobj = new GameObject("Music");
@@ -93,9 +91,8 @@ public class AudioManager : MonoBehaviour
             musicSource.loop = true;
             
             DontDestroyOnLoad(musicSource.gameObject);
-
-            LoadAudioSetting();
         }
+        LoadAudioSetting();
 
         musicSource = mobj.GetComponent<AudioSource>();
         // A clip is assigned only once, so music keeps playing across scene loads without

@@ -83,15 +83,16 @@ public class ShareSDKManager : UIView
                 }
             }
 
-            // It subscribes on every setup run, so several runs add the handler more than once and
-            // it fires several times per scene load.
+            // Setup can run more than once (the first creation re-enters it from Awake), so the
+            // handler is removed before it is added: it fires once per scene load.
+            SceneManager.sceneLoaded -= SceneLoaded;
             SceneManager.sceneLoaded += SceneLoaded;
 
             DontDestroyOnLoad(go);
         }
     }
 
-    private static void SceneLoaded(Scene scene, LoadSceneMode mode)
+    private static void SceneLoaded(UnityEngine.SceneManagement.Scene scene, LoadSceneMode mode)
     {
         // Every scene load asks the partner platform API to pick up any pending sign-in data.
         vellaniaApi.ReceiveAiShangXue();

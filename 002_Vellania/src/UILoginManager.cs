@@ -68,6 +68,9 @@ public class UILoginManager : UIPanel
         // Registered in Awake so the third-party login callback is in place before any button in
         // Start can start a login.
         ThirdLoginManager.onThirdLogin = OnThirdLogin;
+        // A login outside the logo scene (whose manager sets its own handler in Start) goes on to
+        // the start menu.
+        onDidLogin = LevelManager.GotoStartMenu;
     }
 
     protected override void Start()

@@ -86,12 +86,12 @@ public class UILogoManager : MonoBehaviour
                         }
                         else
                         {
-                            PublicUIManager.instance.ShowAlert("温馨提示", "爱魔数账号与爱上学账号不一致。请使用爱上学账号登录或注册。", true, true, LoginVellaniaAccount, LevelManager.BackToNewYearEvent, "登录或注册", "返回《爱上学》");
+                            PublicUIManager.instance.ShowAlert("温馨提示", "爱魔数账号与爱上学账号不一致。请使用爱上学账号登录或注册。", true, true, LoginVellaniaAccount, LevelManager.BackToAiShangXue, "登录或注册", "返回《爱上学》");
                         }
                     }
                     else
                     {
-                        PublicUIManager.instance.ShowAlert("温馨提示", "爱魔数还没绑定爱上学账号。是否绑定？", true, true, BindingVellaniaAccount, LevelManager.BackToNewYearEvent, "绑定 账号 ", "返回《爱上学》");
+                        PublicUIManager.instance.ShowAlert("温馨提示", "爱魔数还没绑定爱上学账号。是否绑定？", true, true, BindingVellaniaAccount, LevelManager.BackToAiShangXue, "绑定 账号 ", "返回《爱上学》");
                     }
                 }
                 else

@@ -60,7 +60,7 @@ namespace JPush
 			SceneManager.sceneLoaded += this.SceneLoaded;
 		}
 
-		void SceneLoaded(Scene scene, LoadSceneMode mode)
+		void SceneLoaded(UnityEngine.SceneManagement.Scene scene, LoadSceneMode mode)
 		{
 			push.GetCacheNotification();
 		}

@@ -168,7 +168,7 @@ namespace Vellania
                         {
                             vellaniaResult.message = "您取消了分享";
                             vellaniaResult.state = 100;
-                            shareHandler(reqID, ResponseState.Cancel, PlatformType.Domestic, vellaniaResult.ToHashtable());
+                            shareHandler(reqID, ResponseState.Cancel, PlatformType.Vellania, vellaniaResult.ToHashtable());
                             shareHandler = null;
                         }
                         break;
@@ -177,7 +177,7 @@ namespace Vellania
                         {
                             vellaniaResult.message = "授权失败";
                             vellaniaResult.state = 400;
-                            shareHandler(reqID, ResponseState.Fail, PlatformType.Domestic, vellaniaResult.ToHashtable());
+                            shareHandler(reqID, ResponseState.Fail, PlatformType.Vellania, vellaniaResult.ToHashtable());
                             shareHandler = null;
                         }
                         break;
@@ -234,7 +234,7 @@ namespace Vellania
         {
             if (userInfoHandler != null)
             {
-                userInfoHandler(0, ResponseState.Fail, PlatformType.Domestic, data);
+                userInfoHandler(0, ResponseState.Fail, PlatformType.Vellania, data);
             }
         }
 
@@ -256,7 +256,7 @@ namespace Vellania
 
             if (userInfoHandler != null)
             {
-                userInfoHandler(0, ResponseState.Success, PlatformType.Domestic, data);
+                userInfoHandler(0, ResponseState.Success, PlatformType.Vellania, data);
             }
         }
 
@@ -283,7 +283,7 @@ namespace Vellania
         {
             if (shareHandler != null)
             {
-                shareHandler(0, ResponseState.Fail, PlatformType.Domestic, error);
+                shareHandler(0, ResponseState.Fail, PlatformType.Vellania, error);
             }
 
             shareNoAuthorized = false;
@@ -297,7 +297,7 @@ namespace Vellania
         {
             if (shareHandler != null)
             {
-                shareHandler(0, ResponseState.Success, PlatformType.Domestic, data);
+                shareHandler(0, ResponseState.Success, PlatformType.Vellania, data);
             }
 
             shareNoAuthorized = false;
@@ -426,19 +426,19 @@ namespace Vellania
                             SaveAuthorizedInfo();
                             if (authHandler!=null)
                             {
-                                authHandler(isSSO, ResponseState.Success, PlatformType.Domestic, res);
+                                authHandler(isSSO, ResponseState.Success, PlatformType.Vellania, res);
                             }
                             break;
                         case 2:
                             if (authHandler != null)
                             {
-                                authHandler(isSSO, ResponseState.Fail, PlatformType.Domestic, res);
+                                authHandler(isSSO, ResponseState.Fail, PlatformType.Vellania, res);
                             }
                             break;
                         case 3:
                             if (authHandler != null)
                             {
-                                authHandler(isSSO, ResponseState.Cancel, PlatformType.Domestic, res);
+                                authHandler(isSSO, ResponseState.Cancel, PlatformType.Vellania, res);
                             }
                             break;
                     }
@@ -449,19 +449,19 @@ namespace Vellania
                         case 1:
                             if (shareHandler != null)
                             {
-                                shareHandler(isSSO, ResponseState.Success, PlatformType.Domestic, res);
+                                shareHandler(isSSO, ResponseState.Success, PlatformType.Vellania, res);
                             }
                             break;
                         case 2:
                             if (shareHandler != null)
                             {
-                                shareHandler(isSSO, ResponseState.Fail, PlatformType.Domestic, res);
+                                shareHandler(isSSO, ResponseState.Fail, PlatformType.Vellania, res);
                             }
                             break;
                         case 3:
                             if (shareHandler != null)
                             {
-                                shareHandler(isSSO, ResponseState.Cancel, PlatformType.Domestic, res);
+                                shareHandler(isSSO, ResponseState.Cancel, PlatformType.Vellania, res);
                             }
                             break;
                     }
@@ -470,7 +470,7 @@ namespace Vellania
                 // to the Logo scene, so the game restarts its flow from there. The reload is
                 // skipped if Logo is already active.
                 case VellaniaAction.NewYearCard:
-                    GameData.currentIsland = Model.IslandType.NewYearCard;
+                    GameData.currentIsland = Model.IslandType.NewYear;
                     GameArchive.Set2017NewYearLevel(JsonUtils.ParseNewYear2017Level((Hashtable)hs["level"]));
                     GameArchive.SetAiShangXueAuthorizeUser(JsonUtils.ParseVellaniaUser((Hashtable)hs["authorize"]));
                     if (!SceneManager.GetActiveScene().name.Equals("Logo"))
