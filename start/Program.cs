@@ -1,0 +1,104 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using cn.sharesdk.unity3d;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Start.exe [--seconds N] [--click LABEL@T]... [--key Escape@T]... [--qq NICKNAME]
+/// Starts the game server stand-in (unless GAME_SERVER_URL is set), loads Logo and runs the frame
+/// loop until Application.Quit or N simulated seconds (default 20), printing the log and, at the end,
+/// the text screen. --click taps the shown button with that label at simulated second T; --qq signs
+/// the QQ app in with that nickname.
+/// </summary>
+public static class Program
+{
+    public static int Main(string[] args)
+    {
+        float seconds = 20;
+        var inputs = new List<KeyValuePair<float, Action>>();
+        for (int i = 0; i + 1 < args.Length; i += 2)
+        {
+            string value = args[i + 1];
+            switch (args[i])
+            {
+                case "--seconds":
+                    seconds = float.Parse(value);
+                    break;
+                case "--click":
+                    string label = value.Substring(0, value.LastIndexOf('@'));
+                    inputs.Add(new KeyValuePair<float, Action>(At(value), () => Click(label)));
+                    break;
+                case "--key":
+                    KeyCode key = (KeyCode)Enum.Parse(typeof(KeyCode), value.Substring(0, value.LastIndexOf('@')));
+                    inputs.Add(new KeyValuePair<float, Action>(At(value), () => Input.SetKeyDown(key)));
+                    break;
+                case "--qq":
+                    ShareSDK.profiles[PlatformType.QQZone] = new System.Collections.Hashtable { { "userID", "qq-" + value }, { "nickname", value }, { "gender", "男" }, { "figureurl_qq_2", "" } };
+                    break;
+                default:
+                    Console.Error.WriteLine("unknown argument " + args[i]);
+                    return 2;
+            }
+        }
+
+        Server.GameServer server = null;
+        if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("GAME_SERVER_URL")))
+        {
+            server = new Server.GameServer();
+            server.LoadBook(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "replies.json"));
+            server.Start();
+            Environment.SetEnvironmentVariable("GAME_SERVER_URL", server.Url);
+        }
+        if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("PARTNER_SERVER_URL")))
+        {
+            Environment.SetEnvironmentVariable("PARTNER_SERVER_URL", Environment.GetEnvironmentVariable("GAME_SERVER_URL"));
+        }
+        if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH")))
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "islands-game-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", folder);
+        }
+        Console.WriteLine("game server: " + Environment.GetEnvironmentVariable("GAME_SERVER_URL"));
+        Console.WriteLine("persistent data: " + Environment.GetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH"));
+
+        SceneTable.Register();
+        UnityEngine.SceneManagement.SceneManager.LoadScene("Logo");
+        float end = Time.unscaledTime + seconds;
+        foreach (var input in inputs.OrderBy(p => p.Key))
+        {
+            EngineHost.Run(input.Key - Time.unscaledTime);
+            input.Value();
+        }
+        EngineHost.Run(end - Time.unscaledTime);
+
+        Console.WriteLine("scene: " + UnityEngine.SceneManagement.SceneManager.GetActiveScene().name + ", " + Time.unscaledTime.ToString("F1") + " s");
+        EngineHost.PrintScreen();
+        if (server != null)
+        {
+            server.Dispose();
+        }
+        return 0;
+    }
+
+    static float At(string value)
+    {
+        return float.Parse(value.Substring(value.LastIndexOf('@') + 1));
+    }
+
+    /// <summary>
+    /// Taps the shown button with that label, as the player does.
+    /// </summary>
+    public static void Click(string label)
+    {
+        Button button = UnityEngine.Object.FindObjectsOfType<Button>().FirstOrDefault(b => b.gameObject.activeInHierarchy && b.text == label);
+        Console.WriteLine("> click " + label + (button == null ? " (not on screen)" : ""));
+        if (button != null)
+        {
+            button.onClick.Invoke();
+        }
+    }
+}
