@@ -1,8 +1,7 @@
 namespace Vellania
 {
     /// <summary>
-    /// What the partner app asks for (its "vellania_action" number): a reply to an authorize or a
-    /// share, or a launch of the game on one of its pages.
+    /// What the partner app asked the game to do (the int "vellania_action" its bridge sends back).
     /// </summary>
     public enum VellaniaAction
     {
