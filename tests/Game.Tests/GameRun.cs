@@ -1,0 +1,92 @@
+using System;
+using System.IO;
+using System.Linq;
+using cn.sharesdk.unity3d;
+using com.baby.aimoshu;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+/// <summary>
+/// One run of the game for a test: the server stand-in on a free port, a fresh persistent folder,
+/// the start program's scene table, stand-ins back to "nothing installed".
+/// </summary>
+public sealed class GameRun : IDisposable
+{
+    public readonly Server.GameServer server;
+    readonly string folder;
+
+    public GameRun()
+    {
+        server = new Server.GameServer();
+        server.Start();
+        folder = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+        Environment.SetEnvironmentVariable("GAME_SERVER_URL", server.Url);
+        Environment.SetEnvironmentVariable("PARTNER_SERVER_URL", server.Url);
+        Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", folder);
+        EngineHost.Reset();
+        ShareSDK.ResetStandIn();
+        VellaniaBridge.ResetStandIn();
+        JPushBridge.ResetStandIn();
+        GameArchive.Logout();
+        GameArchive.ClearGuestId();
+        GameData.Clear();
+        GameData.vellaniaAction = Vellania.VellaniaAction.None;
+        EngineHost.Scenes.Clear();
+        SceneTable.Register();
+        // Scenes of other jobs that are not in the table yet: blank, so a move to them shows.
+        foreach (string name in new[] { "Register" })
+        {
+            if (!EngineHost.Scenes.ContainsKey(name))
+            {
+                EngineHost.Scenes[name] = () => { };
+            }
+        }
+    }
+
+    public string Scene
+    {
+        get { return SceneManager.GetActiveScene().name; }
+    }
+
+    public string Screen
+    {
+        get { return EngineHost.ScreenText(); }
+    }
+
+    public void Load(string scene)
+    {
+        SceneManager.LoadScene(scene);
+    }
+
+    public bool RunUntil(Func<bool> done, float seconds = 10)
+    {
+        return EngineHost.RunUntil(done, seconds);
+    }
+
+    public bool RunUntilScene(string scene, float seconds = 10)
+    {
+        return RunUntil(() => Scene == scene, seconds);
+    }
+
+    /// <summary>
+    /// Taps the shown button with that label; false when no such button is on screen.
+    /// </summary>
+    public bool Click(string label)
+    {
+        Button button = UnityEngine.Object.FindObjectsOfType<Button>().FirstOrDefault(b => b.gameObject.activeInHierarchy && b.text == label);
+        if (button == null)
+        {
+            return false;
+        }
+        button.onClick.Invoke();
+        return true;
+    }
+
+    public void Dispose()
+    {
+        EngineHost.Reset();
+        server.Dispose();
+        try { Directory.Delete(folder, true); } catch (Exception) { }
+    }
+}
