@@ -42,4 +42,11 @@ public class ActionGetPKInfoDetail : BaseAction <PKInfo>
         pkInfo.isResultRead = true;
         OnReceive(pkInfo);
     }
+
+    protected override void ParseReceive(System.Collections.Hashtable hash)
+    {
+        var pkInfo = JsonUtils.ParsePKInfo((System.Collections.Hashtable)hash["PKInfoDetail"]);
+        pkInfo.isResultRead = true;
+        OnReceive(pkInfo);
+    }
 }

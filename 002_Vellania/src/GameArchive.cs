@@ -422,13 +422,13 @@ public class GameArchive
         {
             switch (island.id)
             {
-                case IslandType.IceIsland:
+                case IslandType.Ice:
                     SetIceland(island);
                     break;
-                case IslandType.WoodIsland:
+                case IslandType.Wood:
                     SetWoodland(island);
                     break;
-                case IslandType.FireIsland:
+                case IslandType.Fire:
                     SetFireland(island);
                     break;
             }
@@ -439,11 +439,11 @@ public class GameArchive
     {
         switch (type)
         {
-            case IslandType.IceIsland:
+            case IslandType.Ice:
                 return GetIceland();
-            case IslandType.WoodIsland:
+            case IslandType.Wood:
                 return GetWoodland();
-            case IslandType.FireIsland:
+            case IslandType.Fire:
                 return GetFireland();
             default:
                 // Other types get a throwaway unbought island that is neither cached nor saved.
@@ -463,7 +463,7 @@ public class GameArchive
             if (string.IsNullOrEmpty(cache))
             {
                 _ice = new Model.Island();
-                _ice.id = IslandType.IceIsland;
+                _ice.id = IslandType.Ice;
                 _ice.name = "冰妖岛";
                 _ice.isBuyed = false;
             }
@@ -479,7 +479,7 @@ public class GameArchive
     {
         // This only accepts an island whose id matches. Others are silently dropped. SetWoodland
         // and SetFireland behave the same way.
-        if (ice.id == IslandType.IceIsland)
+        if (ice.id == IslandType.Ice)
         {
             _ice = ice;
             SaveIceland();
@@ -502,7 +502,7 @@ public class GameArchive
             if (string.IsNullOrEmpty(cache))
             {
                 _wood = new Model.Island();
-                _wood.id = IslandType.WoodIsland;
+                _wood.id = IslandType.Wood;
                 _wood.name = "木妖岛";
                 _wood.isBuyed = false;
             }
@@ -516,7 +516,7 @@ public class GameArchive
 
     public static void SetWoodland(Model.Island wood)
     {
-        if (wood.id == IslandType.WoodIsland)
+        if (wood.id == IslandType.Wood)
         {
             _wood = wood;
             SaveWoodland();
@@ -539,7 +539,7 @@ public class GameArchive
             if (string.IsNullOrEmpty(cache))
             {
                 _fire = new Model.Island();
-                _fire.id = IslandType.FireIsland;
+                _fire.id = IslandType.Fire;
                 _fire.name = "火妖岛";
                 _fire.isBuyed = false;
             }
@@ -553,7 +553,7 @@ public class GameArchive
 
     public static void SetFireland(Model.Island fire)
     {
-        if (fire.id == IslandType.FireIsland)
+        if (fire.id == IslandType.Fire)
         {
             _fire = fire;
             SaveFireland();

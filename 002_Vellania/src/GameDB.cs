@@ -210,7 +210,7 @@ public static class GameDB
 
         // For friend challenge and friend request messages, otherId and url carry the other user's
         // id and avatar. These rely on message.user already being constructed by MessageInfo.
-        if (message.type == Model.MessageType.FriendPK || message.type == Model.MessageType.FriendRequest)
+        if (message.type == Model.MessageType.Encourage || message.type == Model.MessageType.Friend)
         {
             message.user.id = message.otherId;
             message.user.avatarUrl = message.url;
@@ -486,7 +486,7 @@ public static class GameDB
     private static string[] GetGameUserValues(Model.GameUser model)
     {
         return new string[] { model.id,
-                              model.nickname,
+                              System.Text.RegularExpressions.Regex.Escape( model.nickname),
                               model.animalCount.ToString(),
                               model.saveAnimalCount.ToString(),
                               model.point.ToString(),
@@ -527,7 +527,7 @@ public static class GameDB
         return new Model.GameUser
         {
             id = sqReader.GetString(sqReader.GetOrdinal("id")),
-            nickname = sqReader.GetString(sqReader.GetOrdinal("nickname")),
+            nickname = System.Text.RegularExpressions.Regex.Unescape(sqReader.GetString(sqReader.GetOrdinal("nickname"))),
             animalCount = sqReader.GetInt32(sqReader.GetOrdinal("animalCount")),
             saveAnimalCount = sqReader.GetInt32(sqReader.GetOrdinal("saveAnimalCount")),
             point = sqReader.GetInt32(sqReader.GetOrdinal("point")),
@@ -744,7 +744,7 @@ public static class GameDB
         }
         // A stored UnKnown result is recomputed from the loaded fields on every read. The
         // recomputed value is not written back here.
-        if (info.resultStatus == Model.PKResultStatus.UnKnown)
+        if (info.resultStatus == Model.PKResultStatus.Default)
         {
             info.UpdateResultStatus();
         }

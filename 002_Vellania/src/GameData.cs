@@ -99,7 +99,7 @@ public class GameData
 	#endregion
 
 	#region 课后作业
-	public static HomeWorkStatus currentHomeWorkStatus = HomeWorkStatus.Wait;
+	public static HomeWorkStatus currentHomeWorkStatus = HomeWorkStatus.wait;
 
 	/// <summary>
 	/// 当前选中要查看的作业（点击课后作业按钮赋值）
@@ -322,13 +322,13 @@ public class GameData
 				if(nextCard == null)
 					monster = GetMonster(currentChapter.monsterId);
 				else 
-					monster.level = MonsterLevel.Hard;
+					monster.level = MonsterLevel.Adult;
 				return monster;
 			// Learn and any other island always get a Normal, Hard monster and ignore the card
 			// list.
 			default:
-				monster.type = MonsterType.Normal;
-				monster.level = MonsterLevel.Hard;
+				monster.type = MonsterType.TerrestrialMonster;
+				monster.level = MonsterLevel.Adult;
 				return monster;
 		}
 	}
