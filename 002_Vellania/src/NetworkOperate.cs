@@ -93,8 +93,8 @@ public class NetworkOperate : MonoBehaviour
 
         //缓存文件处理.
         bool isFileExists = File.Exists(path);
-        // With no cached file and downloads not allowed, the callback gets an error, but there is
-        // no return, so the request below still starts and the callback can fire a second time.
+        // With no cached file and downloads not allowed, the callback gets an error and nothing is
+        // requested.
         if (!isFileExists) //如果文件不存在.
         {
             if (!GameArchive.canDownload) //并且不允许下载.
@@ -105,6 +105,8 @@ public class NetworkOperate : MonoBehaviour
                 {
                     onLoadCardAudio(card, null, true);
                 }
+
+                return;
             }
         }
         else //文件存在则使用本地文件.
@@ -170,8 +172,7 @@ public class NetworkOperate : MonoBehaviour
 
         //缓存文件处理.
         bool isFileExists = File.Exists(path);
-        // As with card audio, there is no return after the no-download callback, so the request
-        // still runs and the callback may be called twice.
+        // As with card audio, no cache and no download allowed ends after the error callback.
         if (!isFileExists) //如果文件不存在.
         {
             if (!GameArchive.canDownload) //并且不允许下载.
@@ -182,6 +183,8 @@ public class NetworkOperate : MonoBehaviour
                 {
                     onLoadAnimalAudio(animal, null, true);
                 }
+
+                return;
             }
         }
         else //文件存在则使用本地文件.
@@ -239,11 +242,15 @@ public class NetworkOperate : MonoBehaviour
         bool isGif = advert.isGif;
         if (!isFileExists)
         {
-            // This error callback runs only when a callback exists, and nothing returns
-            // afterwards, so the WWW request below still runs.
-            if (!GameArchive.canDownload && onLoadAdvertImage != null)
+            // No cache and no download allowed: report the error and request nothing.
+            if (!GameArchive.canDownload)
             {
-                onLoadAdvertImage(advert, isGif, null, true);
+                if (onLoadAdvertImage != null)
+                {
+                    onLoadAdvertImage(advert, isGif, null, true);
+                }
+
+                yield break;
             }
         }
         else
