@@ -268,7 +268,7 @@ public class UILogoManager : MonoBehaviour
 
     void BindingVellaniaAccount()
     {
-        RequestAccountBind(GameArchive.GetAiShangXueAuthorizeUser().openId, GameArchive.GetAiShangXueAuthorizeUser().nickname, BindType.AiShangXue);
+        RequestAccountBind(GameArchive.GetAiShangXueAuthorizeUser().openId, GameArchive.GetAiShangXueAuthorizeUser().nickname, BindType.Vellania);
     }
 
     #region Action
