@@ -26,6 +26,12 @@ public static class SceneTable
         {
             Object.DontDestroyOnLoad(Root<JPushUnity>("JPushUnity").gameObject);
         }
+        // The object carrying the share and partner-app services; on each scene load it asks the
+        // partner app for a pending launch (deep link).
+        if (GameObject.FindGameObjectWithTag("ShareSDKManager") == null)
+        {
+            Root<ShareSDKManager>("ShareSDKManager");
+        }
         UILogoManager logo = Root<UILogoManager>("Logo");
         // The logo's login panel only serves deep-link logins; it is not shown.
         logo.loginManager.gameObject.SetActive(false);
