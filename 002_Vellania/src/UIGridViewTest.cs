@@ -5,7 +5,7 @@ using UnityEngine.UI;
 
 public class UIGridViewTest : MonoBehaviour ,ITableViewDataSource
 {
-	public XGridView gridView;
+	public GridView gridView;
 	public UIPullToRefresh refresh;
 	public List<int> data;
 

@@ -5,7 +5,7 @@ using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
-    public class XGridView : XBaseTableView
+    public class GridView : BaseTableView
     {
         #region Enum
         public enum Rank
@@ -42,8 +42,8 @@ namespace UnityEngine.UI
 
         //约束：先行后列
         [SerializeField]
-        protected XGridView.Rank m_ConstraintRank;
-        public XGridView.Rank constraintRank
+        protected GridView.Rank m_ConstraintRank;
+        public GridView.Rank constraintRank
         {
             get { return m_ConstraintRank; }
             set { SetProperty(ref m_ConstraintRank, value); }
@@ -60,8 +60,8 @@ namespace UnityEngine.UI
 
         //约束方式：自适应、固定行数列数
         [SerializeField]
-        protected XGridView.Constraint m_Constraint;
-        public XGridView.Constraint constraint
+        protected GridView.Constraint m_Constraint;
+        public GridView.Constraint constraint
         {
             get { return m_Constraint; }
             set { SetProperty(ref m_Constraint, value); }
@@ -128,13 +128,13 @@ namespace UnityEngine.UI
             //y < (viewPortHeight + Spacing) / (item_height+Spacing); 向下取整数
             if (dataCount > 0)
             {
-                if (constraintRank == XGridView.Rank.Column)
+                if (constraintRank == GridView.Rank.Column)
                 {
                     // Cells that fit across: (viewport - padding + spacing) / (cell + spacing),
                     // floored, because n cells need n-1 gaps. Example: viewport 500, padding 20,
                     // spacing 10, cell 150 gives floor(490.001 / 160) = 3. The 0.001 keeps an
                     // exact fit from flooring one short through float error.
-                    cellCountX = constraint == XGridView.Constraint.Fixed ? constraintCount : Mathf.Max(1, Mathf.FloorToInt((viewport_x - padding.horizontal + spaceHorizontal.value + 0.001f) / (cellSize.x + spaceHorizontal.value)));
+                    cellCountX = constraint == GridView.Constraint.Fixed ? constraintCount : Mathf.Max(1, Mathf.FloorToInt((viewport_x - padding.horizontal + spaceHorizontal.value + 0.001f) / (cellSize.x + spaceHorizontal.value)));
                     // Rows along the scroll axis are rounded up, plus one more row, so that a
                     // partly shown row at each edge still has a recycled cell while scrolling.
                     cellCountY = Mathf.Max(1, Mathf.CeilToInt((viewport_y - padding.vertical + spaceVertical.value + 0.001f) / (cellSize.y + spaceVertical.value))) + 1;
@@ -257,9 +257,9 @@ namespace UnityEngine.UI
             int viewport_vertical_cellCount = 1;
             float viewport_x = scroll.viewport.rect.size.x;
             float viewport_y = scroll.viewport.rect.size.y;
-            if (constraintRank == XGridView.Rank.Column)
+            if (constraintRank == GridView.Rank.Column)
             {
-                viewport_horizontal_cellCount = constraint == XGridView.Constraint.Fixed ? constraintCount : Mathf.Max(1, Mathf.FloorToInt((viewport_x - padding.horizontal + spaceHorizontal.value + 0.001f) / (cellSize.x + spaceHorizontal.value)));
+                viewport_horizontal_cellCount = constraint == GridView.Constraint.Fixed ? constraintCount : Mathf.Max(1, Mathf.FloorToInt((viewport_x - padding.horizontal + spaceHorizontal.value + 0.001f) / (cellSize.x + spaceHorizontal.value)));
                 // Lines along the scroll axis = ceil(dataCount / per-line). The -0.001 stops float
                 // error from adding a line on an exact division. Example: 9 / 3 gives 3, not 4.
                 viewport_vertical_cellCount = Mathf.CeilToInt(dataCount / (float)viewport_horizontal_cellCount - 0.001f);
@@ -272,9 +272,9 @@ namespace UnityEngine.UI
                 cellCountX = Mathf.Clamp(viewport_horizontal_cellCount, 1, dataCount);
                 cellCountY = Mathf.Clamp(viewport_vertical_cellCount, 1, Mathf.CeilToInt(dataCount / (float)cellSet.cellCountMainAxis));
             }
-            else if (constraintRank == XGridView.Rank.Row)
+            else if (constraintRank == GridView.Rank.Row)
             {
-                viewport_vertical_cellCount = constraint == XGridView.Constraint.Fixed ? constraintCount : Mathf.Max(1, Mathf.FloorToInt((viewport_y - padding.vertical + spaceVertical.value + 0.001f) / (cellSize.y + spaceVertical.value)));
+                viewport_vertical_cellCount = constraint == GridView.Constraint.Fixed ? constraintCount : Mathf.Max(1, Mathf.FloorToInt((viewport_y - padding.vertical + spaceVertical.value + 0.001f) / (cellSize.y + spaceVertical.value)));
                 viewport_horizontal_cellCount = Mathf.CeilToInt(dataCount / (float)viewport_vertical_cellCount - 0.001f);
                 cellSet.cellCountMainAxis = viewport_vertical_cellCount;
 
@@ -327,8 +327,8 @@ namespace UnityEngine.UI
             }
             // Only the axis that lines grow along can scroll: columns scroll vertically, rows
             // horizontally.
-            scroll.horizontal = constraintRank == XGridView.Rank.Row;
-            scroll.vertical = constraintRank == XGridView.Rank.Column;
+            scroll.horizontal = constraintRank == GridView.Rank.Row;
+            scroll.vertical = constraintRank == GridView.Rank.Column;
 
             cellSet.startOffset.x = padding.left + spaceHorizontal.beginSpacing;
             cellSet.startOffset.y = padding.top + spaceVertical.beginSpacing;

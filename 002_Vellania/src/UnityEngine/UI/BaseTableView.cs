@@ -8,7 +8,7 @@ using UnityEngine.UI;
 
 namespace UnityEngine.UI
 {
-	public abstract class XBaseTableView:UIView
+	public abstract class BaseTableView:UIView
 	{
 		public ScrollRect scroll;
 
@@ -22,7 +22,7 @@ namespace UnityEngine.UI
 
 		protected bool isForceUpdatePosition = true;
 
-		protected XBaseTableView()
+		protected BaseTableView()
 		{
 			// Guards the serialized fields in case they arrive null.
 			if (m_Padding == null) 
@@ -85,7 +85,7 @@ namespace UnityEngine.UI
 			SetDirty (); 
 		}
 
-		public XBaseTableView SetDelegate(ITableViewDelegate tableViewDelegate)
+		public BaseTableView SetDelegate(ITableViewDelegate tableViewDelegate)
 		{
 			this.tableViewDelegate = tableViewDelegate;
 			return this;
@@ -93,7 +93,7 @@ namespace UnityEngine.UI
 
 		private ITableViewDelegate tableViewDelegate;
 
-		public XBaseTableView SetDataSource(ITableViewDataSource dataSource)
+		public BaseTableView SetDataSource(ITableViewDataSource dataSource)
 		{
 			this.dataSource = dataSource;
 			return this;
@@ -199,6 +199,13 @@ namespace UnityEngine.UI
 			OnValueChange (Vector2.zero);
 		}
 
+		public void Reload(bool isForceUpdatePosition)
+		{
+			// true places the content again by its alignment, as on the first load.
+			this.isForceUpdatePosition = isForceUpdatePosition;
+			Reload ();
+		}
+
 
 		public BaseTableViewCell cellPrefab;
 
@@ -246,6 +253,11 @@ namespace UnityEngine.UI
 			cell.gameObject.name = string.Format ("TableViewCell{0}",index.ToString("D2"));
 			cellSet.list.Add (cell);
 			SetCellAlongAxis (cell);
+			// The delegate fills the cell with the data of its row.
+			if (tableViewDelegate != null)
+			{
+				tableViewDelegate.GetCellAtIndex (this, cell, index);
+			}
 		}
 
 		protected abstract void SetCellAlongAxis (BaseTableViewCell cell);
