@@ -194,10 +194,10 @@ public class UILogoManager : MonoBehaviour
     private void OnActionChapterList(Chapter[] chapters)
     {
         // Loading is chained Ice, then Wood, then Fire, each request sent from the previous reply;
-        // only the Fire reply opens the start menu. Land is stored but starts no next request.
+        // only the Fire reply opens the start menu. Learn is stored but starts no next request.
         switch (action_chapterList.islandId)
         {
-            case IslandType.Land:
+            case IslandType.Learn:
                 GameData.chapterLearnList.Clear();
                 GameData.chapterLearnList.AddRange(chapters);
                 break;
