@@ -25,6 +25,9 @@ public sealed class GameRun : IDisposable
         Environment.SetEnvironmentVariable("PARTNER_SERVER_URL", server.Url);
         Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", folder);
         EngineHost.Reset();
+        // A script's OnDestroy during the reset may have made the shared UI again, outside any
+        // scene: it goes too.
+        UnityEngine.Object.DestroyImmediate(PublicUIManager.instance.gameObject);
         ShareSDK.ResetStandIn();
         VellaniaBridge.ResetStandIn();
         JPushBridge.ResetStandIn();

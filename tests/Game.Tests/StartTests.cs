@@ -10,7 +10,8 @@ public class StartTests
         {
             run.Load("Logo");
             Assert.True(run.RunUntilScene("FirstInstall"));
-            Assert.True(run.RunUntil(() => run.Screen.Contains("跳过"), 1));
+            // The intro plays a moment before the player skips it.
+            run.RunUntil(() => false, 1);
             Assert.True(run.Click("跳过"));
             Assert.True(run.RunUntilScene("StartMenu", 1));
             // Nobody is logged in: the start menu offers the logins.
