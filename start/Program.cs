@@ -66,22 +66,54 @@ public static class Program
         Console.WriteLine("persistent data: " + Environment.GetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH"));
 
         SceneTable.Register();
+        UnityEngine.SceneManagement.SceneManager.sceneLoaded += (scene, mode) =>
+        {
+            PrintRequests(server);
+            Console.WriteLine("scene: " + scene.name + " at " + Time.unscaledTime.ToString("F1") + " s");
+        };
         UnityEngine.SceneManagement.SceneManager.LoadScene("Logo");
         float end = Time.unscaledTime + seconds;
         foreach (var input in inputs.OrderBy(p => p.Key))
         {
-            EngineHost.Run(input.Key - Time.unscaledTime);
+            Run(input.Key, server);
             input.Value();
         }
-        EngineHost.Run(end - Time.unscaledTime);
+        Run(end, server);
 
-        Console.WriteLine("scene: " + UnityEngine.SceneManagement.SceneManager.GetActiveScene().name + ", " + Time.unscaledTime.ToString("F1") + " s");
+        Console.WriteLine("end: scene " + UnityEngine.SceneManagement.SceneManager.GetActiveScene().name + " at " + Time.unscaledTime.ToString("F1") + " s");
         EngineHost.PrintScreen();
         if (server != null)
         {
             server.Dispose();
         }
         return 0;
+    }
+
+    static int printed;
+
+    /// <summary>
+    /// Runs frames until simulated second t or Application.Quit, printing each request the server
+    /// stand-in gets.
+    /// </summary>
+    static void Run(float t, Server.GameServer server)
+    {
+        while (!EngineHost.QuitRequested && Time.unscaledTime < t - 1e-4f)
+        {
+            EngineHost.Step();
+            PrintRequests(server);
+        }
+    }
+
+    static void PrintRequests(Server.GameServer server)
+    {
+        if (server != null)
+        {
+            foreach (var request in server.Requests.Skip(printed))
+            {
+                Console.WriteLine("server: " + request.Method + " " + request.Path + " " + string.Join("&", request.Query.Concat(request.Form).Select(f => f.Key + "=" + f.Value)));
+                printed++;
+            }
+        }
     }
 
     static float At(string value)

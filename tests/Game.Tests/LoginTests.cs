@@ -61,6 +61,25 @@ public class LoginTests
     }
 
     [Fact]
+    public void PartnerAccountLoginThroughTheBridge()
+    {
+        using (var run = StartMenu())
+        {
+            // The partner app is installed and answers the authorize with its profile (isSSO).
+            com.baby.aimoshu.VellaniaBridge.isSSO = 1;
+            com.baby.aimoshu.VellaniaBridge.profile = new Hashtable { { "OpenId", "v-9" }, { "TrueName", "小红" }, { "Sex", "女" }, { "Age", 6 }, { "access_token", "t" }, { "token_type", "Bearer" } };
+            run.server.SetReply("/User/Login", OneUser);
+            Assert.True(run.Click("家园通行证登录"));
+
+            Assert.True(run.RunUntil(() => GameArchive.IsLogin()));
+            var sent = run.server.RequestsTo("/User/Login")[0];
+            Assert.Equal("v-9", sent["openVELLANIA"]);
+            Assert.Equal("小红", sent["nickName"]);
+            Assert.Equal("0", sent["sex"]);
+        }
+    }
+
+    [Fact]
     public void QQLoginWithoutTheAppIsCancelled()
     {
         using (var run = StartMenu())

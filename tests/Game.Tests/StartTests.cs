@@ -40,4 +40,59 @@ public class StartTests
             Assert.DoesNotContain("游客登录", run.Screen);
         }
     }
+
+    [Fact]
+    public void PartnerAppLaunchLogsInItsUserThenStartMenu()
+    {
+        using (var run = new GameRun())
+        {
+            run.server.LoadBook(System.IO.Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, "replies.json"));
+            GameArchive.SetFirstInstal(false);
+            // The partner app opens the game with its signed-in user.
+            com.baby.aimoshu.VellaniaBridge.launch = "{\"vellania_action\":4,\"authorize\":{\"OpenId\":\"v-9\",\"TrueName\":\"小红\",\"Sex\":\"女\",\"Age\":6,\"access_token\":\"t\",\"token_type\":\"Bearer\"}}";
+
+            run.Load("Logo");
+            Assert.True(run.RunUntilScene("StartMenu"));
+
+            Assert.Equal(Vellania.VellaniaAction.AudoLogin, GameData.vellaniaAction);
+            var login = run.server.RequestsTo("/User/Login")[0];
+            Assert.Equal("v-9", login["openVELLANIA"]);
+            Assert.Equal("6", login["age"]);
+            Assert.Equal(3, run.server.RequestsTo("/Card/ChapterList").Count);
+            Assert.Equal("10001", GameArchive.GetUserId());
+        }
+    }
+
+    [Fact]
+    public void SavedMusicVolumeIsUsedWhenTheMusicObjectExists()
+    {
+        using (var run = new GameRun())
+        {
+            GameArchive.SetBgmVolume(0.3f);
+            GameArchive.SaveAudioSetting();
+            var music = new UnityEngine.GameObject("Music") { tag = "Music" };
+            music.AddComponent<UnityEngine.AudioSource>();
+            UnityEngine.Object.DontDestroyOnLoad(music);
+
+            run.Load("Logo");
+            run.RunUntil(() => false, 0.1f);
+            Assert.Equal(0.3f, AudioManager.GetBGMVolume());
+        }
+    }
+
+    [Fact]
+    public void PartnerAppIsAskedOncePerSceneLoad()
+    {
+        using (var run = new GameRun())
+        {
+            GameArchive.SetFirstInstal(false);
+            // The start menu's login panel makes the share manager on first use.
+            run.Load("StartMenu");
+            run.RunUntil(() => false, 0.1f);
+            com.baby.aimoshu.VellaniaBridge.calls.Clear();
+
+            run.Load("StartMenu");
+            Assert.Single(com.baby.aimoshu.VellaniaBridge.calls, "receiveAiShangXue");
+        }
+    }
 }
