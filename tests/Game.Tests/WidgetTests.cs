@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -132,5 +133,40 @@ public class WidgetTests : ITableViewDelegate
         Assert.Equal(12, grid.dataCount);
         Assert.Equal(12, Shown().Count);
         Assert.Equal(400f, grid.scroll.content.rect.height);
+    }
+
+    class NamesTable : UITableView
+    {
+        public List<string> names = new List<string>();
+
+        protected override void CellForRowAtIndex(UITableView tableView, UITableViewCell cell, int index)
+        {
+            cell.name = names[index];
+        }
+    }
+
+    [Fact]
+    public void TableViewRedrawsItsRowsAndReloadsWhenItsDataCountChanges()
+    {
+        EngineHost.Reset();
+        var table = new GameObject("table").AddComponent<NamesTable>();
+        ((RectTransform)table.gridView.scroll.transform).sizeDelta = new Vector2(300, 250);
+        table.gridView.cellSize = new Vector2(300, 100);
+        table.gridView.cellPrefab = new GameObject("row").AddComponent<UITableViewCell>();
+        table.names.AddRange(new[] { "a", "b" });
+        table.dataCount = 2;
+        table.Reload();
+        Func<string> rows = () => string.Join(",", table.gridView.scroll.content.GetComponentsInChildren<UITableViewCell>().OrderBy(c => c.index).Select(c => c.name));
+        Assert.Equal("a,b", rows());
+
+        table.names[1] = "B";
+        table.Refresh();
+        Assert.Equal("a,B", rows());
+
+        table.names.Add("c");
+        table.dataCount = 3;
+        table.Refresh();
+        Assert.Equal("a,B,c", rows());
+        Assert.Equal(300f, table.gridView.scroll.content.rect.height);
     }
 }
