@@ -125,7 +125,8 @@ public class UIPageFlagManager : UIPanel
         // Out-of-range indexes are clamped; for example, with 3 pages, Next on page 2 stays on 2
         // and returns false.
         index = Mathf.Clamp(index, 0, pageCount - 1);
-        if (index != pageIndex)
+        // A page whose flag was turned off (flagGroup.SetAllTogglesOff) counts as a change too.
+        if (index != pageIndex || !list_pageFlag[index].isOn)
         {
             pageIndex = index;
             list_pageFlag[pageIndex].isOn = true;

@@ -169,4 +169,23 @@ public class WidgetTests : ITableViewDelegate
         Assert.Equal("a,B,c", rows());
         Assert.Equal(300f, table.gridView.scroll.content.rect.height);
     }
+
+    [Fact]
+    public void PageControlTurnsTheFlagOfItsPageOnAgainAfterTheFlagsWereCleared()
+    {
+        EngineHost.Reset();
+        var pages = new GameObject("pages").AddComponent<PageControl>();
+        pages.pageCount = 3;
+        Assert.True(pages.Next());
+        Assert.Equal(1, pages.currentPage);
+        Assert.Equal(new[] { false, true, false }, pages.list_pageFlag.Select(t => t.isOn));
+
+        // The card list clears the flags before it sets the page, so that the page counts as changed.
+        pages.flagGroup.SetAllTogglesOff();
+        Assert.True(pages.SetPage(1));
+        Assert.Equal(new[] { false, true, false }, pages.list_pageFlag.Select(t => t.isOn));
+        Assert.False(pages.SetPage(1));
+        Assert.False(pages.Next() && pages.Next());
+        Assert.Equal(2, pages.currentPage);
+    }
 }
