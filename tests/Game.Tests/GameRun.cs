@@ -73,10 +73,12 @@ public sealed class GameRun : IDisposable
     }
 
     /// <summary>
-    /// Taps the shown button with that label; false when no such button is on screen.
+    /// Taps the shown button with that label, a frame after the screen showed it; false when no
+    /// such button is on screen.
     /// </summary>
     public bool Click(string label)
     {
+        EngineHost.Step();
         Button button = UnityEngine.Object.FindObjectsOfType<Button>().FirstOrDefault(b => b.gameObject.activeInHierarchy && b.text == label);
         if (button == null)
         {

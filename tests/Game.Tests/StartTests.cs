@@ -28,6 +28,7 @@ public class StartTests
             run.server.LoadBook(System.IO.Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, "replies.json"));
             GameArchive.SetFirstInstal(false);
             GameArchive.SaveUser(new Model.User { id = "10001", nickname = "小明", age = 5, openQQ = "qq-1" });
+            com.baby.aimoshu.JPushBridge.registrationId = "push-1";
 
             run.Load("Logo");
             Assert.True(run.RunUntilScene("StartMenu"));
@@ -38,6 +39,9 @@ public class StartTests
             Assert.Equal(new[] { 501, 502 }, GameData.chapterIceList.Select(c => c.id).ToArray());
             Assert.Equal(new[] { 401, 402 }, GameData.chapterFireList.Select(c => c.id).ToArray());
             Assert.DoesNotContain("游客登录", run.Screen);
+            // The push service signed in: its alias is the user.
+            Assert.Equal("10001", com.baby.aimoshu.JPushBridge.alias);
+            Assert.True(GameArchive.IsSetAlias());
         }
     }
 
@@ -93,6 +97,36 @@ public class StartTests
 
             run.Load("StartMenu");
             Assert.Single(com.baby.aimoshu.VellaniaBridge.calls, "receiveAiShangXue");
+        }
+    }
+
+    [Fact]
+    public void StaleSessionAtStartIsLoggedOutThenStartMenu()
+    {
+        using (var run = new GameRun())
+        {
+            GameArchive.SetFirstInstal(false);
+            GameArchive.SaveUser(new Model.User { id = "10001", nickname = "小明", age = 5 });
+            run.server.SetReply("/Card/ChapterList", "{\"ret\":4,\"msg\":\"请重新登录\"}");
+
+            run.Load("Logo");
+            Assert.True(run.RunUntilScene("StartMenu"));
+            Assert.False(GameArchive.IsLogin());
+            Assert.Contains("游客登录", run.Screen);
+        }
+    }
+
+    [Fact]
+    public void EscapeOnTheIntroAsksToQuit()
+    {
+        using (var run = new GameRun())
+        {
+            run.Load("FirstInstall");
+            run.RunUntil(() => false, 1);
+            UnityEngine.Input.SetKeyDown(UnityEngine.KeyCode.Escape);
+            Assert.True(run.RunUntil(() => run.Screen.Contains("退出"), 1));
+            Assert.True(run.Click("退出"));
+            Assert.True(UnityEngine.EngineHost.QuitRequested);
         }
     }
 }
