@@ -55,7 +55,9 @@ public class LoginTests
             Assert.Equal("qq-7", run.server.RequestsTo("/User/Login")[0]["openQQ"]);
             Assert.Equal("QQ小明", run.server.RequestsTo("/User/Login")[0]["qqNickname"]);
             Assert.Equal(scene, run.Scene);
-            Intent intent = LevelManager.TakeIntent();
+            // The page asked for: the register scene's own intent once that scene is in the table.
+            Scene root = Object.FindObjectOfType<Scene>();
+            Intent intent = root != null ? root.GetIntent() : LevelManager.TakeIntent();
             Assert.Equal(page, intent == null ? LevelPage.None : intent.page);
         }
     }
