@@ -129,4 +129,20 @@ public class StartTests
             Assert.True(UnityEngine.EngineHost.QuitRequested);
         }
     }
+
+    [Fact]
+    public void PartnerLaunchWithAnUnboundAccountCanGoBackToThePartnerApp()
+    {
+        using (var run = new GameRun())
+        {
+            GameArchive.SetFirstInstal(false);
+            GameArchive.SaveUser(new Model.User { id = "10001", nickname = "小明", age = 5, openQQ = "qq-1" });
+            com.baby.aimoshu.VellaniaBridge.launch = "{\"vellania_action\":4,\"authorize\":{\"OpenId\":\"v-9\",\"TrueName\":\"小红\",\"Age\":6}}";
+
+            run.Load("Logo");
+            Assert.True(run.RunUntil(() => run.Screen.Contains("还没绑定")));
+            Assert.True(run.Click("返回《爱上学》"));
+            Assert.Contains("backToAiShangXue", com.baby.aimoshu.VellaniaBridge.calls);
+        }
+    }
 }
