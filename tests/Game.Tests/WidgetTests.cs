@@ -188,4 +188,22 @@ public class WidgetTests : ITableViewDelegate
         Assert.False(pages.Next() && pages.Next());
         Assert.Equal(2, pages.currentPage);
     }
+
+    [Fact]
+    public void ToggleTextShowsItsOutlineAndShadowOnlyWhileOn()
+    {
+        EngineHost.Reset();
+        var group = new GameObject("tabs").AddComponent<ToggleGroup>();
+        var crystal = new GameObject("crystal").AddComponent<UIToggleText>();
+        var health = new GameObject("health").AddComponent<UIToggleText>();
+        crystal.group = group;
+        health.group = group;
+        Assert.False(crystal.textOutline.enabled || crystal.textShadow.enabled);
+
+        crystal.isOn = true;
+        Assert.True(crystal.textOutline.enabled && crystal.textShadow.enabled);
+        health.isOn = true;
+        Assert.False(crystal.textOutline.enabled || crystal.textShadow.enabled);
+        Assert.True(health.textOutline.enabled && health.textShadow.enabled);
+    }
 }
