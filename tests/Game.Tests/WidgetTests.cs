@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -132,5 +133,77 @@ public class WidgetTests : ITableViewDelegate
         Assert.Equal(12, grid.dataCount);
         Assert.Equal(12, Shown().Count);
         Assert.Equal(400f, grid.scroll.content.rect.height);
+    }
+
+    class NamesTable : UITableView
+    {
+        public List<string> names = new List<string>();
+
+        protected override void CellForRowAtIndex(UITableView tableView, UITableViewCell cell, int index)
+        {
+            cell.name = names[index];
+        }
+    }
+
+    [Fact]
+    public void TableViewRedrawsItsRowsAndReloadsWhenItsDataCountChanges()
+    {
+        EngineHost.Reset();
+        var table = new GameObject("table").AddComponent<NamesTable>();
+        ((RectTransform)table.gridView.scroll.transform).sizeDelta = new Vector2(300, 250);
+        table.gridView.cellSize = new Vector2(300, 100);
+        table.gridView.cellPrefab = new GameObject("row").AddComponent<UITableViewCell>();
+        table.names.AddRange(new[] { "a", "b" });
+        table.dataCount = 2;
+        table.Reload();
+        Func<string> rows = () => string.Join(",", table.gridView.scroll.content.GetComponentsInChildren<UITableViewCell>().OrderBy(c => c.index).Select(c => c.name));
+        Assert.Equal("a,b", rows());
+
+        table.names[1] = "B";
+        table.Refresh();
+        Assert.Equal("a,B", rows());
+
+        table.names.Add("c");
+        table.dataCount = 3;
+        table.Refresh();
+        Assert.Equal("a,B,c", rows());
+        Assert.Equal(300f, table.gridView.scroll.content.rect.height);
+    }
+
+    [Fact]
+    public void PageControlTurnsTheFlagOfItsPageOnAgainAfterTheFlagsWereCleared()
+    {
+        EngineHost.Reset();
+        var pages = new GameObject("pages").AddComponent<PageControl>();
+        pages.pageCount = 3;
+        Assert.True(pages.Next());
+        Assert.Equal(1, pages.currentPage);
+        Assert.Equal(new[] { false, true, false }, pages.list_pageFlag.Select(t => t.isOn));
+
+        // The card list clears the flags before it sets the page, so that the page counts as changed.
+        pages.flagGroup.SetAllTogglesOff();
+        Assert.True(pages.SetPage(1));
+        Assert.Equal(new[] { false, true, false }, pages.list_pageFlag.Select(t => t.isOn));
+        Assert.False(pages.SetPage(1));
+        Assert.False(pages.Next() && pages.Next());
+        Assert.Equal(2, pages.currentPage);
+    }
+
+    [Fact]
+    public void ToggleTextShowsItsOutlineAndShadowOnlyWhileOn()
+    {
+        EngineHost.Reset();
+        var group = new GameObject("tabs").AddComponent<ToggleGroup>();
+        var crystal = new GameObject("crystal").AddComponent<UIToggleText>();
+        var health = new GameObject("health").AddComponent<UIToggleText>();
+        crystal.group = group;
+        health.group = group;
+        Assert.False(crystal.textOutline.enabled || crystal.textShadow.enabled);
+
+        crystal.isOn = true;
+        Assert.True(crystal.textOutline.enabled && crystal.textShadow.enabled);
+        health.isOn = true;
+        Assert.False(crystal.textOutline.enabled || crystal.textShadow.enabled);
+        Assert.True(health.textOutline.enabled && health.textShadow.enabled);
     }
 }
