@@ -28,9 +28,6 @@ namespace cn.sharesdk.unity3d
 
     public enum ContentType
     {
-        Auto = 0,
-        Text = 1,
-        Image = 2,
         Webpage = 4
     }
 
