@@ -63,6 +63,8 @@ public class UIPanelFirstInstall : MonoBehaviour
     IEnumerator Start()
     {
         PublicUIManager.instance.onClickEscape += OnClickEscape;
+        // The intro has been shown: later starts skip it (the logo checks this flag).
+        GameArchive.SetFirstInstal(false);
 
       //  音量调低
         AudioManager.DelVolume(0.05f);

@@ -17,6 +17,8 @@ public class StartTests
             // Nobody is logged in: the start menu offers the logins.
             Assert.Contains("游客登录", run.Screen);
             Assert.Empty(run.server.Requests);
+            // The next start skips the intro.
+            Assert.False(GameArchive.IsFirstInstal());
         }
     }
 
