@@ -43,7 +43,7 @@ public class ModelTests
         Assert.True(u.IsCredentialVerified);
         Assert.False(u.IsGuest());
 
-        Assert.Equal(IslandType.IceberBenryIsland, c.islandId);
+        Assert.Equal(IslandType.Learn, c.islandId);
         Assert.Equal("Sea & sky", c.description);
         Assert.Equal(5, c.price);
         Assert.True(c.IsFinished());
