@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using System.Text;
 using Model;
 using UnityEngine;
@@ -108,6 +109,33 @@ public class NetworkTests
 
             Assert.Single(run.server.RequestsTo("/img/cover.png"));
             Assert.Equal(png, File.ReadAllBytes(UrlManager.GetChapterPersistentDataPath() + chapter.coverImageURL.GetHashCode()));
+        }
+    }
+
+    [Fact]
+    public void WithNoCacheAndDownloadsOffCardAudioFailsOnceWithoutARequest()
+    {
+        using (var run = new GameRun())
+        {
+            // A new session whose stored settings keep to local data, off Wi-Fi.
+            PlayerPrefs.SetString("AutoDownload", "{\"isWifiAutoDownload\":false,\"useLocalData\":true,\"ignoreNetwork\":false}");
+            FieldInfo loaded = typeof(GameArchive).GetField("isOtherSettingLoad", BindingFlags.NonPublic | BindingFlags.Static);
+            loaded.SetValue(null, false);
+            try
+            {
+                run.server.SetReply("/audio/card.mp3", new byte[] { 1, 2, 3 }, "audio/mpeg");
+                var card = new CardDetail { cardInfoAudioURL = run.server.Url + "/audio/card.mp3" };
+                int calls = 0;
+                NetworkOperate.instance.LoadCardAudio(card, (c, clip, error) => { calls++; Assert.True(error); });
+                run.RunUntil(() => false, 1);
+
+                Assert.Equal(1, calls);
+                Assert.Empty(run.server.Requests);
+            }
+            finally
+            {
+                loaded.SetValue(null, false);
+            }
         }
     }
 }
