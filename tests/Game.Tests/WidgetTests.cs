@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Model;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -135,39 +136,62 @@ public class WidgetTests : ITableViewDelegate
         Assert.Equal(400f, grid.scroll.content.rect.height);
     }
 
-    class NamesTable : UITableView
-    {
-        public List<string> names = new List<string>();
+    static User Friend(string nickname) { return new User { id = nickname, nickname = nickname }; }
+    static GameUser Waiting(int count) { return new GameUser { waitingPKCount = count }; }
 
-        protected override void CellForRowAtIndex(UITableView tableView, UITableViewCell cell, int index)
-        {
-            cell.name = names[index];
-        }
+    [Fact]
+    public void FriendTableReloadsWhenItsFriendCountChangesAndATappedRowReportsItsFriend()
+    {
+        EngineHost.Reset();
+        var panel = new GameObject("UIPanelSelectFriendPK").AddComponent<UIPanelSelectFriendPK>();
+        ((RectTransform)panel.gridView.scroll.transform).sizeDelta = new Vector2(600, 250);
+        panel.gridView.cellSize = new Vector2(600, 100);
+        panel.gridView.cellPrefab = new GameObject("friend").AddComponent<UIPKFriendItem>();
+        User picked = null;
+        panel.onClickWaitPKList = u => picked = u;
+        EngineHost.Step();
+        Func<UIPKFriendItem[]> rows = () => panel.gridView.scroll.content.GetComponentsInChildren<UIPKFriendItem>().OrderBy(c => c.index).ToArray();
+
+        panel.OnReceiveGetMyFriend(new[] { Friend("ann"), Friend("bob") }, new[] { Waiting(0), Waiting(2) });
+        Assert.Equal(new[] { "ann", "bob\n等待应战：<color=red>2</color>" }, rows().Select(r => r.txt_info.text));
+
+        panel.OnReceiveGetMyFriend(new[] { Friend("ann"), Friend("bob"), Friend("cat") }, new[] { Waiting(0), Waiting(2), Waiting(0) });
+        Assert.Equal(new[] { "ann", "bob", "cat" }, rows().Select(r => r.txt_info.text.Split('\n')[0]));
+        Assert.Equal(300f, panel.gridView.scroll.content.rect.height);
+
+        // Only a friend with duels waiting opens the wait list.
+        rows()[0].OnPointerClick(null);
+        Assert.Null(picked);
+        rows()[1].OnPointerClick(null);
+        Assert.Equal("bob", picked.nickname);
     }
 
     [Fact]
-    public void TableViewRedrawsItsRowsAndReloadsWhenItsDataCountChanges()
+    public void CardLevelPanelStartsOnTheMiddleLevelAndReportsTheLevelChosen()
     {
         EngineHost.Reset();
-        var table = new GameObject("table").AddComponent<NamesTable>();
-        ((RectTransform)table.gridView.scroll.transform).sizeDelta = new Vector2(300, 250);
-        table.gridView.cellSize = new Vector2(300, 100);
-        table.gridView.cellPrefab = new GameObject("row").AddComponent<UITableViewCell>();
-        table.names.AddRange(new[] { "a", "b" });
-        table.dataCount = 2;
-        table.Reload();
-        Func<string> rows = () => string.Join(",", table.gridView.scroll.content.GetComponentsInChildren<UITableViewCell>().OrderBy(c => c.index).Select(c => c.name));
-        Assert.Equal("a,b", rows());
+        var go = new GameObject("UIPanelSelectPKCardLevel");
+        go.SetActive(false);
+        var panel = go.AddComponent<UIPanelSelectPKCardLevel>();
+        var levels = new UIToggleGraphics[5];
+        for (int i = 0; i < levels.Length; i++)
+        {
+            levels[i] = new GameObject("level" + (i + 1)).AddComponent<UIToggleGraphics>();
+            levels[i].transform.SetParent(panel.toggleGroup.transform, false);
+            levels[i].id = i + 1;
+        }
+        int chosen = 0;
+        panel.onClickSelectCardLevel = (user, level) => chosen = level;
+        go.SetActive(true);
+        EngineHost.Step();
 
-        table.names[1] = "B";
-        table.Refresh();
-        Assert.Equal("a,B", rows());
+        panel.btn_selectCardLevel.onClick.Invoke();
+        Assert.Equal(3, chosen);
 
-        table.names.Add("c");
-        table.dataCount = 3;
-        table.Refresh();
-        Assert.Equal("a,B,c", rows());
-        Assert.Equal(300f, table.gridView.scroll.content.rect.height);
+        levels[4].isOn = true;
+        Assert.False(levels[2].isOn);
+        panel.btn_selectCardLevel.onClick.Invoke();
+        Assert.Equal(5, chosen);
     }
 
     [Fact]
