@@ -7,8 +7,9 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
-// The grid, table and pull-to-refresh widgets, driven through the game's grid test screen
-// (UIGridViewTest: a grid of UIGridViewItemTest cells under a pull-to-refresh scroll view).
+// The grid, table, page and toggle widgets, driven through the game's screens: the grid test screen
+// (UIGridViewTest: a grid of UIGridViewItemTest cells under a pull-to-refresh scroll view), the
+// duel friend list (a UITableView) and the duel card level panel (a UIBaseToggleGroup).
 public class WidgetTests : ITableViewDelegate
 {
     UIGridViewTest screen;
@@ -30,8 +31,7 @@ public class WidgetTests : ITableViewDelegate
         prefabs.SetActive(false);
         var item = new GameObject("item");
         item.transform.SetParent(prefabs.transform, false);
-        item.AddComponent<UIGridViewItemTest>();
-        grid.cellPrefab = item.GetComponent<UIGridViewItemTest>();
+        grid.cellPrefab = item.AddComponent<UIGridViewItemTest>();
         screen.data = Enumerable.Range(100, itemCount).ToList();
         grid.SetDelegate(this);
         go.SetActive(true);
