@@ -1,6 +1,7 @@
 // Stand-in for the engine's web transport (engine not rebuilt): real HTTP on a background thread and file:// reads,
 // shared by UnityWebRequest and WWW. Setting: PARTNER_SERVER_URL (default GAME_SERVER_URL, then http://127.0.0.1:8377)
-// receives the fixed partner hosts the code names; any other host that is not this machine is refused.
+// receives the fixed partner hosts the code names (also when the game calls System.Net's WebRequest.Create on them);
+// any other host that is not this machine is refused.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -9,6 +10,15 @@ using System.Threading;
 
 namespace UnityEngine.Networking
 {
+    /// <summary>Sends System.Net requests for a fixed partner host to the partner server stand-in.</summary>
+    internal sealed class PartnerWebRequestCreator : IWebRequestCreate
+    {
+        public WebRequest Create(Uri uri)
+        {
+            return WebRequest.CreateHttp(WebTransfer.MapPartnerHost(uri.AbsoluteUri));
+        }
+    }
+
     /// <summary>One transfer: started at once, Done set when it has finished (file:// ones finish before the constructor returns).</summary>
     internal sealed class WebTransfer
     {
@@ -40,6 +50,16 @@ namespace UnityEngine.Networking
         public bool isDone
         {
             get { return done.IsSet || done.Wait(TimeSpan.FromSeconds(EngineHost.DeltaTime)); }
+        }
+
+        /// <summary>Registers the partner hosts with System.Net once (the engine's frame loop asks for it at start).</summary>
+        public static bool RegisterPartnerHosts()
+        {
+            foreach (string host in partnerHosts)
+            {
+                WebRequest.RegisterPrefix(host, new PartnerWebRequestCreator());
+            }
+            return true;
         }
 
         public static string MapPartnerHost(string url)
@@ -152,5 +172,13 @@ namespace UnityEngine.Networking
                 done.Set();
             }
         }
+    }
+}
+
+namespace UnityEngine
+{
+    public static partial class EngineHost
+    {
+        static readonly bool partnerHostsRegistered = Networking.WebTransfer.RegisterPartnerHosts();
     }
 }
