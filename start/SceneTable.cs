@@ -58,5 +58,59 @@ public static class SceneTable
         login.btn_wechat.text = "微信登录";
         login.btn_guest.text = "游客登录";
         login.gameObject.SetActive(!GameArchive.IsLogin());
+
+        // The main menu is shown once a player is logged in. Its scene data is set before it
+        // wakes, as the scene held it: the island map and the menu panel side by side, the map
+        // first, so it has woken (every island locked) before the menu puts the front island up.
+        GameObject root = new GameObject("MainMenu");
+        root.SetActive(false);
+        GameObject panel = new GameObject("MenuPanel");
+        panel.transform.SetParent(root.transform, false);
+        UIPanelMainMenu menu = panel.AddComponent<UIPanelMainMenu>();
+        menu.panel_island.transform.SetParent(root.transform, false);
+        menu.panel_island.transform.SetAsFirstSibling();
+        menu.btn_logo.text = "游戏介绍";
+        menu.btn_learn.text = "学魔数";
+        menu.btn_level.text = "闯关";
+        menu.btn_pk.text = "PK";
+        menu.btn_friend.text = "好友";
+        menu.btn_message.text = "消息";
+        menu.btn_prize.text = "解救动物";
+        menu.btn_news.text = "新闻";
+        menu.btn_luck.text = "抽奖";
+        menu.btn_homework.text = "作业";
+        menu.btn_setting.text = "设置";
+        menu.btn_feedback.text = "反馈";
+        // Each badge sits on its button.
+        Badge(menu.red_message, menu.btn_message);
+        Badge(menu.red_settings, menu.btn_setting);
+        Badge(menu.red_luck, menu.btn_luck);
+        Badge(menu.red_prize, menu.btn_prize);
+        Badge(menu.red_friend, menu.btn_friend);
+        Badge(menu.red_news, menu.btn_news);
+        Badge(menu.red_pk, menu.btn_pk);
+        Badge(menu.red_homework, menu.btn_homework);
+
+        // The island map: three islands, each with the path its chapter flags follow (world
+        // positions, from the island's shore up to its top).
+        UIIslandManager island = menu.panel_island;
+        island.btn_wood.text = "木妖岛";
+        island.btn_fire.text = "火妖岛";
+        island.btn_ice.text = "冰妖岛";
+        Path(island.path_wood, new Vector3(-120, -260, 0), new Vector3(-60, -220, 0), new Vector3(0, -200, 0), new Vector3(60, -170, 0), new Vector3(100, -120, 0));
+        Path(island.path_fire, new Vector3(-80, -100, 0), new Vector3(-30, -70, 0), new Vector3(20, -50, 0), new Vector3(60, -20, 0), new Vector3(90, 20, 0));
+        Path(island.path_ice, new Vector3(-90, -80, 0), new Vector3(-40, -50, 0), new Vector3(0, -30, 0), new Vector3(40, 0, 0), new Vector3(80, 40, 0));
+        root.SetActive(GameArchive.IsLogin());
+    }
+
+    static void Badge(UIRedPoint point, UnityEngine.UI.Button button)
+    {
+        point.transform.SetParent(button.transform, false);
+    }
+
+    static void Path(DG.Tweening.DOTweenPath path, Vector3 start, params Vector3[] waypoints)
+    {
+        path.transform.position = start;
+        path.waypoints.AddRange(waypoints);
     }
 }

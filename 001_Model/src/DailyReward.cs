@@ -11,7 +11,8 @@ namespace Model
         /// The numbers are explicit because PropItem parses either a name or its number.
         /// </summary>
         Point = 0,  // 学分
-        Crystal = 1  // 神晶
+        Crystal = 1,  // 神晶 (also 水晶: a lottery chance in the daily check-in)
+        Animal = 2  // 动物: a chance to rescue an animal
     }
 
     /// <summary>

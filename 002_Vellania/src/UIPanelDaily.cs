@@ -104,7 +104,7 @@ public class UIPanelDaily : UIPanel
 
         // The reward label depends on the prop: crystals read as lottery chances, anything else as
         // animal-rescue chances.
-        txt_message.text = string.Format("{0} <color=red>+{1}</color>", daily.item.item == Prop.水晶 ? "抽奖机会" : "解救动物机会", daily.item.num);
+        txt_message.text = string.Format("{0} <color=red>+{1}</color>", daily.item.item == Prop.Crystal ? "抽奖机会" : "解救动物机会", daily.item.num);
 
         //领取签到道具的回掉方法
         if (onCheckedPrize != null)
@@ -148,7 +148,7 @@ public class UIPanelDaily : UIPanel
             index = i + 1;
 
             //设置签到列表
-            items[i].SetItem(rewards[i].prop, index, day, rewards[i].prop.item == Prop.水晶 ? spr_lottery : spr_animal);
+            items[i].SetItem(rewards[i].prop, index, day, rewards[i].prop.item == Prop.Crystal ? spr_lottery : spr_animal);
 
             //设置签到列表的样式
             if (checkDays > index)

@@ -119,12 +119,12 @@ public class UIPanelMainMenu : UIPanel
     /// </summary>
     public void OnCheckedPrize(PropItem item)
     {
-        if (item.item == Prop.水晶)
+        if (item.item == Prop.Crystal)
         {
             GameData.unreadCount.lotteryCount += item.num;
             SetRedPoint(red_luck, GameData.unreadCount.lotteryCount, false);
         }
-        else if (item.item == Prop.动物)
+        else if (item.item == Prop.Animal)
         {
             GameData.unreadCount.animalCount += item.num;
             SetRedPoint(red_prize, GameData.unreadCount.animalCount, false);

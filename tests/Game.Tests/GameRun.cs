@@ -34,11 +34,13 @@ public sealed class GameRun : IDisposable
         GameArchive.Logout();
         GameArchive.ClearGuestId();
         GameData.Clear();
+        // The home tips of an earlier run are not this run's.
+        GameData.unreadCount = null;
         GameData.vellaniaAction = Vellania.VellaniaAction.None;
         EngineHost.Scenes.Clear();
         SceneTable.Register();
         // Scenes of other jobs that are not in the table yet: blank, so a move to them shows.
-        foreach (string name in new[] { "Register" })
+        foreach (string name in new[] { "Register", "Learn", "Island", "Friend", "PKInfo" })
         {
             if (!EngineHost.Scenes.ContainsKey(name))
             {
