@@ -68,6 +68,25 @@ public class MainMenuTests
     }
 
     [Fact]
+    public void APlayerWhoLogsInAfterThePushServiceSignedInGetsTheAliasOnTheMainMenu()
+    {
+        using (var run = new GameRun())
+        {
+            run.server.LoadBook(System.IO.Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, "replies.json"));
+            GameArchive.SetFirstInstal(false);
+            com.baby.aimoshu.JPushBridge.registrationId = "push-1";
+            run.Load("Logo");
+            Assert.True(run.RunUntil(() => run.Screen.Contains("游客登录")));
+            Assert.Null(com.baby.aimoshu.JPushBridge.alias);
+
+            Assert.True(run.Click("游客登录"));
+            Assert.True(run.Click("确定"));
+            Assert.True(run.RunUntil(() => com.baby.aimoshu.JPushBridge.alias == "10001"));
+            Assert.True(GameArchive.IsSetAlias());
+        }
+    }
+
+    [Fact]
     public void AFinishedWoodIslandPutsFireInFrontAndTheLevelButtonLeadsThere()
     {
         using (var run = MainMenu(woodFinished: true, isStudy: true))
