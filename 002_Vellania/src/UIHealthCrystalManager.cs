@@ -11,11 +11,6 @@ public class UIHealthCrystalManager : MonoBehaviour
     public Text txt_health;
     public Text txt_crystal;
 
-    void OnEnable()
-    {
-        UpdateData();
-    }
-
     public void UpdateData()
     {
         GameUser gameUser = GameArchive.GetGameUser();

@@ -64,6 +64,7 @@ public class MainMenuTests
 
             Assert.True(run.Click("好友"));
             Assert.True(run.RunUntilScene("Friend", 1));
+            Assert.Empty(EngineHost.Exceptions);
         }
     }
 
