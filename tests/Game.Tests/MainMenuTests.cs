@@ -97,6 +97,10 @@ public class MainMenuTests
             Assert.Equal(IslandType.Fire, GameData.currentIsland);
             var island = Object.FindObjectOfType<UIIslandManager>();
             Assert.Equal(island.rect_fire, island.userPhoto.transform.parent);
+            // A finished chapter's flag, an unplayed one's.
+            UIChapterFlag wood = island.list_flag_wood[0], fire = island.list_flag_fire[0];
+            Assert.Same(wood.spr_finish, wood.img_flag.overrideSprite);
+            Assert.Same(fire.spr_normal, fire.img_flag.overrideSprite);
 
             Assert.True(run.Click("闯关"));
             Assert.True(run.RunUntilScene("Island", 1));
