@@ -10,7 +10,7 @@ using UnityEngine.UI;
 /// Start.exe [--seconds N] [--click LABEL@T]... [--key Escape@T]... [--qq NICKNAME]
 /// Starts the game server stand-in (unless GAME_SERVER_URL is set), loads Logo and runs the frame
 /// loop until Application.Quit or N simulated seconds (default 20), printing the log and, at the end,
-/// the text screen. --click taps the shown button with that label at simulated second T; --qq signs
+/// the text screen. --click taps the shown button (or tab) with that label at simulated second T; --qq signs
 /// the QQ app in with that nickname.
 /// </summary>
 public static class Program
@@ -36,7 +36,8 @@ public static class Program
                     inputs.Add(new KeyValuePair<float, Action>(At(value), () => Input.SetKeyDown(key)));
                     break;
                 case "--qq":
-                    ShareSDK.profiles[PlatformType.QQZone] = new System.Collections.Hashtable { { "userID", "qq-" + value }, { "nickname", value }, { "gender", "男" }, { "figureurl_qq_2", "" } };
+                    // The game names the QQ app by both platform types (sign-in, invite tab).
+                    ShareSDK.profiles[PlatformType.QQ] = ShareSDK.profiles[PlatformType.QQZone] = new System.Collections.Hashtable { { "userID", "qq-" + value }, { "nickname", value }, { "gender", "男" }, { "figureurl_qq_2", "" } };
                     break;
                 default:
                     Console.Error.WriteLine("unknown argument " + args[i]);
@@ -127,10 +128,16 @@ public static class Program
     public static void Click(string label)
     {
         Button button = UnityEngine.Object.FindObjectsOfType<Button>().FirstOrDefault(b => b.gameObject.activeInHierarchy && b.text == label);
-        Console.WriteLine("> click " + label + (button == null ? " (not on screen)" : ""));
+        // A tab is a toggle: tapping it turns it on.
+        Toggle toggle = UnityEngine.Object.FindObjectsOfType<Toggle>().FirstOrDefault(t => t.gameObject.activeInHierarchy && t.text == label);
+        Console.WriteLine("> click " + label + (button == null && toggle == null ? " (not on screen)" : ""));
         if (button != null)
         {
             button.onClick.Invoke();
+        }
+        else if (toggle != null)
+        {
+            toggle.isOn = true;
         }
     }
 }

@@ -1,5 +1,6 @@
 using JPush;
 using UnityEngine;
+using UnityEngine.UI;
 
 /// <summary>
 /// The scene table: each scene's root objects and the scene data they need, as the scenes held
@@ -12,6 +13,7 @@ public static class SceneTable
         EngineHost.Scenes["Logo"] = Logo;
         EngineHost.Scenes["FirstInstall"] = FirstInstall;
         EngineHost.Scenes["StartMenu"] = StartMenu;
+        EngineHost.Scenes["Friend"] = Friend;
     }
 
     static T Root<T>(string name) where T : Component
@@ -101,6 +103,89 @@ public static class SceneTable
         Path(island.path_fire, new Vector3(-80, -100, 0), new Vector3(-30, -70, 0), new Vector3(20, -50, 0), new Vector3(60, -20, 0), new Vector3(90, 20, 0));
         Path(island.path_ice, new Vector3(-90, -80, 0), new Vector3(-40, -50, 0), new Vector3(0, -30, 0), new Vector3(40, 0, 0), new Vector3(80, 40, 0));
         root.SetActive(GameArchive.IsLogin());
+    }
+
+    static void Friend()
+    {
+        // The scene data is set before the screen wakes: every panel hidden until its tab is on.
+        GameObject root = new GameObject("Friend");
+        root.SetActive(false);
+        UIFriendManager friend = root.AddComponent<UIFriendManager>();
+        // The cell prefabs, kept out of the shown scene.
+        GameObject prefabs = new GameObject("Prefabs");
+        prefabs.SetActive(false);
+        prefabs.transform.SetParent(root.transform, false);
+
+        friend.btn_back.text = "返回";
+        Tabs(root, friend.tog_ranking, "排行榜", friend.tog_friend, "好友", friend.tog_invite, "邀请好友");
+        friend.tog_myFriend.transform.SetParent(friend.group_friend.transform, false);
+        friend.tog_addFriend.transform.SetParent(friend.group_friend.transform, false);
+        Tabs(friend.group_friend, friend.tog_myFriend, "我的好友", friend.tog_addFriend, "添加好友");
+        friend.group_friend.SetActive(false);
+
+        UIPanelMyFriend myFriend = friend.panel_myFriend;
+        myFriend.btn_seach.text = "搜索";
+        Table(myFriend, myFriend.pullToRefresh, Cell<UIMyFriendItem>(prefabs));
+
+        UIPanelAddFriend addFriend = friend.panel_addFriend;
+        addFriend.btn_seach.text = "查找";
+        UIAddFriend add = Cell<UIAddFriend>(prefabs);
+        add.btn_add.text = "加好友";
+        Table(addFriend, addFriend.pullToRefresh, add);
+
+        UIPanelShowFriend show = friend.panel_friendShow;
+        show.btn_add.text = "加为好友";
+        show.btn_close.text = "关闭";
+
+        UIPanelInvite invite = friend.panel_invite;
+        invite.btn_weixin.text = "微信";
+        invite.btn_qq.text = "QQ";
+        invite.txt_share.text = "我在岛上学数学、闯关卡，快来和我一起玩吧！";
+
+        UIRankingManager ranking = friend.panel_ranking;
+        Tabs(ranking.gameObject, ranking.tog_point, "积分榜", ranking.tog_animal, "解救动物榜");
+        ranking.pointRanking.rankingType = UIRankingItem.RankingType.Point;
+        ranking.animalRanking.rankingType = UIRankingItem.RankingType.Animal;
+        foreach (UIPanelRanking table in new[] { ranking.pointRanking, ranking.animalRanking })
+        {
+            UIRankingItem item = Cell<UIRankingItem>(prefabs);
+            item.btn_gift.text = "鼓励TA";
+            Table(table, table.scrollRect, item);
+            table.gameObject.SetActive(false);
+        }
+
+        foreach (UIPanel panel in new UIPanel[] { myFriend, addFriend, show, invite, ranking })
+        {
+            panel.gameObject.SetActive(false);
+        }
+        root.SetActive(true);
+    }
+
+    /// <summary>Toggles of one tab bar, in one group, each with its label.</summary>
+    static void Tabs(GameObject bar, params object[] tabs)
+    {
+        ToggleGroup group = bar.AddComponent<ToggleGroup>();
+        for (int i = 0; i < tabs.Length; i += 2)
+        {
+            ((Toggle)tabs[i]).group = group;
+            ((Toggle)tabs[i]).text = (string)tabs[i + 1];
+        }
+    }
+
+    static T Cell<T>(GameObject prefabs) where T : Component
+    {
+        GameObject cell = new GameObject(typeof(T).Name);
+        cell.transform.SetParent(prefabs.transform, false);
+        return cell.AddComponent<T>();
+    }
+
+    /// <summary>A table scrolled by its list's scroll view, five rows high.</summary>
+    static void Table(UITableView table, ScrollRect scroll, BaseTableViewCell cell)
+    {
+        table.gridView.scroll = scroll;
+        ((RectTransform)scroll.transform).sizeDelta = new Vector2(600, 500);
+        table.gridView.cellSize = new Vector2(600, 100);
+        table.gridView.cellPrefab = cell;
     }
 
     static void Badge(UIRedPoint point, UnityEngine.UI.Button button)

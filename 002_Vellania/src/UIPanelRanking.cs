@@ -70,7 +70,7 @@ public class UIPanelRanking : UITableView
 
         // currentIndex is set in OnClickEncourage before the request. The reply marks that row
         // encouraged, and Refresh redraws it without reloading data.
-        gameUserList[currentIndex].encourageStatus = EncourageStatus.ENCOURAGED;
+        gameUserList[currentIndex].encourageStatus = EncourageStatus.Received;
         Refresh();
     }
 

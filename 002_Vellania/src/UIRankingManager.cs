@@ -95,6 +95,6 @@ public class UIRankingManager : UIPanel
     protected override void OnDestroy()
     {
         base.OnDestroy();
-        action_ranking.RemoveAllAction();
+        if (action_ranking != null) action_ranking.RemoveAllAction();
     }
 }

@@ -40,7 +40,7 @@ public sealed class GameRun : IDisposable
         EngineHost.Scenes.Clear();
         SceneTable.Register();
         // Scenes of other jobs that are not in the table yet: blank, so a move to them shows.
-        foreach (string name in new[] { "Register", "Learn", "Island", "Friend", "PKInfo" })
+        foreach (string name in new[] { "Register", "Learn", "Island", "PKInfo" })
         {
             if (!EngineHost.Scenes.ContainsKey(name))
             {
