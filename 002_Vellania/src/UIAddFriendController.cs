@@ -135,7 +135,7 @@ public class UIAddFriendController : ViewController, ITableViewDataSource, ITabl
     /// </summary>
     void OnClickAddFriend(Model.User user)
     {
-        RequestAddFriend(user.id, string.Format("你好，我是来自{0}的{1}，我们做好朋友吧。", user.school, user.nickname), type);
+        RequestAddFriend(user.id, string.Format("你好，我是来自{0}的{1}，我们做好朋友吧。", GameArchive.GetUser().school, GameArchive.GetUser().nickname), type);
     }
 
     /// <summary>

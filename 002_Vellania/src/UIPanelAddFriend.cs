@@ -142,9 +142,9 @@ public class UIPanelAddFriend : UITableView
 
     private void OnClickAddFriend(User user)
     {
-        // The note is built from the target's school and nickname, and type is sent with the
+        // The note introduces the player by school and nickname, and type is sent with the
         // request unchanged.
-        RequestAddFriend(user.id, string.Format("你好，我是来自{0}的{1}，我们做好朋友吧。", user.school, user.nickname), type);
+        RequestAddFriend(user.id, string.Format("你好，我是来自{0}的{1}，我们做好朋友吧。", GameArchive.GetUser().school, GameArchive.GetUser().nickname), type);
     }
 
     private void RequestAddFriend(string targetId, string note, int type)

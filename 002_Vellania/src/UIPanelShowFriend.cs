@@ -103,7 +103,7 @@ public class UIPanelShowFriend : UIPanel
 
     private void OnClickAddFriend()
     {
-        RequestAddFriend(user.id, string.Format("你好，我是来自{0}的{1}，我们做好朋友吧。", user.school, user.nickname), type);
+        RequestAddFriend(user.id, string.Format("你好，我是来自{0}的{1}，我们做好朋友吧。", GameArchive.GetUser().school, GameArchive.GetUser().nickname), type);
     }
 
     private void RequestAddFriend(string targetId, string note, int type)
