@@ -120,6 +120,21 @@ public class FriendTests
     }
 
     [Fact]
+    public void OnThePartnersFindAFriendTaskTheInviteTabOpensAndTheInviteIsRecordedThere()
+    {
+        using (var run = Friend(LevelPage.NewYearEvent))
+        {
+            GameData.vellaniaAction = Vellania.VellaniaAction.FindFriend;
+            ShareSDK.profiles[PlatformType.WeChat] = new Hashtable { { "userID", "wx-1" } };
+            Assert.True(run.Click("微信"));
+            Assert.True(run.RunUntil(() => run.Screen.Contains("您已经完成找朋友的任务")));
+            Assert.Equal("6", run.server.RequestsTo("/home/CheckOrAddActivityChapterRecord")[0]["chapterNumber"]);
+            Assert.Contains("返回闯年关", run.Screen);
+            Assert.DoesNotContain("邀请成功", run.Screen);
+        }
+    }
+
+    [Fact]
     public void WithNoChatAppTheInviteEntryWarnsAndOpensTheFriendList()
     {
         using (var run = Friend(LevelPage.NewYearEvent))
