@@ -10,7 +10,7 @@ using UnityEngine.UI;
 /// Start.exe [--seconds N] [--click LABEL@T]... [--key Escape@T]... [--qq NICKNAME]
 /// Starts the game server stand-in (unless GAME_SERVER_URL is set), loads Logo and runs the frame
 /// loop until Application.Quit or N simulated seconds (default 20), printing the log and, at the end,
-/// the text screen. --click taps the shown button with that label at simulated second T; --qq signs
+/// the text screen. --click taps the shown button (or toggle) with that label at simulated second T; --qq signs
 /// the QQ app in with that nickname.
 /// </summary>
 public static class Program
@@ -122,15 +122,20 @@ public static class Program
     }
 
     /// <summary>
-    /// Taps the shown button with that label, as the player does.
+    /// Taps the shown button (or else toggle) with that label, as the player does.
     /// </summary>
     public static void Click(string label)
     {
         Button button = UnityEngine.Object.FindObjectsOfType<Button>().FirstOrDefault(b => b.gameObject.activeInHierarchy && b.text == label);
-        Console.WriteLine("> click " + label + (button == null ? " (not on screen)" : ""));
+        Toggle toggle = button != null ? null : UnityEngine.Object.FindObjectsOfType<Toggle>().FirstOrDefault(t => t.gameObject.activeInHierarchy && t.text == label);
+        Console.WriteLine("> click " + label + (button == null && toggle == null ? " (not on screen)" : ""));
         if (button != null)
         {
             button.onClick.Invoke();
+        }
+        else if (toggle != null)
+        {
+            toggle.isOn = !toggle.isOn;
         }
     }
 }

@@ -1,5 +1,6 @@
 using JPush;
 using UnityEngine;
+using UnityEngine.UI;
 
 /// <summary>
 /// The scene table: each scene's root objects and the scene data they need, as the scenes held
@@ -12,6 +13,7 @@ public static class SceneTable
         EngineHost.Scenes["Logo"] = Logo;
         EngineHost.Scenes["FirstInstall"] = FirstInstall;
         EngineHost.Scenes["StartMenu"] = StartMenu;
+        EngineHost.Scenes["Register"] = RegisterScene;
     }
 
     static T Root<T>(string name) where T : Component
@@ -101,6 +103,67 @@ public static class SceneTable
         Path(island.path_fire, new Vector3(-80, -100, 0), new Vector3(-30, -70, 0), new Vector3(20, -50, 0), new Vector3(60, -20, 0), new Vector3(90, 20, 0));
         Path(island.path_ice, new Vector3(-90, -80, 0), new Vector3(-40, -50, 0), new Vector3(0, -30, 0), new Vector3(40, 0, 0), new Vector3(80, 40, 0));
         root.SetActive(GameArchive.IsLogin());
+    }
+
+    static void RegisterScene()
+    {
+        // The sign-up scene: one panel per step; the manager shows the one its intent asks for.
+        UIRegisterManager register = Root<UIRegisterManager>("Register");
+
+        // Sex: boy and girl in one group, the girl chosen as the scene opens.
+        UIPanelSelectSex sex = register.panel_sex;
+        ToggleGroup sexGroup = sex.gameObject.AddComponent<ToggleGroup>();
+        sex.tog_boy.text = "男孩";
+        sex.tog_girl.text = "女孩";
+        sex.tog_girl.isOn = true;
+        sex.tog_boy.group = sexGroup;
+        sex.tog_girl.group = sexGroup;
+        sex.btn_next.text = "下一步";
+
+        // Age: a toggle for each age from 3 to 12 (its id is the age), none chosen yet.
+        UIPanelSelectAge age = register.panel_age;
+        for (int years = 3; years <= 12; years++)
+        {
+            GameObject item = new GameObject("Age" + years);
+            item.transform.SetParent(age.toggleGroup.transform, false);
+            Toggle toggle = item.AddComponent<Toggle>();
+            toggle.id = years;
+            toggle.text = years + "岁";
+            toggle.group = age.toggleGroup;
+        }
+        age.btn_next.text = "下一步";
+
+        // Nickname and photo: the photo plugin answers the object by its name.
+        UIPanelCreateNickname name = register.panel_name;
+        name.takePhoto.gameObject.name = com.unity3d.player.UnityPlayerActivity.CallbackObject;
+        name.takePhoto.btn_openPhoto.text = "相册";
+        name.takePhoto.btn_openCamera.text = "拍照";
+        name.btn_next.text = "下一步";
+
+        // Phone: the code button's label is the text the panel counts down in.
+        UIPanelPhoneVerifies phone = register.panel_phone;
+        phone.txt_captchaBtnName.transform.SetParent(phone.btn_captcha.transform, false);
+        phone.btn_submit.text = "提交";
+        phone.btn_ignore.text = "跳过";
+
+        // Linked accounts: a list of rows, one account each.
+        UIPanelSelectUser user = register.panel_user;
+        ((RectTransform)user.gridView.scroll.transform).sizeDelta = new Vector2(600, 400);
+        user.gridView.cellSize = new Vector2(600, 100);
+        GameObject prefabs = new GameObject("Prefabs");
+        prefabs.SetActive(false);
+        GameObject row = new GameObject("UserItem");
+        row.transform.SetParent(prefabs.transform, false);
+        user.gridView.cellPrefab = row.AddComponent<UISelectUserItem>();
+        user.btn_change.text = "更换手机号";
+        user.btn_ok.text = "登录";
+
+        // Real name: the document types follow the blank first option (see CredentialType).
+        UIPanelCredentialVerifies credential = register.panel_credential;
+        credential.btn_submit.text = "提交";
+        credential.btn_ignore.text = "跳过";
+
+        register.panel_success.btn_start.text = "开始游戏";
     }
 
     static void Badge(UIRedPoint point, UnityEngine.UI.Button button)

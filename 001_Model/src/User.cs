@@ -22,8 +22,10 @@ namespace Model
     public enum CredentialType
     {
         /// <summary>
-        /// IDCard is 0, so an unset credentialType selects the ID card check.
+        /// None is 0: no document given (an unset credentialType, the blank first option of the
+        /// real-name form). The numbers are the form's option indexes, which are what it stores.
         /// </summary>
+        None,           // 未填写
         IDCard,         // 身份证
         GangAoPassport, // 港澳通行证
         TaiwanPassport, // 台湾通行证

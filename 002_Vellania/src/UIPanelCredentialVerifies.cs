@@ -104,7 +104,7 @@ public class UIPanelCredentialVerifies : UIPanel
                     return false;
                 }
 
-            case CredentialType.ChineseResidentIdentityCard:
+            case CredentialType.IDCard:
                 {
                     if (!RegexTool.CheckIDCardNumber(number))
                     {
@@ -114,7 +114,7 @@ public class UIPanelCredentialVerifies : UIPanel
                 }
                 break;
 
-            case CredentialType.HKMacaoPassport:
+            case CredentialType.GangAoPassport:
                 {
                     if (!RegexTool.CheckGangAoPassportNumber(number))
                     {

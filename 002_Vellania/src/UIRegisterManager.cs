@@ -121,8 +121,8 @@ public class UIRegisterManager : Scene
     {
         GameArchive.GetUser().nickname = nickname;
         HideAllPanel();
-        // An unregistered user without a verified phone must verify it; a registered one with a
-        // verified phone updates the profile directly.
+        // An unregistered user without a verified phone must verify it (with one, it logs in with
+        // it); a registered one with a verified phone updates the profile directly.
         if (GameArchive.GetUser().IsNotRegister())
         {
             if (!GameArchive.GetUser().phoneVerified)
@@ -130,6 +130,8 @@ public class UIRegisterManager : Scene
                 panel_phone.isOnlyPhoneVerifies = isOnlyPhoneVerifies;
                 panel_phone.SetActive(true);
             }
+            else
+                OnPhoneVerifiesNextStep(GameArchive.GetUser().phoneNumber);
         }
         else if (!GameArchive.GetUser().phoneVerified)
         {

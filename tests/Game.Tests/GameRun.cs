@@ -31,6 +31,7 @@ public sealed class GameRun : IDisposable
         ShareSDK.ResetStandIn();
         VellaniaBridge.ResetStandIn();
         JPushBridge.ResetStandIn();
+        com.unity3d.player.UnityPlayerActivity.ResetStandIn();
         GameArchive.Logout();
         GameArchive.ClearGuestId();
         GameData.Clear();
@@ -40,7 +41,7 @@ public sealed class GameRun : IDisposable
         EngineHost.Scenes.Clear();
         SceneTable.Register();
         // Scenes of other jobs that are not in the table yet: blank, so a move to them shows.
-        foreach (string name in new[] { "Register", "Learn", "Island", "Friend", "PKInfo" })
+        foreach (string name in new[] { "Learn", "Island", "Friend", "PKInfo" })
         {
             if (!EngineHost.Scenes.ContainsKey(name))
             {
@@ -75,18 +76,38 @@ public sealed class GameRun : IDisposable
     }
 
     /// <summary>
-    /// Taps the shown button with that label, a frame after the screen showed it; false when no
-    /// such button is on screen.
+    /// Taps the shown button (or else toggle) with that label, a frame after the screen showed it;
+    /// false when no such button is on screen.
     /// </summary>
     public bool Click(string label)
     {
         EngineHost.Step();
         Button button = UnityEngine.Object.FindObjectsOfType<Button>().FirstOrDefault(b => b.gameObject.activeInHierarchy && b.text == label);
-        if (button == null)
+        if (button != null)
+        {
+            button.onClick.Invoke();
+            return true;
+        }
+        Toggle toggle = UnityEngine.Object.FindObjectsOfType<Toggle>().FirstOrDefault(t => t.gameObject.activeInHierarchy && t.text == label);
+        if (toggle == null)
         {
             return false;
         }
-        button.onClick.Invoke();
+        toggle.isOn = !toggle.isOn;
+        return true;
+    }
+
+    /// <summary>
+    /// Types into the input field, a frame after the screen showed it; false when it is not shown.
+    /// </summary>
+    public bool Type(InputField field, string text)
+    {
+        EngineHost.Step();
+        if (!field.gameObject.activeInHierarchy)
+        {
+            return false;
+        }
+        field.text = text;
         return true;
     }
 

@@ -13,7 +13,7 @@ using Xunit;
 public class ModelTests
 {
     const string UserJson = @"{""id"":""u1"",""nickName"":""Tom"",""age"":7,""sex"":1,""roleType"":2,
-        ""phoneNumber"":""13800138000"",""credentialType"":0,""credentialNumber"":""11010519491231002X"",""openQQ"":""q1""}";
+        ""phoneNumber"":""13800138000"",""credentialType"":1,""credentialNumber"":""11010519491231002X"",""openQQ"":""q1""}";
 
     const string ChapterJson = @"{""id"":3,""name"":""Ch"",""description"":""<p>Sea &amp; sky</p>"",""islandID"":1,
         ""monsterID"":4,""cardCount"":2,""price"":5,""userFinishCardCount"":2,""isFinished"":false}";
