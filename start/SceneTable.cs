@@ -6,7 +6,7 @@ using UnityEngine.UI;
 /// The scene table: each scene's root objects and the scene data they need, as the scenes held
 /// them. The start program and the tests load scenes from it.
 /// </summary>
-public static class SceneTable
+public static partial class SceneTable
 {
     public static void Register()
     {
