@@ -14,6 +14,7 @@ public static partial class SceneTable
         EngineHost.Scenes["FirstInstall"] = FirstInstall;
         EngineHost.Scenes["StartMenu"] = StartMenu;
         EngineHost.Scenes["Register"] = RegisterScene;
+        EngineHost.Scenes["Learn"] = LearnScene;
     }
 
     static T Root<T>(string name) where T : Component

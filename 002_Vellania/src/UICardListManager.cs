@@ -243,7 +243,7 @@ public class UICardListManager : UIPanel
 
                 // Only the first locked card seen since SetChapter is kept, because current is
                 // reset only there.
-                if (island.id != IslandType.Novice && !uiCard.btn_card.interactable && current == null)
+                if (island.id != IslandType.Learn && !uiCard.btn_card.interactable && current == null)
                 {
                     current = uiCard;
                     currentNumber = current.baseCard.number;

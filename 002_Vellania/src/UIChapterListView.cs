@@ -34,9 +34,9 @@ public class UIChapterListView : UIGridView
         {
             rawimg_chapter.texture = item.chapter.cover;
         }
-        // Play buttons depend on isRead only for Island0. For other islands they keep their
+        // Play buttons depend on isRead only for the learn island. For other islands they keep their
         // current state.
-        if (item.chapter.islandId == IslandType.Island0)
+        if (item.chapter.islandId == IslandType.Learn)
         {
             btn_play.interactable = item.chapter.isRead;
             btn_play2.interactable = item.chapter.isRead;

@@ -20,7 +20,7 @@ public class UIIslandLearnManager : UIChapterListManager
                 OnClickChapterPlay(GameData.currentChapter);
         }
         // The page is reset after any restore, so a later visit opens in the default state.
-        LevelManager.page = LevelPage.Default;
+        LevelManager.page = LevelPage.None;
     }
 
     protected override void OnActionChapterList(Chapter[] chapters)

@@ -60,7 +60,7 @@ public class UIIslandLevelManager : UIChapterListManager
         page = LevelManager.page;
         if (LevelManager.page == LevelPage.ChapterReport)
         {
-            LevelManager.page = LevelPage.Default;
+            LevelManager.page = LevelPage.None;
             if (GameData.currentChapter != null && panel_chapterReport != null)
             {
                 panel_chapterReport.ShowReport(island.name, GameData.currentChapter.name, GameData.currentChapter.id);
@@ -68,7 +68,7 @@ public class UIIslandLevelManager : UIChapterListManager
         }
         else if (LevelManager.page == LevelPage.CardList)
         {
-            LevelManager.page = LevelPage.Default;
+            LevelManager.page = LevelPage.None;
             if (GameData.currentChapter != null)
                 OnClickChapterPlay(GameData.currentChapter);
         }
@@ -196,7 +196,7 @@ public class UIIslandLevelManager : UIChapterListManager
     {
         if (panel_2dAnima.activeSelf)
         {
-            PublicUIManager.instance.CallExit();
+            panel_2dAnima.Close();
         }
         else if (panel_store.activeSelf)
         {

@@ -33,7 +33,7 @@ public class UIPanelChapterInfo : UIView
             
             // Card-island chapters show read and finish counts; the rest show level and card
             // count.
-            if (_model.islandId == IslandType.Card)
+            if (_model.islandId == IslandType.Learn)
             {
                 if (txt_btnName != null)
                 {

@@ -94,9 +94,9 @@ public class UIPanelChapterList : GridView, ITableViewDelegate, ITableViewDataSo
             btn_left.onClick.AddListener(OnLeft);
             btn_right.onClick.AddListener(OnRight);
 
-            // The 极地转转行星 island starts with its first chapter selected, so the left button is
+            // The learn island starts with its first chapter selected, so the left button is
             // hidden until the selection moves.
-            if (island.id == IslandType.极地转转行星)
+            if (island.id == IslandType.Learn)
                 btn_left.Hide();
         }
 
@@ -176,9 +176,9 @@ public class UIPanelChapterList : GridView, ITableViewDelegate, ITableViewDataSo
                 rawimg_chapter.texture = currentChapter.cover;
             }
 
-            // Only on 极地转转行星 is play gated by isRead; on other islands the button state is left as
+            // Only on the learn island is play gated by isRead; on other islands the button state is left as
             // it was.
-            if (currentChapter.islandId == IslandType.极地转转行星)
+            if (currentChapter.islandId == IslandType.Learn)
             {
                 btn_play.interactable = currentChapter.isRead;
             }
@@ -261,20 +261,20 @@ public class UIPanelChapterList : GridView, ITableViewDelegate, ITableViewDataSo
     /// </summary>
     public void GoLeftIsland()
     {
-        // The islands form a ring: going left from 神秘岛屿 opens Learn, and going right from the same
+        // The islands form a ring: going left from the wood island opens Learn, and going right from the same
         // island opens Fire. GoRightIsland must stay the mirror of this mapping.
         switch (island.id)
         {
-            case IslandType.神秘岛屿:
+            case IslandType.Wood:
                 LevelManager.GotoLearn();
                 break;
-            case IslandType.森林世界森林世界:
+            case IslandType.Fire:
                 LevelManager.GotoWood();
                 break;
-            case IslandType.沙漠世界:
+            case IslandType.Ice:
                 LevelManager.GotoFire();
                 break;
-            case IslandType.极地转转行星:
+            case IslandType.Learn:
                 LevelManager.GotoIce();
                 break;
         }
@@ -305,16 +305,16 @@ public class UIPanelChapterList : GridView, ITableViewDelegate, ITableViewDataSo
     {
         switch (island.id)
         {
-            case IslandType.神秘岛屿:
+            case IslandType.Wood:
                 LevelManager.GotoFire();
                 break;
-            case IslandType.森林世界森林世界:
+            case IslandType.Fire:
                 LevelManager.GotoIce();
                 break;
-            case IslandType.沙漠世界:
+            case IslandType.Ice:
                 LevelManager.GotoLearn();
                 break;
-            case IslandType.极地转转行星:
+            case IslandType.Learn:
                 LevelManager.GotoWood();
                 break;
         }
@@ -324,9 +324,9 @@ public class UIPanelChapterList : GridView, ITableViewDelegate, ITableViewDataSo
     {
         if (btn_left != null)
         {
-            // Hides the left button only on 极地转转行星 with the first cell selected, and on 沙漠世界 with
+            // Hides the left button only on the learn island with the first cell selected, and on the ice island with
             // the last cell selected, so those two islands act as the ends of travel.
-            if (island.id == IslandType.极地转转行星 && lastSelect.id == 0)
+            if (island.id == IslandType.Learn && lastSelect.id == 0)
             {
                 btn_left.Hide();
             }
@@ -338,8 +338,8 @@ public class UIPanelChapterList : GridView, ITableViewDelegate, ITableViewDataSo
 
         if (btn_right != null)
         {
-            // With 5 chapters, the right button hides on 沙漠世界 when lastSelect.id is 4.
-            if (island.id == IslandType.沙漠世界 && lastSelect.id == (data.Count - 1))
+            // With 5 chapters, the right button hides on the ice island when lastSelect.id is 4.
+            if (island.id == IslandType.Ice && lastSelect.id == (data.Count - 1))
             {
                 btn_right.Hide();
             }

@@ -93,7 +93,7 @@ public class UIPanelShare : UIPanelBaseShare {
     }
     /// <summary> 教育平台  </summary>
     private void OnClickVELLANIA() {
-        sharePlatformType = PlatformType.IConeServer1;
+        sharePlatformType = PlatformType.Vellania;
         if (buttonGroupIsOutPanel)
         {
             if (onClickShareButton != null)
@@ -156,7 +156,7 @@ public class UIPanelShare : UIPanelBaseShare {
             case PlatformType.WeChatMoments:
                 Share_WeChatMoments();
                 break;
-            case PlatformType.IConeServer1:
+            case PlatformType.Vellania:
                 Share_Vellania();
                 break;
             case PlatformType.QQ:

@@ -15,5 +15,10 @@ namespace UnityEngine.UI
 		{
 			get { return toggleGroup; }
 		}
+
+		public void Hide()
+		{
+			SetActive(false);
+		}
 	}
 }
