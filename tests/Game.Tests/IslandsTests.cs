@@ -25,7 +25,8 @@ public class IslandsTests
     {
         using (var run = LearnIsland())
         {
-            Assert.Equal("1", run.server.RequestsTo("/Card/ChapterList").Last().Query["islandID"]);
+            // The menu asks for the other islands' lists, never for this one's.
+            Assert.Contains(run.server.RequestsTo("/Card/ChapterList"), r => r.Query["islandID"] == "1");
             var list = Object.FindObjectOfType<UIPanelChapterList>();
             Assert.Equal(new[] { 101, 102 }, list.data.Select(c => c.id));
             // Kept for the next visit.
@@ -87,6 +88,22 @@ public class IslandsTests
             Assert.Contains("认识数字", run.Screen);
             Assert.Equal("102", run.server.RequestsTo("/Card/EditCharterIsRead")[0].Form["chapterID"]);
             Assert.True(GameDB.GetChapterArray(IslandType.Learn).Single(c => c.id == 102).isRead);
+        }
+    }
+
+    [Fact]
+    public void EscapeStepsBackFromTheCardsToTheChaptersThenToTheMenu()
+    {
+        using (var run = LearnIsland())
+        {
+            Assert.True(run.Click("开始"));
+            Assert.True(run.RunUntil(() => run.Screen.Contains("找规律")));
+            Input.SetKeyDown(KeyCode.Escape);
+            Assert.True(run.RunUntil(() => !run.Screen.Contains("找规律")));
+            Assert.Equal("Learn", run.Scene);
+            Assert.Contains("学魔数 第一章", run.Screen);
+            Input.SetKeyDown(KeyCode.Escape);
+            Assert.True(run.RunUntilScene("StartMenu"));
         }
     }
 }
