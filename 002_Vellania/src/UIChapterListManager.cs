@@ -8,7 +8,8 @@ using Model;
 /// LevelManager went to (GameData.currentIsland). Its chapters show from the local database at
 /// once, then from the server; a chapter's play button opens its card list, its info button the
 /// chapter's description, which marks the chapter read (on the learn island, a chapter plays once
-/// it is read). Escape steps back from the card list, then leaves to the start menu.
+/// it is read). Escape steps back from the card list or the description, then leaves to the start
+/// menu.
 /// </summary>
 public class UIChapterListManager : MonoBehaviour
 {
@@ -50,7 +51,7 @@ public class UIChapterListManager : MonoBehaviour
         list.btn_info.onClick.AddListener(OnClickInfo);
         panel_chapter.panel_chapterInfo.btn_play.onClick.AddListener(OnClickInfoPlay);
 
-        PublicUIManager.instance.onClickEscape = OnClickEscape;
+        PublicUIManager.instance.onClickEscape += OnClickEscape;
 
         Chapter[] local = GameDB.GetChapterArray(island.id);
         if (local.Length > 0)
@@ -62,10 +63,7 @@ public class UIChapterListManager : MonoBehaviour
 
     protected virtual void OnDestroy()
     {
-        if (PublicUIManager.instance != null && PublicUIManager.instance.onClickEscape == (Action)OnClickEscape)
-        {
-            PublicUIManager.instance.onClickEscape = null;
-        }
+        PublicUIManager.instance.onClickEscape -= OnClickEscape;
         if (action_chapterList != null)
         {
             action_chapterList.RemoveAllAction();
@@ -199,7 +197,8 @@ public class UIChapterListManager : MonoBehaviour
         }
         else
         {
-            LevelManager.GotoStartMenu();
+            // The chapter panel's back: from a chapter's description to the list, else to the menu.
+            panel_chapter.btn_back.onClick.Invoke();
         }
     }
 }

@@ -1,4 +1,5 @@
-// Stand-in for the web view plugin's UIWebView (a native browser view over the game): only the members the game calls; the loaded HTML shows as text on the text screen while the view is visible.
+// Stand-in for the web view plugin's UIWebView (a native browser view over the game): only the members the game calls; the loaded HTML shows as text (tags left out) on the text screen while the view is visible.
+using System.Text.RegularExpressions;
 using UnityEngine;
 
 public partial class UIWebView : MonoBehaviour, IScreenText
@@ -10,7 +11,7 @@ public partial class UIWebView : MonoBehaviour, IScreenText
 
     public string ScreenText
     {
-        get { return visible ? html : null; }
+        get { return visible && html != null ? Regex.Replace(html, "<[^>]*>", string.Empty) : null; }
     }
 
     public void SetActive(bool active)
