@@ -14,6 +14,7 @@ public static partial class SceneTable
         EngineHost.Scenes["FirstInstall"] = FirstInstall;
         EngineHost.Scenes["StartMenu"] = StartMenu;
         EngineHost.Scenes["Register"] = RegisterScene;
+        EngineHost.Scenes["PlayerInfo"] = PlayerInfo;
     }
 
     static T Root<T>(string name) where T : Component
@@ -99,6 +100,7 @@ public static partial class SceneTable
         island.btn_wood.text = "木妖岛";
         island.btn_fire.text = "火妖岛";
         island.btn_ice.text = "冰妖岛";
+        island.btn_photo.text = "我的资料";
         Path(island.path_wood, new Vector3(-120, -260, 0), new Vector3(-60, -220, 0), new Vector3(0, -200, 0), new Vector3(60, -170, 0), new Vector3(100, -120, 0));
         Path(island.path_fire, new Vector3(-80, -100, 0), new Vector3(-30, -70, 0), new Vector3(20, -50, 0), new Vector3(60, -20, 0), new Vector3(90, 20, 0));
         Path(island.path_ice, new Vector3(-90, -80, 0), new Vector3(-40, -50, 0), new Vector3(0, -30, 0), new Vector3(40, 0, 0), new Vector3(80, 40, 0));

@@ -95,6 +95,14 @@ public static class LevelManager
         Load("PlayerInfo");
     }
 
+    /// <summary>
+    /// The profile scene opening the given page (BindAccount, Edit).
+    /// </summary>
+    public static void GotoUserInfo(LevelPage userInfoPage)
+    {
+        Load("PlayerInfo", new Intent(userInfoPage));
+    }
+
     public static void GotoLearn()
     {
         GameData.currentIsland = IslandType.Learn;

@@ -37,7 +37,7 @@ public class UIPanelAccountBind : UIPanelAccountBindBase
 
         if (user.IsBindQQ())
         {
-            btn_qq.text = user.vellaniaNickname;
+            btn_qq.text = user.qqNickname;
             btn_qq.interactable = false;
         }
         else
@@ -48,7 +48,7 @@ public class UIPanelAccountBind : UIPanelAccountBindBase
 
         if (user.IsBindWeChat())
         {
-            btn_wechat.text = user.vellaniaNickname;
+            btn_wechat.text = user.wechatNickname;
             btn_wechat.interactable = false;
         }
         else

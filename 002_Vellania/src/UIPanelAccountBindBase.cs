@@ -106,7 +106,7 @@ public abstract class UIPanelAccountBindBase : UIPanel
             PublicUIManager.instance.ShowLoading();
             // For Vellania a nonzero ret means the authorize result already carries the user info, so
             // the second fetch is skipped.
-            if (type == PlatformType.VELLANIA && System.Convert.ToBoolean(ret))
+            if (type == PlatformType.Vellania && System.Convert.ToBoolean(ret))
             {
                 OnGetUserInfoResultHandler(ret, state, type, hash);
             }
@@ -156,7 +156,7 @@ public abstract class UIPanelAccountBindBase : UIPanel
     void GetUserInfo(PlatformType type)
     {
         PublicUIManager.instance.ShowLoading();
-        if (type == PlatformType.VELLANIA)
+        if (type == PlatformType.Vellania)
         {
             ShareSDKManager.vellaniaApi.GetUserInfo(OnGetUserInfoResultHandler);
         }
@@ -191,14 +191,14 @@ public abstract class UIPanelAccountBindBase : UIPanel
                     break;
                 case PlatformType.WeChat:
                 case PlatformType.WeChatMoments:
-                case PlatformType.WeChatFavorites:
+                case PlatformType.WeChatFavorite:
                     bindUser = new VellaniaUser();
                     var weChatUser = JsonUtils.ParseWeChatUser(result);
                     user.openWeChat = bindUser.openId = weChatUser.openId;
                     user.wechatNickname = bindUser.nickname = weChatUser.nickname;
                     RequestAccountBind(bindUser.openId, bindUser.nickname, BindType.WeChat);
                     break;
-                case PlatformType.VELLANIA:
+                case PlatformType.Vellania:
                     bindUser = JsonUtils.ParseVellaniaUser(result);
                     user.openVELLANIA = bindUser.openId;
                     user.vellaniaNickname = bindUser.nickname;

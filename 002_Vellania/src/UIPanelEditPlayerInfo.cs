@@ -531,7 +531,7 @@ public class UIPanelEditPlayerInfo : UIPanelAccountBindBase
     private void UnbindVellania()
     {
         VellaniaApi.CancelAuthorize();
-        RequestAccountUnbind(user.openVELLANIA, BindType.quaredex);
+        RequestAccountUnbind(user.openVELLANIA, BindType.Vellania);
     }
 
     /// <summary>
@@ -589,7 +589,7 @@ public class UIPanelEditPlayerInfo : UIPanelAccountBindBase
         // to clear.
         switch (action_accountUnbind.type)
         {
-            case BindType.quaredex:
+            case BindType.Vellania:
                 user.openVELLANIA = string.Empty;
                 user.vellaniaNickname = string.Empty;
                 break;

@@ -138,9 +138,9 @@ public class UIPanelPlayerInfo : UIPanel {
         img_realNameFlag.enabled = user.IsCredentialVerified;
 
         // The VIP badge shows if any one of the three islands has been bought.
-        img_vip.enabled = GameArchive.GetIsland(IslandType.Tibet).isBuyed
-            || GameArchive.GetIsland(IslandType.Hawaii).isBuyed
-            || GameArchive.GetIsland(IslandType.Jeju).isBuyed;
+        img_vip.enabled = GameArchive.GetIsland(IslandType.Wood).isBuyed
+            || GameArchive.GetIsland(IslandType.Fire).isBuyed
+            || GameArchive.GetIsland(IslandType.Ice).isBuyed;
 
         SetPhoneNumberState();
     }
