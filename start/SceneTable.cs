@@ -14,6 +14,7 @@ public static partial class SceneTable
         EngineHost.Scenes["FirstInstall"] = FirstInstall;
         EngineHost.Scenes["StartMenu"] = StartMenu;
         EngineHost.Scenes["Register"] = RegisterScene;
+        EngineHost.Scenes["Message"] = MessageScene;
     }
 
     static T Root<T>(string name) where T : Component
@@ -83,6 +84,10 @@ public static partial class SceneTable
         menu.btn_homework.text = "作业";
         menu.btn_setting.text = "设置";
         menu.btn_feedback.text = "反馈";
+        // The feedback panel opens over the menu from its button.
+        menu.panel_feedback.btn_submit.text = "提交";
+        menu.panel_feedback.btn_close.text = "关闭";
+        menu.panel_feedback.gameObject.SetActive(false);
         // Each badge sits on its button.
         Badge(menu.red_message, menu.btn_message);
         Badge(menu.red_settings, menu.btn_setting);

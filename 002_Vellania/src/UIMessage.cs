@@ -57,7 +57,7 @@ public class UIMessage : UITableViewCell
         txt_time.text = model.time.ToString("yyyy-MM-dd");
         // giveCrystal messages have no buttons, so their case inside the switch below is never
         // reached; they keep the default appeal icon.
-        buttonGroup.SetActive(model.type != MessageType.giveCrystal);
+        buttonGroup.SetActive(model.type != MessageType.GiveCrystal);
         bool isImgIcon = true;
         Sprite icon = spr_appeal;
 
@@ -65,7 +65,7 @@ public class UIMessage : UITableViewCell
         {
             switch (model.type)
             {
-                case MessageType.friend:
+                case MessageType.Friend:
                     // otherStatus 1 is a pending request with accept and ignore; 2 shows a
                     // disabled confirmation. Any other value leaves the buttons as the recycled
                     // cell had them.
@@ -88,24 +88,24 @@ public class UIMessage : UITableViewCell
                     // icon.
                     isImgIcon = false;
                     break;
-                case MessageType.feedback:
+                case MessageType.Feedback:
                     btnName_ok.text = "查看";
                     btn_ok.interactable = true;
                     btn_ok.gameObject.SetActive(true);
                     btn_ignore.gameObject.SetActive(false);
                     icon = spr_feedback;
                     break;
-                case MessageType.appeal:
+                case MessageType.Appeal:
                     btnName_ok.text = "查看";
                     btn_ok.interactable = true;
                     btn_ok.gameObject.SetActive(true);
                     btn_ignore.gameObject.SetActive(false);
                     icon = spr_appeal;
                     break;
-                case MessageType.giveCrystal:
+                case MessageType.GiveCrystal:
                     icon = spr_giveCrystal;
                     break;
-                case MessageType.encourage:
+                case MessageType.Encourage:
                     btnName_ok.text = "去鼓励";
                     btn_ok.interactable = true;
                     btn_ok.gameObject.SetActive(true);

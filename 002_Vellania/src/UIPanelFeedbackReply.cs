@@ -97,7 +97,7 @@ public class UIPanelFeedbackReply : UIPanel
         txt_title_reply.text = string.Format("爱魔数于 {0} 回复：", replyTime.ToString("yyyy-MM-dd HH:mm"));
         txt_reply.text = reply;
 
-        if (messageType == MessageType.申诉)
+        if (messageType == MessageType.Appeal)
         {
             txt_title_message.text = string.Format("我在 {0} 申诉：", messageTime.ToString("yyyy-MM-dd HH:mm"));
         }
@@ -130,11 +130,11 @@ public class UIPanelFeedbackReply : UIPanel
         switch (messageType)
         {
             //根据消息类型发起制定的请求
-            case MessageType.反馈意见:
+            case MessageType.Feedback:
                 RequestFeedbackReply(id);
                 break;
 
-            case MessageType.申诉:
+            case MessageType.Appeal:
                 RequestAppealReply(id);
                 break;
         }

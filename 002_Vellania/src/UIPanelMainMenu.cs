@@ -12,6 +12,7 @@ public class UIPanelMainMenu : UIPanel
     public UIHealthCrystalManager healthCrystalManager;
     public Button btn_logo, btn_message, btn_setting, btn_homework, btn_learn, btn_level, btn_pk, btn_luck, btn_prize, btn_friend, btn_feedback, btn_news;
     public UIMarquee ui_marquee;
+    public UIPanelFeedback panel_feedback;
     public UIRedPoint red_message, red_settings, red_luck, red_prize, red_friend, red_news, red_pk, red_homework;
 
     private ActionHomeTips action_homeTips;
@@ -70,6 +71,7 @@ public class UIPanelMainMenu : UIPanel
         btn_news.onClick.AddListener(LevelManager.GotoNews);
         btn_luck.onClick.AddListener(LevelManager.GotoLottery);
         btn_homework.onClick.AddListener(LevelManager.GotoHomeWork);
+        btn_feedback.onClick.AddListener(panel_feedback.Show);
 
         btn_logo.onClick.AddListener(LevelManager.GotoFirstInstall);
         //显示红点
