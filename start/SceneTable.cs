@@ -15,6 +15,8 @@ public static partial class SceneTable
         EngineHost.Scenes["StartMenu"] = StartMenu;
         EngineHost.Scenes["Register"] = RegisterScene;
         EngineHost.Scenes["Learn"] = LearnScene;
+        EngineHost.Scenes["PlayerInfo"] = PlayerInfo;
+        EngineHost.Scenes["Message"] = MessageScene;
     }
 
     static T Root<T>(string name) where T : Component
@@ -84,6 +86,10 @@ public static partial class SceneTable
         menu.btn_homework.text = "作业";
         menu.btn_setting.text = "设置";
         menu.btn_feedback.text = "反馈";
+        // The feedback panel opens over the menu from its button.
+        menu.panel_feedback.btn_submit.text = "提交";
+        menu.panel_feedback.btn_close.text = "关闭";
+        menu.panel_feedback.gameObject.SetActive(false);
         // Each badge sits on its button.
         Badge(menu.red_message, menu.btn_message);
         Badge(menu.red_settings, menu.btn_setting);
@@ -100,6 +106,7 @@ public static partial class SceneTable
         island.btn_wood.text = "木妖岛";
         island.btn_fire.text = "火妖岛";
         island.btn_ice.text = "冰妖岛";
+        island.btn_photo.text = "我的资料";
         Path(island.path_wood, new Vector3(-120, -260, 0), new Vector3(-60, -220, 0), new Vector3(0, -200, 0), new Vector3(60, -170, 0), new Vector3(100, -120, 0));
         Path(island.path_fire, new Vector3(-80, -100, 0), new Vector3(-30, -70, 0), new Vector3(20, -50, 0), new Vector3(60, -20, 0), new Vector3(90, 20, 0));
         Path(island.path_ice, new Vector3(-90, -80, 0), new Vector3(-40, -50, 0), new Vector3(0, -30, 0), new Vector3(40, 0, 0), new Vector3(80, 40, 0));
