@@ -91,6 +91,32 @@ public static class SceneTable
         Badge(menu.red_pk, menu.btn_pk);
         Badge(menu.red_homework, menu.btn_homework);
 
+        // The settings panel (with its about page) and the check-in panel, hidden until opened.
+        UIPanelSettings settings = menu.panel_settings;
+        settings.btn_about.text = "关于";
+        settings.btn_checkUpdate.text = "检查更新";
+        settings.btn_cleanCache.text = "清除缓存";
+        settings.btn_close.text = "关闭";
+        settings.btn_logout.gameObject.SetActive(false);
+        settings.tog_music.text = "音乐";
+        settings.tog_sound.text = "音效";
+        settings.tog_autoDownload.text = "WiFi下自动下载";
+        settings.panel_about.btn_close.text = "返回";
+        settings.panel_about.gameObject.AddComponent<About>().btn_check.text = "检查新版本";
+        settings.panel_about.gameObject.SetActive(false);
+        settings.gameObject.SetActive(false);
+        UIPanelDaily daily = menu.panel_daily;
+        daily.btn_close.text = "关闭";
+        daily.items = new UIDaily[7];
+        for (int i = 0; i < daily.items.Length; i++)
+        {
+            daily.items[i] = new GameObject("Day" + (i + 1)).AddComponent<UIDaily>();
+            daily.items[i].transform.SetParent(daily.transform, false);
+            daily.items[i].btn_checkIn.text = "签到";
+            daily.items[i].txt_sign.text = "已签到";
+        }
+        daily.gameObject.SetActive(false);
+
         // The island map: three islands, each with the path its chapter flags follow (world
         // positions, from the island's shore up to its top).
         UIIslandManager island = menu.panel_island;

@@ -63,7 +63,7 @@ public class About:MonoBehaviour
               new UnityEngine.Events.UnityAction(ForceUpgrade), null,
               "更新", "取消");
         }
-        else if (serverVersion.IsUpdate())
+        else if (serverVersion.IsUpdate() && serverVersion.version != GameData.ignoreVersion)
         {
             PublicUIManager.instance.alert.SetMessageTextAlignment(TextAnchor.MiddleLeft);
             PublicUIManager.instance.ShowAlert(serverVersion.title, serverVersion.description, true, true,

@@ -13,9 +13,12 @@ public class UIPanelMainMenu : UIPanel
     public Button btn_logo, btn_message, btn_setting, btn_homework, btn_learn, btn_level, btn_pk, btn_luck, btn_prize, btn_friend, btn_feedback, btn_news;
     public UIMarquee ui_marquee;
     public UIRedPoint red_message, red_settings, red_luck, red_prize, red_friend, red_news, red_pk, red_homework;
+    public UIPanelSettings panel_settings;
+    public UIPanelDaily panel_daily;
 
     private ActionHomeTips action_homeTips;
     private ActionChapterList action_chapterList;
+    private ActionCheckInList action_checkInList;
     protected override void OnEnable()
     {
         base.OnEnable();
@@ -72,6 +75,10 @@ public class UIPanelMainMenu : UIPanel
         btn_homework.onClick.AddListener(LevelManager.GotoHomeWork);
 
         btn_logo.onClick.AddListener(LevelManager.GotoFirstInstall);
+        btn_setting.onClick.AddListener(panel_settings.Show);
+        // A check-in's prize raises the menu's badges; the check-in panel opens until today is checked in.
+        panel_daily.onCheckedPrize = OnCheckedPrize;
+        RequestCheckInList();
         //显示红点
         ShowReadPoint(GameData.unreadCount);
     }
@@ -156,6 +163,28 @@ public class UIPanelMainMenu : UIPanel
         ShowReadPoint(GameData.unreadCount);
     }
 
+
+    private void RequestCheckInList()
+    {
+        if (action_checkInList == null)
+        {
+            action_checkInList = new ActionCheckInList();
+            action_checkInList.onError = PublicUIManager.instance.OnActionError;
+            action_checkInList.onNotLogin = PublicUIManager.instance.OnNotLogin;
+            action_checkInList.onForceUpgrade = PublicUIManager.instance.OnForceUpgrade;
+            action_checkInList.onReceive = OnActionCheckInList;
+        }
+        action_checkInList.Run();
+    }
+
+    private void OnActionCheckInList(DailyReward[] rewards, int days, bool isCheckIn)
+    {
+        if (!isCheckIn)
+        {
+            panel_daily.SetDailyAwards(rewards, days);
+            panel_daily.Show();
+        }
+    }
 
     private void RequestChapterList(IslandType islandId)
     {
@@ -255,6 +284,10 @@ public class UIPanelMainMenu : UIPanel
         if (action_chapterList != null)
         {
             action_chapterList.RemoveAllAction();
+        }
+        if (action_checkInList != null)
+        {
+            action_checkInList.RemoveAllAction();
         }
     }
 }

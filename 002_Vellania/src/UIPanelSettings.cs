@@ -21,6 +21,7 @@ public class UIPanelSettings : UIPanel
     public UIRedPoint red_version;
     public Button btn_checkUpdate;
     public Button btn_logout;
+    public Toggle tog_music, tog_sound, tog_autoDownload;
     bool isChangeOtherSetting;
     VersionInfo serverVersion;
     ActionVersion action_version;
@@ -44,6 +45,13 @@ public class UIPanelSettings : UIPanel
             slider_music.value = AudioManager.GetBGMVolume();
             slider_music.onValueChanged.AddListener(OnMusicVolumeChanged);
         }
+        // The switches show the current settings, then report the player's changes.
+        tog_music.isOn = !AudioManager.musicMute;
+        tog_music.onValueChanged.AddListener(OnMusicMuteChanged);
+        tog_sound.isOn = !AudioManager.soundMute;
+        tog_sound.onValueChanged.AddListener(OnSoundMuteChanged);
+        tog_autoDownload.isOn = GameArchive.IsWifiAutoDownload();
+        tog_autoDownload.onValueChanged.AddListener(OnAutoDownloadChanged);
         if (ipt_healthGameTime != null)
         {
             // A pending limit greater than zero is applied only when CheckHealthTime(false) is
@@ -145,6 +153,7 @@ public class UIPanelSettings : UIPanel
                 // This is stored in seconds, so the value in minutes is multiplied by 60.
                 GameArchive.SetHealthGameTime(newValue * 60);
                 GameArchive.InitRestTime();
+                isChangeOtherSetting = true;
             }
         }
         else
@@ -261,7 +270,7 @@ public class UIPanelSettings : UIPanel
             PublicUIManager.instance.alert.SetMessageTextAlignment(TextAnchor.MiddleLeft);
             PublicUIManager.instance.ShowAlert(serverVersion.title, serverVersion.description, true, false, ForceUpgrade, null, "更新", "取消");
         }
-        else if (serverVersion.IsUpdate())
+        else if (serverVersion.IsUpdate() && serverVersion.version != GameData.ignoreVersion)
         {
             PublicUIManager.instance.alert.SetMessageTextAlignment(TextAnchor.MiddleLeft);
             PublicUIManager.instance.ShowAlert(serverVersion.title, serverVersion.description, true, true, UpdateVersion, IgnoreUpdateVersion, "更新", "取消");
