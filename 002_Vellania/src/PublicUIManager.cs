@@ -50,6 +50,29 @@ public class PublicUIManager : MonoBehaviour
         {
             onClickEscape();
         }
+        // The play-time limit: play time counts until it passes the limit (the rest alert then
+        // sends the player to the start menu), rest time from then on until the rest is over.
+        if (GameData.isRestTime)
+        {
+            GameData.currentRestTime += Time.unscaledDeltaTime;
+            if (GameData.currentRestTime > GameData.restTime)
+            {
+                GameArchive.InitRestTime();
+            }
+        }
+        else
+        {
+            GameData.currentPlayTime += Time.unscaledDeltaTime;
+            GameArchive.CheckHealthTime(true);
+        }
+    }
+
+    /// <summary>
+    /// The play and rest times are kept for the next start (time away counts as rest).
+    /// </summary>
+    void OnApplicationQuit()
+    {
+        GameArchive.SaveHealthGameData();
     }
 
     /// <summary>

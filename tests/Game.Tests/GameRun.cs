@@ -36,6 +36,8 @@ public sealed class GameRun : IDisposable
         GameData.Clear();
         // The home tips of an earlier run are not this run's.
         GameData.unreadCount = null;
+        // Nor are its play-time limit and play time.
+        GameArchive.LoadHealthGameData(true);
         GameData.vellaniaAction = Vellania.VellaniaAction.None;
         EngineHost.Scenes.Clear();
         SceneTable.Register();
