@@ -103,6 +103,12 @@ public static class SceneTable
         settings.tog_autoDownload.text = "WiFi下自动下载";
         settings.panel_about.btn_close.text = "返回";
         settings.panel_about.gameObject.AddComponent<About>().btn_check.text = "检查新版本";
+        // Five quick taps on the about page's version open the diagnostics log.
+        UILogItem logItem = settings.panel_about.txt_version.gameObject.AddComponent<UILogItem>();
+        logItem.panel_log = Root<UIPanelLog>("Log");
+        logItem.panel_log.transform.SetParent(settings.panel_about.transform, false);
+        logItem.panel_log.btn_close.text = "关闭日志";
+        logItem.panel_log.gameObject.SetActive(false);
         settings.panel_about.gameObject.SetActive(false);
         settings.gameObject.SetActive(false);
         UIPanelDaily daily = menu.panel_daily;
