@@ -10,7 +10,7 @@ using UnityEngine.UI;
 /// Start.exe [--seconds N] [--click LABEL@T]... [--key Escape@T]... [--qq NICKNAME]
 /// Starts the game server stand-in (unless GAME_SERVER_URL is set), loads Logo and runs the frame
 /// loop until Application.Quit or N simulated seconds (default 20), printing the log and, at the end,
-/// the text screen. --click taps the shown button (or tab) with that label at simulated second T; --qq signs
+/// the text screen. --click taps the shown button (or toggle) with that label at simulated second T; --qq signs
 /// the QQ app in with that nickname.
 /// </summary>
 public static class Program
@@ -123,13 +123,12 @@ public static class Program
     }
 
     /// <summary>
-    /// Taps the shown button with that label, as the player does.
+    /// Taps the shown button (or else toggle) with that label, as the player does.
     /// </summary>
     public static void Click(string label)
     {
         Button button = UnityEngine.Object.FindObjectsOfType<Button>().FirstOrDefault(b => b.gameObject.activeInHierarchy && b.text == label);
-        // A tab is a toggle: tapping it turns it on.
-        Toggle toggle = UnityEngine.Object.FindObjectsOfType<Toggle>().FirstOrDefault(t => t.gameObject.activeInHierarchy && t.text == label);
+        Toggle toggle = button != null ? null : UnityEngine.Object.FindObjectsOfType<Toggle>().FirstOrDefault(t => t.gameObject.activeInHierarchy && t.text == label);
         Console.WriteLine("> click " + label + (button == null && toggle == null ? " (not on screen)" : ""));
         if (button != null)
         {
@@ -137,7 +136,7 @@ public static class Program
         }
         else if (toggle != null)
         {
-            toggle.isOn = true;
+            toggle.isOn = !toggle.isOn;
         }
     }
 }

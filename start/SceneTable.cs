@@ -6,14 +6,18 @@ using UnityEngine.UI;
 /// The scene table: each scene's root objects and the scene data they need, as the scenes held
 /// them. The start program and the tests load scenes from it.
 /// </summary>
-public static class SceneTable
+public static partial class SceneTable
 {
     public static void Register()
     {
         EngineHost.Scenes["Logo"] = Logo;
         EngineHost.Scenes["FirstInstall"] = FirstInstall;
         EngineHost.Scenes["StartMenu"] = StartMenu;
-        EngineHost.Scenes["Friend"] = Friend;
+        EngineHost.Scenes["Register"] = RegisterScene;
+        EngineHost.Scenes["Learn"] = LearnScene;
+        EngineHost.Scenes["PlayerInfo"] = PlayerInfo;
+        EngineHost.Scenes["Message"] = MessageScene;
+        EngineHost.Scenes["Friend"] = FriendScene;
     }
 
     static T Root<T>(string name) where T : Component
@@ -83,6 +87,10 @@ public static class SceneTable
         menu.btn_homework.text = "作业";
         menu.btn_setting.text = "设置";
         menu.btn_feedback.text = "反馈";
+        // The feedback panel opens over the menu from its button.
+        menu.panel_feedback.btn_submit.text = "提交";
+        menu.panel_feedback.btn_close.text = "关闭";
+        menu.panel_feedback.gameObject.SetActive(false);
         // Each badge sits on its button.
         Badge(menu.red_message, menu.btn_message);
         Badge(menu.red_settings, menu.btn_setting);
@@ -93,99 +101,110 @@ public static class SceneTable
         Badge(menu.red_pk, menu.btn_pk);
         Badge(menu.red_homework, menu.btn_homework);
 
+        // The settings panel (with its about page) and the check-in panel, hidden until opened.
+        UIPanelSettings settings = menu.panel_settings;
+        settings.btn_about.text = "关于";
+        settings.btn_checkUpdate.text = "检查更新";
+        settings.btn_cleanCache.text = "清除缓存";
+        settings.btn_close.text = "关闭";
+        settings.btn_logout.gameObject.SetActive(false);
+        settings.tog_music.text = "音乐";
+        settings.tog_sound.text = "音效";
+        settings.tog_autoDownload.text = "WiFi下自动下载";
+        settings.panel_about.btn_close.text = "返回";
+        settings.panel_about.gameObject.AddComponent<About>().btn_check.text = "检查新版本";
+        // Five quick taps on the about page's version open the diagnostics log.
+        UILogItem logItem = settings.panel_about.txt_version.gameObject.AddComponent<UILogItem>();
+        logItem.panel_log = Root<UIPanelLog>("Log");
+        logItem.panel_log.transform.SetParent(settings.panel_about.transform, false);
+        logItem.panel_log.btn_close.text = "关闭日志";
+        logItem.panel_log.gameObject.SetActive(false);
+        settings.panel_about.gameObject.SetActive(false);
+        settings.gameObject.SetActive(false);
+        UIPanelDaily daily = menu.panel_daily;
+        daily.btn_close.text = "关闭";
+        daily.items = new UIDaily[7];
+        for (int i = 0; i < daily.items.Length; i++)
+        {
+            daily.items[i] = new GameObject("Day" + (i + 1)).AddComponent<UIDaily>();
+            daily.items[i].transform.SetParent(daily.transform, false);
+            daily.items[i].btn_checkIn.text = "签到";
+            daily.items[i].txt_sign.text = "已签到";
+        }
+        daily.gameObject.SetActive(false);
+
         // The island map: three islands, each with the path its chapter flags follow (world
         // positions, from the island's shore up to its top).
         UIIslandManager island = menu.panel_island;
         island.btn_wood.text = "木妖岛";
         island.btn_fire.text = "火妖岛";
         island.btn_ice.text = "冰妖岛";
+        island.btn_photo.text = "我的资料";
         Path(island.path_wood, new Vector3(-120, -260, 0), new Vector3(-60, -220, 0), new Vector3(0, -200, 0), new Vector3(60, -170, 0), new Vector3(100, -120, 0));
         Path(island.path_fire, new Vector3(-80, -100, 0), new Vector3(-30, -70, 0), new Vector3(20, -50, 0), new Vector3(60, -20, 0), new Vector3(90, 20, 0));
         Path(island.path_ice, new Vector3(-90, -80, 0), new Vector3(-40, -50, 0), new Vector3(0, -30, 0), new Vector3(40, 0, 0), new Vector3(80, 40, 0));
         root.SetActive(GameArchive.IsLogin());
     }
 
-    static void Friend()
+    static void RegisterScene()
     {
-        // The scene data is set before the screen wakes: every panel hidden until its tab is on.
-        GameObject root = new GameObject("Friend");
-        root.SetActive(false);
-        UIFriendManager friend = root.AddComponent<UIFriendManager>();
-        // The cell prefabs, kept out of the shown scene.
+        // The sign-up scene: one panel per step; the manager shows the one its intent asks for.
+        UIRegisterManager register = Root<UIRegisterManager>("Register");
+
+        // Sex: boy and girl in one group, the girl chosen as the scene opens.
+        UIPanelSelectSex sex = register.panel_sex;
+        ToggleGroup sexGroup = sex.gameObject.AddComponent<ToggleGroup>();
+        sex.tog_boy.text = "男孩";
+        sex.tog_girl.text = "女孩";
+        sex.tog_girl.isOn = true;
+        sex.tog_boy.group = sexGroup;
+        sex.tog_girl.group = sexGroup;
+        sex.btn_next.text = "下一步";
+
+        // Age: a toggle for each age from 3 to 12 (its id is the age), none chosen yet.
+        UIPanelSelectAge age = register.panel_age;
+        for (int years = 3; years <= 12; years++)
+        {
+            GameObject item = new GameObject("Age" + years);
+            item.transform.SetParent(age.toggleGroup.transform, false);
+            Toggle toggle = item.AddComponent<Toggle>();
+            toggle.id = years;
+            toggle.text = years + "岁";
+            toggle.group = age.toggleGroup;
+        }
+        age.btn_next.text = "下一步";
+
+        // Nickname and photo: the photo plugin answers the object by its name.
+        UIPanelCreateNickname name = register.panel_name;
+        name.takePhoto.gameObject.name = com.unity3d.player.UnityPlayerActivity.CallbackObject;
+        name.takePhoto.btn_openPhoto.text = "相册";
+        name.takePhoto.btn_openCamera.text = "拍照";
+        name.btn_next.text = "下一步";
+
+        // Phone: the code button's label is the text the panel counts down in.
+        UIPanelPhoneVerifies phone = register.panel_phone;
+        phone.txt_captchaBtnName.transform.SetParent(phone.btn_captcha.transform, false);
+        phone.btn_submit.text = "提交";
+        phone.btn_ignore.text = "跳过";
+
+        // Linked accounts: a list of rows, one account each.
+        UIPanelSelectUser user = register.panel_user;
+        ((RectTransform)user.gridView.scroll.transform).sizeDelta = new Vector2(600, 400);
+        user.gridView.cellSize = new Vector2(600, 100);
         GameObject prefabs = new GameObject("Prefabs");
         prefabs.SetActive(false);
-        prefabs.transform.SetParent(root.transform, false);
+        GameObject row = new GameObject("UserItem");
+        row.transform.SetParent(prefabs.transform, false);
+        user.gridView.cellPrefab = row.AddComponent<UISelectUserItem>();
+        user.btn_change.text = "更换手机号";
+        user.btn_ok.text = "登录";
 
-        friend.btn_back.text = "返回";
-        Tabs(root, friend.tog_ranking, "排行榜", friend.tog_friend, "好友", friend.tog_invite, "邀请好友");
-        friend.tog_myFriend.transform.SetParent(friend.group_friend.transform, false);
-        friend.tog_addFriend.transform.SetParent(friend.group_friend.transform, false);
-        Tabs(friend.group_friend, friend.tog_myFriend, "我的好友", friend.tog_addFriend, "添加好友");
-        friend.group_friend.SetActive(false);
+        // Real name: the document types follow the blank first option (see CredentialType).
+        UIPanelCredentialVerifies credential = register.panel_credential;
+        credential.btn_submit.text = "提交";
+        credential.btn_ignore.text = "跳过";
 
-        UIPanelMyFriend myFriend = friend.panel_myFriend;
-        myFriend.btn_seach.text = "搜索";
-        Table(myFriend, myFriend.pullToRefresh, Cell<UIMyFriendItem>(prefabs));
-
-        UIPanelAddFriend addFriend = friend.panel_addFriend;
-        addFriend.btn_seach.text = "查找";
-        UIAddFriend add = Cell<UIAddFriend>(prefabs);
-        add.btn_add.text = "加好友";
-        Table(addFriend, addFriend.pullToRefresh, add);
-
-        UIPanelShowFriend show = friend.panel_friendShow;
-        show.btn_add.text = "加为好友";
-        show.btn_close.text = "关闭";
-
-        UIPanelInvite invite = friend.panel_invite;
-        invite.btn_weixin.text = "微信";
-        invite.btn_qq.text = "QQ";
-        invite.txt_share.text = "我在岛上学数学、闯关卡，快来和我一起玩吧！";
-
-        UIRankingManager ranking = friend.panel_ranking;
-        Tabs(ranking.gameObject, ranking.tog_point, "积分榜", ranking.tog_animal, "解救动物榜");
-        ranking.pointRanking.rankingType = UIRankingItem.RankingType.Point;
-        ranking.animalRanking.rankingType = UIRankingItem.RankingType.Animal;
-        foreach (UIPanelRanking table in new[] { ranking.pointRanking, ranking.animalRanking })
-        {
-            UIRankingItem item = Cell<UIRankingItem>(prefabs);
-            item.btn_gift.text = "鼓励TA";
-            Table(table, table.scrollRect, item);
-            table.gameObject.SetActive(false);
-        }
-
-        foreach (UIPanel panel in new UIPanel[] { myFriend, addFriend, show, invite, ranking })
-        {
-            panel.gameObject.SetActive(false);
-        }
-        root.SetActive(true);
-    }
-
-    /// <summary>Toggles of one tab bar, in one group, each with its label.</summary>
-    static void Tabs(GameObject bar, params object[] tabs)
-    {
-        ToggleGroup group = bar.AddComponent<ToggleGroup>();
-        for (int i = 0; i < tabs.Length; i += 2)
-        {
-            ((Toggle)tabs[i]).group = group;
-            ((Toggle)tabs[i]).text = (string)tabs[i + 1];
-        }
-    }
-
-    static T Cell<T>(GameObject prefabs) where T : Component
-    {
-        GameObject cell = new GameObject(typeof(T).Name);
-        cell.transform.SetParent(prefabs.transform, false);
-        return cell.AddComponent<T>();
-    }
-
-    /// <summary>A table scrolled by its list's scroll view, five rows high.</summary>
-    static void Table(UITableView table, ScrollRect scroll, BaseTableViewCell cell)
-    {
-        table.gridView.scroll = scroll;
-        ((RectTransform)scroll.transform).sizeDelta = new Vector2(600, 500);
-        table.gridView.cellSize = new Vector2(600, 100);
-        table.gridView.cellPrefab = cell;
+        register.panel_success.btn_start.text = "开始游戏";
     }
 
     static void Badge(UIRedPoint point, UnityEngine.UI.Button button)

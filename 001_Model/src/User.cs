@@ -22,6 +22,10 @@ namespace Model
     public enum CredentialType
     {
         /// <summary>
+        /// No document chosen (the real-name form's blank first option).
+        /// </summary>
+        None = -1,      // 未填写
+        /// <summary>
         /// IDCard is 0, so an unset credentialType selects the ID card check.
         /// </summary>
         IDCard,         // 身份证

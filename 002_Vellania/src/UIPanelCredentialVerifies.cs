@@ -40,9 +40,8 @@ public class UIPanelCredentialVerifies : UIPanel
             User user = GameArchive.GetUser();
 
             user.realName = inp_name.text;
-            // Dropdown index maps straight onto CredentialType, so option order must match the
-            // enum order.
-            user.credentialType = (CredentialType)drop_type.value;
+            // Option 0 is the blank choice; the options after it follow the CredentialType order.
+            user.credentialType = (CredentialType)(drop_type.value - 1);
             user.credentialNumber = inp_number.text;
 
             if (requestUpdateUser != null)
@@ -92,7 +91,7 @@ public class UIPanelCredentialVerifies : UIPanel
             return false;
         }
 
-        CredentialType type = (CredentialType)drop_type.value;
+        CredentialType type = (CredentialType)(drop_type.value - 1);
         string number = inp_number.text;
         // Each document type has its own number format check; a type without a case here is
         // accepted as is.
@@ -104,7 +103,7 @@ public class UIPanelCredentialVerifies : UIPanel
                     return false;
                 }
 
-            case CredentialType.ChineseResidentIdentityCard:
+            case CredentialType.IDCard:
                 {
                     if (!RegexTool.CheckIDCardNumber(number))
                     {
@@ -114,7 +113,7 @@ public class UIPanelCredentialVerifies : UIPanel
                 }
                 break;
 
-            case CredentialType.HKMacaoPassport:
+            case CredentialType.GangAoPassport:
                 {
                     if (!RegexTool.CheckGangAoPassportNumber(number))
                     {
