@@ -82,6 +82,50 @@ public static partial class SceneTable
         Object.DestroyImmediate(controller.reportView.gameObject);
         controller.reportView = Root<UIChapterReportView>("ReportView");
         controller.reportView.transform.SetParent(report.rootView.transform, false);
+        UIChapterReportView reportView = controller.reportView;
+        reportView.btn_close.text = "关闭";
+        GameObject prefabs = new GameObject("Prefabs");
+        prefabs.SetActive(false);
+        prefabs.transform.SetParent(root.transform, false);
+
+        // The key records: a column of rows, each a name and its bar.
+        GridView records = reportView.gridView;
+        ((RectTransform)records.scroll.transform).sizeDelta = new Vector2(600, 400);
+        records.scroll.horizontal = false;
+        records.cellSize = new Vector2(600, 50);
+        records.cellPrefab = new GameObject("KeyRecord").AddComponent<UIChapterKeyRecordItem>();
+        records.cellPrefab.transform.SetParent(prefabs.transform, false);
+
+        // Their scale under the bars: a row of marks across the bars' width.
+        UIChapterReportScaleView scale = reportView.scaleView;
+        ((RectTransform)scale.scroll.transform).sizeDelta = new Vector2(600, 40);
+        scale.rectTransform.sizeDelta = new Vector2(600, 40);
+        scale.cellSize = new Vector2(60, 40);
+        scale.cellPrefab = new GameObject("Scale").AddComponent<UIScaleItem>();
+        scale.cellPrefab.transform.SetParent(prefabs.transform, false);
+
+        // The share panel: its platform buttons stand outside the message panel, which the capture
+        // opens (the message, the screenshot and the share button); a share earns a reward.
+        UIPanelShare share = report.panel_share;
+        share.buttonGroupIsOutPanel = true;
+        share.hasShareAward = true;
+        share.btn_wechatMoments.text = "朋友圈";
+        share.btn_wechat.text = "微信";
+        share.btn_VELLANIA.text = "教育平台";
+        share.btn_QQ.text = "QQ";
+        share.btn_QZone.text = "QQ空间";
+        foreach (Button button in new[] { share.btn_wechatMoments, share.btn_wechat, share.btn_VELLANIA, share.btn_QQ, share.btn_QZone })
+        {
+            button.transform.SetParent(share.buttonGroup.transform, false);
+        }
+        share.btn_share.text = "分享";
+        share.btn_close.text = "返回";
+        foreach (Component part in new Component[] { share.btn_share, share.btn_close, share.ipt_message, share.rimg_image, share.txt_charCount })
+        {
+            part.transform.SetParent(share.panel_share.transform, false);
+        }
+        share.panel_share.SetActive(false);
+
         report.rootView.gameObject.SetActive(false);
         report.panel_share.gameObject.SetActive(false);
         root.SetActive(true);

@@ -24,6 +24,15 @@ public class UIChapterReportManager : ViewController
         get { return rootView; }
     }
 
+    protected override void Start()
+    {
+        base.Start();
+        panel_share.onClickShareButton = OnClickShare;
+        panel_share.onCaptured = OnCaptured;
+        panel_share.onBeforeShare = UploadChapterKeyReport;
+        panel_share.onHide = OnSharePanelClose;
+    }
+
     protected override void OnEnable()
     {
         base.OnEnable();

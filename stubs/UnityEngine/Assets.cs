@@ -79,9 +79,9 @@ namespace UnityEngine
         public void Apply() { }
         public void Apply(bool updateMipmaps) { }
         public void Compress(bool highQuality) { }
-        /// <summary>No renderer: the texture keeps blank pixels.</summary>
-        public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps) { }
-        public void ReadPixels(Rect source, int destX, int destY) { }
+        /// <summary>No renderer: the texture keeps blank pixels; its encoded bytes are the text screen read.</summary>
+        public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps) { m_Data = System.Text.Encoding.UTF8.GetBytes(EngineHost.ScreenText()); }
+        public void ReadPixels(Rect source, int destX, int destY) { ReadPixels(source, destX, destY, false); }
     }
 
     public partial class Sprite : Object
