@@ -192,7 +192,7 @@ public class MessageTests
             Assert.True(run.Click("去鼓励"));
             Assert.True(run.RunUntilScene("Friend"));
             Assert.Equal(LevelPage.Ranking, LevelManager.page);
-            // The blank Friend scene does not read it: later runs start without it.
+            // Checked before the Friend scene's Start reads it; later runs start without it.
             LevelManager.page = LevelPage.None;
         }
     }
