@@ -14,6 +14,8 @@ public static partial class SceneTable
         EngineHost.Scenes["FirstInstall"] = FirstInstall;
         EngineHost.Scenes["StartMenu"] = StartMenu;
         EngineHost.Scenes["Register"] = RegisterScene;
+        EngineHost.Scenes["Loading"] = Loading;
+        EngineHost.Scenes["CardGame"] = CardGame;
     }
 
     static T Root<T>(string name) where T : Component

@@ -8,10 +8,20 @@ namespace Model
     public enum AnswerType
     {
         /// <summary>
-        /// Starts at 1, like the other enums in this model.
+        /// No answer type (no lineType sent); line guidance is skipped.
+        /// </summary>
+        Null = 0,
+        /// <summary>
+        /// Starts at 1, like the other enums in this model. Order and Random pair one to one.
         /// </summary>
         Order = 1, //有序
-        Random //无序
+        Random, //无序
+        SINGLE, //连线: one line per answer end
+        MULTI, //连线: lines may share ends, no pair twice
+        PATH, //连线: one path through the answers
+        Many, //拖拽: pieces are copies; a subject holds several, no id twice
+        MultiselectManyToMany, //拖拽: pieces are copies
+        MultiselectOneToMany //拖拽: a piece sits on only one subject
     }
 
     /// <summary>

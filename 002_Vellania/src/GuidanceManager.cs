@@ -61,7 +61,7 @@ public class GuidanceManager : MonoBehaviour {
 	//是否需要执行组件
 	public bool IsUseGuidance()
 	{
-		return GameData.currentIsland == Model.IslandType.Novice;
+		return GameData.currentIsland == Model.IslandType.Learn;
 	}
 
 	//依次指导每个正确答案

@@ -125,6 +125,51 @@ public static class LevelManager
         Load("Loading");
     }
 
+    /// <summary>
+    /// The card-play scene, for GameData.loadedCard (the Loading scene goes on to it).
+    /// </summary>
+    public static void GotoCardGame()
+    {
+        Load("CardGame");
+    }
+
+    /// <summary>
+    /// From a card back to where it was chosen: the island's chapter cards (page CardList), the
+    /// homework, the duels or the partner New Year page.
+    /// </summary>
+    public static void BackToCardList()
+    {
+        switch (GameData.currentIsland)
+        {
+            case IslandType.HOMEWORK:
+                page = LevelPage.Homework;
+                GotoHomeWork();
+                break;
+            case IslandType.APK:
+                GotoPKInfo();
+                break;
+            case IslandType.NewYear:
+                BackToNewYearEvent();
+                break;
+            case IslandType.Learn:
+                page = LevelPage.CardList;
+                GotoLearn();
+                break;
+            case IslandType.Fire:
+                page = LevelPage.CardList;
+                GotoFire();
+                break;
+            case IslandType.Ice:
+                page = LevelPage.CardList;
+                GotoIce();
+                break;
+            default:
+                page = LevelPage.CardList;
+                GotoWood();
+                break;
+        }
+    }
+
     public static void GotoLoading2017NewYear()
     {
         Load("Loading2017NewYear");

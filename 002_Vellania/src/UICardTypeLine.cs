@@ -167,7 +167,7 @@ public class UICardTypeLine : UICardTypeBase
     /// </summary>
     public override void OnPointerDown(PointerEventData eventData)
     {
-        if (eventData.button != PointerEventData.InputButton.Left || card.state != CardGameState.Normal)
+        if (eventData.button != PointerEventData.InputButton.Left || card.state != CardGameState.Play)
         {
             return;
         }
@@ -225,7 +225,7 @@ public class UICardTypeLine : UICardTypeBase
 
     public override void OnBeginDrag(PointerEventData eventData)
     {
-        if (eventData.button != PointerEventData.InputButton.Left || card.state != CardGameState.Normal || card.card.answerType == AnswerType.PATH ||
+        if (eventData.button != PointerEventData.InputButton.Left || card.state != CardGameState.Play || card.card.answerType == AnswerType.PATH ||
             operationType == OperationType.None)
         {
             return;
@@ -246,7 +246,7 @@ public class UICardTypeLine : UICardTypeBase
 
     public override void OnDrag(PointerEventData eventData)
     {
-        if (eventData.button != PointerEventData.InputButton.Left || card.state != CardGameState.Normal || card.card.answerType == AnswerType.PATH
+        if (eventData.button != PointerEventData.InputButton.Left || card.state != CardGameState.Play || card.card.answerType == AnswerType.PATH
             || operationType == OperationType.None)
         {
             return;
@@ -295,7 +295,7 @@ public class UICardTypeLine : UICardTypeBase
     /// </summary>
     public override void OnPointerUp(PointerEventData eventData)
     {
-        if (eventData.button != PointerEventData.InputButton.Left || card.state != CardGameState.Normal ||
+        if (eventData.button != PointerEventData.InputButton.Left || card.state != CardGameState.Play ||
             (operationType == OperationType.None && card.card.answerType != AnswerType.PATH))
         {
             return;

@@ -1,0 +1,144 @@
+using Model;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// The card-play scene: plays GameData.loadedCard, checks the answer on submit and reports it
+/// (UIPanelWin sends /Card/Answer, UIPanelLose /Card/AnswerFalse), then goes on to the next card of
+/// the chapter or back to where the card was chosen.
+/// </summary>
+public class UICardGameManager : MonoBehaviour
+{
+    public UICardDetail cardDetail;
+    public GuidanceManager guidanceManager;
+    public UIPanelWin panel_win;
+    public UIPanelLose panel_lose;
+    public Text txt_title;
+    public Button btn_back;
+    public Button btn_submit;
+    public Button btn_restore;
+
+    private CardDetail card;
+    private float startTime;
+
+    void Start()
+    {
+        card = GameData.loadedCard;
+        txt_title.text = card.baseInfo.name;
+        cardDetail.SetCard(card);
+        btn_back.onClick.AddListener(LevelManager.BackToCardList);
+        btn_submit.onClick.AddListener(OnClickSubmit);
+        btn_restore.onClick.AddListener(OnClickRestore);
+
+        panel_win.InitButton();
+        panel_win.btn_next.onClick.AddListener(OnClickNext);
+        panel_win.btn_close.onClick.AddListener(LevelManager.BackToCardList);
+        panel_win.btn_replay.onClick.AddListener(OnClickReplay);
+        panel_win.onClickShowMutilAnswer = OnClickShowMutilAnswer;
+        panel_win.gameObject.SetActive(false);
+        panel_lose.btn_close.onClick.AddListener(LevelManager.BackToCardList);
+        panel_lose.btn_showError.onClick.AddListener(OnClickShowError);
+        panel_lose.gameObject.SetActive(false);
+
+        if (guidanceManager.IsUseGuidance() && GameArchive.IsUseGuidance(card.type))
+        {
+            guidanceManager.Init();
+            guidanceManager.UseGuidance();
+        }
+        startTime = Time.time;
+    }
+
+    private void OnClickSubmit()
+    {
+        if (cardDetail.state != CardGameState.Play)
+        {
+            return;
+        }
+        AnswerResultType result = card.CheckAnswer();
+        if (result == AnswerResultType.NotAnswer)
+        {
+            PublicUIManager.instance.ShowAlert(string.Empty, "还没有作答哦！", true, false, null, null, "确定", "取消");
+            return;
+        }
+        cardDetail.state = CardGameState.Over;
+        float useTime = Time.time - startTime;
+        int pkId = GameData.currentIsland == IslandType.APK && GameData.currentPKInfo != null ? GameData.currentPKInfo.id : 0;
+        string homeworkId = GameData.currentIsland == IslandType.HOMEWORK && GameData.currentHomeWork != null ? GameData.currentHomeWork.id : null;
+        if (result == AnswerResultType.Right)
+        {
+            panel_win.SubmitResult(card.baseInfo.number, card.baseInfo.id, useTime, IsMutilAnswer(), pkId, homeworkId);
+        }
+        else
+        {
+            panel_lose.Show();
+            panel_lose.SubmitResult(card.baseInfo.number, card.baseInfo.id, useTime, pkId, homeworkId);
+        }
+    }
+
+    /// <summary>
+    /// The card shows its other right answers when it allows it and a subject has several.
+    /// </summary>
+    private bool IsMutilAnswer()
+    {
+        if (!card.isShowAllAnswer)
+        {
+            return false;
+        }
+        foreach (Question question in card.questions)
+        {
+            foreach (SubjectItem subject in question.subjectItems)
+            {
+                if (subject.answers.Length > 1)
+                {
+                    return true;
+                }
+            }
+        }
+        return false;
+    }
+
+    private void OnClickShowMutilAnswer()
+    {
+        cardDetail.cardType.ShowRightAnswer(1);
+    }
+
+    private void OnClickRestore()
+    {
+        if (cardDetail.state == CardGameState.Play)
+        {
+            cardDetail.cardType.Restore();
+        }
+    }
+
+    /// <summary>
+    /// Back to the card with the wrong answers marked; it can be answered again.
+    /// </summary>
+    private void OnClickShowError()
+    {
+        panel_lose.Close();
+        cardDetail.cardType.ShowErrorAnswer();
+        cardDetail.state = CardGameState.Play;
+        startTime = Time.time;
+    }
+
+    private void OnClickReplay()
+    {
+        LevelManager.GotoLoading(card.baseInfo);
+    }
+
+    /// <summary>
+    /// The chapter's next card, or back to the chapter's cards after its last one.
+    /// </summary>
+    private void OnClickNext()
+    {
+        CardBaseInfo next = GameData.GetNextCard();
+        if (next != null)
+        {
+            LevelManager.GotoLoading(next);
+        }
+        else
+        {
+            LevelManager.BackToCardList();
+        }
+    }
+}
