@@ -313,10 +313,9 @@ public class UICardTypeDrag : UICardTypeBase
                                 break;
                             case AnswerType.MultiselectOneToMany:
                                 // The moving item's own link is removed before the sweep. The
-                                // sweep then also removes this item from useAnswer and returns it
-                                // to the pool.
+                                // sweep leaves the moving item itself in useAnswer.
                                 RemoveAnswer(answerItem.subject, answerItem.answer);
-                                items = useAnswer.Where(x => x.answer.interactionZone.id == answerItem.answer.interactionZone.id).ToArray();
+                                items = useAnswer.Where(x => x != answerItem && x.answer.interactionZone.id == answerItem.answer.interactionZone.id).ToArray();
                                 for (int i = 0; i < items.Length; i++)
                                 {
                                     RemoveAnswer(items[i]);
