@@ -16,6 +16,7 @@ public static partial class SceneTable
         EngineHost.Scenes["Register"] = RegisterScene;
         EngineHost.Scenes["Loading"] = Loading;
         EngineHost.Scenes["CardGame"] = CardGame;
+        EngineHost.Scenes["Learn"] = LearnScene;
     }
 
     static T Root<T>(string name) where T : Component
