@@ -17,6 +17,9 @@ public static partial class SceneTable
         game.btn_back.text = "返回";
         game.btn_submit.text = "提交";
         game.btn_restore.text = "重做";
+        game.btn_help.text = "提示";
+        game.btn_info.text = "题卡介绍";
+        game.btn_appeal.text = "申诉";
 
         // The card: its picture under the input layers; the drag layer shows its own copy of the
         // picture, the line layer draws its lines from a template.
@@ -51,5 +54,13 @@ public static partial class SceneTable
         lose.btn_backAiShangXue.text = "返回闯年关";
         lose.panel_backTitle.SetActive(false);
         lose.gameObject.AddComponent<Text>().text = "答错了";
+    
+        game.panel_appeal.btn_submit.text = "提交申诉";
+        game.panel_appeal.btn_close.text = "关闭";
+        game.panel_cardHelp.btn_OK.text = "确定";
+        game.panel_cardHelp.btn_Canel.text = "取消";
+        game.panel_cardInfo.btn_close.text = "关闭";
+        game.panel_gameFinished.btn_share.text = "分享";
+        game.panel_gameFinished.btn_go.text = "开启新的一年";
     }
 }

@@ -1,3 +1,4 @@
+using System.Linq;
 using Model;
 using UnityEngine;
 using UnityEngine.UI;
@@ -13,13 +14,32 @@ public class UICardGameManager : MonoBehaviour
     public GuidanceManager guidanceManager;
     public UIPanelWin panel_win;
     public UIPanelLose panel_lose;
+    public UIPanelAppeal panel_appeal;
+    public UIPanelCardHelp panel_cardHelp;
+    public UIPanelCardInfo panel_cardInfo;
+    public UIPanelGameFinished panel_gameFinished;
     public Text txt_title;
     public Button btn_back;
     public Button btn_submit;
     public Button btn_restore;
+    public Button btn_help;
+    public Button btn_info;
+    /// <summary>
+    /// Shown after a wrong answer: the player thinks the answer was right.
+    /// </summary>
+    public Button btn_appeal;
 
     private CardDetail card;
     private float startTime;
+    private ActionAnswerTip action_answerTip;
+
+    protected void OnDestroy()
+    {
+        if (action_answerTip != null)
+        {
+            action_answerTip.RemoveAllAction();
+        }
+    }
 
     void Start()
     {
@@ -29,6 +49,10 @@ public class UICardGameManager : MonoBehaviour
         btn_back.onClick.AddListener(LevelManager.BackToCardList);
         btn_submit.onClick.AddListener(OnClickSubmit);
         btn_restore.onClick.AddListener(OnClickRestore);
+        btn_help.onClick.AddListener(OnClickHelp);
+        btn_info.onClick.AddListener(OnClickInfo);
+        btn_appeal.onClick.AddListener(OnClickAppeal);
+        btn_appeal.SetActive(false);
 
         panel_win.InitButton();
         panel_win.btn_next.onClick.AddListener(OnClickNext);
@@ -39,6 +63,13 @@ public class UICardGameManager : MonoBehaviour
         panel_lose.btn_close.onClick.AddListener(LevelManager.BackToCardList);
         panel_lose.btn_showError.onClick.AddListener(OnClickShowError);
         panel_lose.gameObject.SetActive(false);
+        panel_appeal.onBack = LevelManager.BackToCardList;
+        panel_appeal.onNext = OnClickNext;
+        panel_appeal.SetActive(false);
+        panel_cardHelp.gameObject.SetActive(false);
+        panel_cardInfo.SetActive(false);
+        panel_gameFinished.btn_go.onClick.AddListener(LevelManager.BackToNewYearEvent);
+        panel_gameFinished.gameObject.SetActive(false);
 
         if (guidanceManager.IsUseGuidance() && GameArchive.IsUseGuidance(card.type))
         {
@@ -102,6 +133,48 @@ public class UICardGameManager : MonoBehaviour
         cardDetail.cardType.ShowRightAnswer(1);
     }
 
+    /// <summary>
+    /// The hint's price in crystals is asked first; agreeing shows the right answer.
+    /// </summary>
+    private void OnClickHelp()
+    {
+        if (cardDetail.state != CardGameState.Play)
+        {
+            return;
+        }
+        if (action_answerTip == null)
+        {
+            action_answerTip = new ActionAnswerTip();
+            action_answerTip.onError = PublicUIManager.instance.OnActionError;
+            action_answerTip.onNotLogin = PublicUIManager.instance.OnNotLogin;
+            action_answerTip.onForceUpgrade = PublicUIManager.instance.OnForceUpgrade;
+            action_answerTip.onReceive = OnAnswerTip;
+        }
+        action_answerTip.Run();
+    }
+
+    private void OnAnswerTip(int crystalNum)
+    {
+        panel_cardHelp.SetInfo(crystalNum, () => cardDetail.cardType.ShowRightAnswer(0));
+        panel_cardHelp.Show();
+    }
+
+    private void OnClickInfo()
+    {
+        panel_cardInfo.SetInfo(card.baseInfo);
+    }
+
+    /// <summary>
+    /// The appeal carries the player's answer: "subject:answer,answer" for each subject, joined by
+    /// ";".
+    /// </summary>
+    private void OnClickAppeal()
+    {
+        string questions = string.Join(";", card.questions.SelectMany(x => x.subjectItems)
+            .Select(x => x.zone.id + ":" + (x.myAnswer == null ? string.Empty : string.Join(",", x.myAnswer.Select(id => id.ToString()).ToArray()))).ToArray());
+        panel_appeal.Show(card.baseInfo.id, questions);
+    }
+
     private void OnClickRestore()
     {
         if (cardDetail.state == CardGameState.Play)
@@ -116,6 +189,7 @@ public class UICardGameManager : MonoBehaviour
     private void OnClickShowError()
     {
         panel_lose.Close();
+        btn_appeal.SetActive(!card.baseInfo.isAppeal);
         cardDetail.cardType.ShowErrorAnswer();
         cardDetail.state = CardGameState.Play;
         startTime = Time.time;
@@ -127,7 +201,8 @@ public class UICardGameManager : MonoBehaviour
     }
 
     /// <summary>
-    /// The chapter's next card, or back to the chapter's cards after its last one.
+    /// The chapter's next card, or back to the chapter's cards after its last one (the New Year
+    /// event's last card ends the event).
     /// </summary>
     private void OnClickNext()
     {
@@ -135,6 +210,11 @@ public class UICardGameManager : MonoBehaviour
         if (next != null)
         {
             LevelManager.GotoLoading(next);
+        }
+        else if (GameData.currentIsland == IslandType.NewYear)
+        {
+            panel_win.Close();
+            panel_gameFinished.Show();
         }
         else
         {
