@@ -38,6 +38,8 @@ public sealed class GameRun : IDisposable
         // The home tips of an earlier run are not this run's.
         GameData.unreadCount = null;
         GameData.vellaniaAction = Vellania.VellaniaAction.None;
+        // The page an earlier run's scene asked for is not this run's.
+        LevelManager.page = Model.LevelPage.None;
         EngineHost.Scenes.Clear();
         SceneTable.Register();
         // Scenes of other jobs that are not in the table yet: blank, so a move to them shows.
