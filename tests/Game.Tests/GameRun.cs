@@ -37,6 +37,8 @@ public sealed class GameRun : IDisposable
         GameData.Clear();
         // The home tips of an earlier run are not this run's.
         GameData.unreadCount = null;
+        // Nor are its play-time limit and play time.
+        GameArchive.LoadHealthGameData(true);
         GameData.vellaniaAction = Vellania.VellaniaAction.None;
         // The page an earlier run's scene asked for is not this run's.
         LevelManager.page = Model.LevelPage.None;
