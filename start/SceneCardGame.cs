@@ -41,6 +41,7 @@ public static partial class SceneTable
         win.btn_replay.text = "再玩一次";
         win.btn_share.text = "分享";
         win.btn_ok.text = "查看结果";
+        win.btn_backAiShangXue.text = "返回闯年关";
         win.btn_saveAnimal.text = "解救动物";
         win.panel_backTitle.SetActive(false);
         win.panel_animal.SetActive(false);
@@ -62,5 +63,14 @@ public static partial class SceneTable
         game.panel_cardInfo.btn_close.text = "关闭";
         game.panel_gameFinished.btn_share.text = "分享";
         game.panel_gameFinished.btn_go.text = "开启新的一年";
+    
+        UIPanelShare share = game.panel_share;
+        share.btn_close.text = "关闭";
+        share.btn_VELLANIA.text = "家园平台";
+        share.btn_QQ.text = "QQ好友";
+        share.btn_QZone.text = "QQ空间";
+        share.btn_wechat.text = "微信好友";
+        share.btn_wechatMoments.text = "微信朋友圈";
+        share.gameObject.SetActive(false);
     }
 }

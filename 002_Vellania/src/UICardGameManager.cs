@@ -18,6 +18,7 @@ public class UICardGameManager : MonoBehaviour
     public UIPanelCardHelp panel_cardHelp;
     public UIPanelCardInfo panel_cardInfo;
     public UIPanelGameFinished panel_gameFinished;
+    public UIPanelShare panel_share;
     public Text txt_title;
     public Button btn_back;
     public Button btn_submit;
@@ -31,6 +32,7 @@ public class UICardGameManager : MonoBehaviour
 
     private CardDetail card;
     private float startTime;
+    private float useTime;
     private ActionAnswerTip action_answerTip;
 
     protected void OnDestroy()
@@ -59,6 +61,15 @@ public class UICardGameManager : MonoBehaviour
         panel_win.btn_close.onClick.AddListener(LevelManager.BackToCardList);
         panel_win.btn_replay.onClick.AddListener(OnClickReplay);
         panel_win.onClickShowMutilAnswer = OnClickShowMutilAnswer;
+        panel_win.btn_share.onClick.AddListener(OnClickShare);
+        // A card of the partner's New Year event offers the way back to it.
+        if (GameData.currentIsland == IslandType.NewYear)
+        {
+            panel_win.ShowBackAiShangXue(true);
+            panel_lose.ShowBackAiShangXue(true);
+        }
+        panel_win.btn_backAiShangXue.onClick.AddListener(LevelManager.BackToNewYearEvent);
+        panel_lose.btn_backAiShangXue.onClick.AddListener(LevelManager.BackToNewYearEvent);
         panel_win.gameObject.SetActive(false);
         panel_lose.btn_close.onClick.AddListener(LevelManager.BackToCardList);
         panel_lose.btn_showError.onClick.AddListener(OnClickShowError);
@@ -69,6 +80,7 @@ public class UICardGameManager : MonoBehaviour
         panel_cardHelp.gameObject.SetActive(false);
         panel_cardInfo.SetActive(false);
         panel_gameFinished.btn_go.onClick.AddListener(LevelManager.BackToNewYearEvent);
+        panel_gameFinished.btn_share.onClick.AddListener(OnClickShare);
         panel_gameFinished.gameObject.SetActive(false);
 
         if (guidanceManager.IsUseGuidance() && GameArchive.IsUseGuidance(card.type))
@@ -92,7 +104,7 @@ public class UICardGameManager : MonoBehaviour
             return;
         }
         cardDetail.state = CardGameState.Over;
-        float useTime = Time.time - startTime;
+        useTime = Time.time - startTime;
         int pkId = GameData.currentIsland == IslandType.APK && GameData.currentPKInfo != null ? GameData.currentPKInfo.id : 0;
         string homeworkId = GameData.currentIsland == IslandType.HOMEWORK && GameData.currentHomeWork != null ? GameData.currentHomeWork.id : null;
         if (result == AnswerResultType.Right)
@@ -126,6 +138,15 @@ public class UICardGameManager : MonoBehaviour
             }
         }
         return false;
+    }
+
+    /// <summary>
+    /// Shares the card won, with its time and stars.
+    /// </summary>
+    private void OnClickShare()
+    {
+        panel_share.SetShareAnswerMessage(string.Format("我在爱魔数内闯过了“{0}”，快来挑战吧！", card.baseInfo.name), card.baseInfo.id, useTime, panel_win.scoreData.rate);
+        panel_share.Show();
     }
 
     private void OnClickShowMutilAnswer()
