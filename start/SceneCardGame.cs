@@ -32,6 +32,8 @@ public static partial class SceneTable
         line.img_end = new GameObject("End").AddComponent<Image>();
         line.img_end.transform.SetParent(line.transform, false);
         line.gameObject.SetActive(false);
+        // The guidance follows the scene's card (not a card of its own).
+        Object.DestroyImmediate(game.guidanceManager.card.gameObject);
         game.guidanceManager.card = detail;
         game.guidanceManager.guidance.SetActive(false);
 
