@@ -36,7 +36,8 @@ public static class Program
                     inputs.Add(new KeyValuePair<float, Action>(At(value), () => Input.SetKeyDown(key)));
                     break;
                 case "--qq":
-                    ShareSDK.profiles[PlatformType.QQZone] = new System.Collections.Hashtable { { "userID", "qq-" + value }, { "nickname", value }, { "gender", "男" }, { "figureurl_qq_2", "" } };
+                    // The game names the QQ app by both platform types (sign-in, invite tab).
+                    ShareSDK.profiles[PlatformType.QQ] = ShareSDK.profiles[PlatformType.QQZone] = new System.Collections.Hashtable { { "userID", "qq-" + value }, { "nickname", value }, { "gender", "男" }, { "figureurl_qq_2", "" } };
                     break;
                 default:
                     Console.Error.WriteLine("unknown argument " + args[i]);

@@ -19,6 +19,7 @@ public static partial class SceneTable
         EngineHost.Scenes["Learn"] = LearnScene;
         EngineHost.Scenes["PlayerInfo"] = PlayerInfo;
         EngineHost.Scenes["Message"] = MessageScene;
+        EngineHost.Scenes["Friend"] = FriendScene;
     }
 
     static T Root<T>(string name) where T : Component
