@@ -40,6 +40,8 @@ public sealed class GameRun : IDisposable
         // Nor are its play-time limit and play time.
         GameArchive.LoadHealthGameData(true);
         GameData.vellaniaAction = Vellania.VellaniaAction.None;
+        // The page an earlier run's scene asked for is not this run's.
+        LevelManager.page = Model.LevelPage.None;
         EngineHost.Scenes.Clear();
         SceneTable.Register();
         // Scenes of other jobs that are not in the table yet: blank, so a move to them shows.
