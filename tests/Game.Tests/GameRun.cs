@@ -40,6 +40,8 @@ public sealed class GameRun : IDisposable
         // Nor are its play-time limit and play time.
         GameArchive.LoadHealthGameData(true);
         GameData.vellaniaAction = Vellania.VellaniaAction.None;
+        // Nor is its partner sign-in, kept in memory.
+        Vellania.VellaniaApi.CancelAuthorize();
         // The page an earlier run's scene asked for is not this run's.
         LevelManager.page = Model.LevelPage.None;
         EngineHost.Scenes.Clear();
