@@ -7,11 +7,11 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// Start.exe [--seconds N] [--click LABEL@T]... [--key Escape@T]... [--qq NICKNAME]
+/// Start.exe [--seconds N] [--click LABEL@T]... [--key Escape@T]... [--qq NICKNAME] [--launch JSON]
 /// Starts the game server stand-in (unless GAME_SERVER_URL is set), loads Logo and runs the frame
 /// loop until Application.Quit or N simulated seconds (default 20), printing the log and, at the end,
 /// the text screen. --click taps the shown button (or toggle) with that label at simulated second T; --qq signs
-/// the QQ app in with that nickname.
+/// the QQ app in with that nickname; --launch has the partner app open the game with that deep link.
 /// </summary>
 public static class Program
 {
@@ -38,6 +38,9 @@ public static class Program
                 case "--qq":
                     // The game names the QQ app by both platform types (sign-in, invite tab).
                     ShareSDK.profiles[PlatformType.QQ] = ShareSDK.profiles[PlatformType.QQZone] = new System.Collections.Hashtable { { "userID", "qq-" + value }, { "nickname", value }, { "gender", "男" }, { "figureurl_qq_2", "" } };
+                    break;
+                case "--launch":
+                    com.baby.aimoshu.VellaniaBridge.launch = value;
                     break;
                 default:
                     Console.Error.WriteLine("unknown argument " + args[i]);

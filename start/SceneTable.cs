@@ -20,6 +20,9 @@ public static partial class SceneTable
         EngineHost.Scenes["PlayerInfo"] = PlayerInfo;
         EngineHost.Scenes["Message"] = MessageScene;
         EngineHost.Scenes["Friend"] = FriendScene;
+        EngineHost.Scenes["News"] = NewsScene;
+        EngineHost.Scenes["IslandEvent"] = IslandEventScene;
+        EngineHost.Scenes["Loading2017NewYear"] = Loading2017NewYear;
     }
 
     static T Root<T>(string name) where T : Component

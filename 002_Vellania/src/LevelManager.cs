@@ -143,7 +143,7 @@ public static class LevelManager
 
     /// <summary>
     /// From a card back to where it was chosen: the island's chapter cards (page CardList), the
-    /// homework, the duels or the partner New Year page.
+    /// homework, the duels, the news event chapter or the partner New Year page.
     /// </summary>
     public static void BackToCardList()
     {
@@ -158,6 +158,9 @@ public static class LevelManager
                 break;
             case IslandType.NewYear:
                 BackToNewYearEvent();
+                break;
+            case IslandType.Event:
+                GotoIslandEvent();
                 break;
             case IslandType.Learn:
                 page = LevelPage.CardList;
@@ -212,6 +215,14 @@ public static class LevelManager
     public static void GotoNews()
     {
         Load("News");
+    }
+
+    /// <summary>
+    /// The event chapter's cards, for GameData.eventChapter (a news item's linked chapter).
+    /// </summary>
+    public static void GotoIslandEvent()
+    {
+        Load("IslandEvent");
     }
 
     public static void GotoLottery()

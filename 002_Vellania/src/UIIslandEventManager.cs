@@ -31,7 +31,7 @@ public class UIIslandEventManager : UICardListManager
 
         if (LevelManager.page == LevelPage.ChapterReport)
         {
-            LevelManager.page = LevelPage.Default;
+            LevelManager.page = LevelPage.None;
             if (GameData.currentChapter != null)
             {
                 PublicUIManager.instance.ShowAlert(string.Empty, "恭喜你完成了\n" + GameData.currentChapter.name, true);
@@ -86,6 +86,7 @@ public class UIIslandEventManager : UICardListManager
 
     protected override void OnDestroy()
     {
+        base.OnDestroy();
         PublicUIManager.instance.onClickEscape -= OnClickEscape;
     }
 }
