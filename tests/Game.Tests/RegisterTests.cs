@@ -79,7 +79,7 @@ public class RegisterTests
             Assert.True(run.Click("获取验证码"));
             Assert.True(run.RunUntil(() => run.server.RequestsTo("/User/GetCaptcha").Count > 0));
             Assert.Equal("13912345678", run.server.RequestsTo("/User/GetCaptcha")[0]["phoneNumber"]);
-            Assert.Contains("秒后可重新获取", run.Screen);
+            Assert.True(run.RunUntil(() => run.Screen.Contains("秒后可重新获取")));
 
             Assert.True(run.Type(phone.inp_captcha, "123456"));
             Assert.True(run.Click("提交"));
