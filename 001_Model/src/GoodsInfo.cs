@@ -15,7 +15,8 @@ namespace Model
         All = -1,   // 全部（不存在的一个类型，只在动态获取的时候使用）
         Vip = 0,    // Vip物品
         Crystal,    // 神晶物品
-        Health      // 体力物品（用神晶购买）
+        Health,     // 体力物品（用神晶购买）
+        IOSNoConsumable // iOS非消耗型商品（购买后加info个神晶）
     }
     /// <summary>
     /// 物品封装类
