@@ -21,6 +21,7 @@ public static partial class SceneTable
         EngineHost.Scenes["Message"] = MessageScene;
         EngineHost.Scenes["Friend"] = FriendScene;
         EngineHost.Scenes["Lottery"] = LotteryScene;
+        EngineHost.Scenes["Animals"] = AnimalsScene;
     }
 
     static T Root<T>(string name) where T : Component

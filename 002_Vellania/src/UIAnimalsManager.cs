@@ -82,12 +82,12 @@ public class UIAnimalsManager : ViewController {
 
 	/// <summary>
 	/// When arriving from the new-year page, opens the relevant panel once, then sets the page to
-	/// auto so later loads do not repeat it.
+	/// None (the default page) so later loads do not repeat it.
 	/// </summary>
 	void OnLoadAnimalNum (int saved, int waitSave)
 	{
 		if (LevelManager.page == LevelPage.NewYear) {
-			LevelManager.page = LevelPage.auto;
+			LevelManager.page = LevelPage.None;
 			if (waitSave > 0) {
 				OnClickWaitSaveAnimal ();
 				PublicUIManager.instance.ShowAlert ("任务提示", "选择想要解救的动物，解救动物后，记得分享给好友哦");

@@ -33,6 +33,13 @@ public class UISavingAnimalViewController : ViewController
 
     public Model.AnimalInfo model { get; private set; }
 
+    protected override void Start()
+    {
+        base.Start();
+        savingView.onSaveAnimal = RequestSaveAnimal;
+        savedDialog.btn_ok.onClick.AddListener(CloseSavedDialog);
+    }
+
     /// <summary>
     /// The month is sent as "0" only when the pending action is WaitSaveAnimal; otherwise it is the
     /// empty string.
