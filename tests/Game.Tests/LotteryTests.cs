@@ -112,4 +112,17 @@ public class LotteryTests
             Assert.Empty(EngineHost.Exceptions);
         }
     }
+
+    [Fact]
+    public void ARescueChancePrizeOffersToGoRescueAtOnce()
+    {
+        using (var run = Lottery(1, 0))
+        {
+            run.server.SetReply("/Lottery/LotteryResult", string.Format(Result, 1, (int)LotteryType.Animal, 1));
+            Assert.True(run.Click("抽奖"));
+            Assert.True(run.RunUntil(() => run.Screen.Contains("恭喜您，获得了<color=red> 1 </color>次解救动物机会。")));
+            Assert.True(run.Click("马上解救"));
+            Assert.True(run.RunUntilScene("Animals", 1));
+        }
+    }
 }
