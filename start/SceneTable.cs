@@ -22,6 +22,9 @@ public static partial class SceneTable
         EngineHost.Scenes["Friend"] = FriendScene;
         EngineHost.Scenes["Lottery"] = LotteryScene;
         EngineHost.Scenes["Animals"] = AnimalsScene;
+        EngineHost.Scenes["News"] = NewsScene;
+        EngineHost.Scenes["IslandEvent"] = IslandEventScene;
+        EngineHost.Scenes["Loading2017NewYear"] = Loading2017NewYear;
     }
 
     static T Root<T>(string name) where T : Component
