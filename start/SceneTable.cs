@@ -20,6 +20,8 @@ public static partial class SceneTable
         EngineHost.Scenes["PlayerInfo"] = PlayerInfo;
         EngineHost.Scenes["Message"] = MessageScene;
         EngineHost.Scenes["Friend"] = FriendScene;
+        EngineHost.Scenes["Lottery"] = LotteryScene;
+        EngineHost.Scenes["Animals"] = AnimalsScene;
         EngineHost.Scenes["News"] = NewsScene;
         EngineHost.Scenes["IslandEvent"] = IslandEventScene;
         EngineHost.Scenes["Loading2017NewYear"] = Loading2017NewYear;
