@@ -22,12 +22,12 @@ public class UIGoodsItem : BaseTableViewCell
 	public void SetModel(Model.GoodsInfo model,  Sprite goodsIcon, Sprite priceIcon)
 	{
 		goods = model;
-		// Only one of the two images is enabled: the raw image for LocalImage goods, the sprite
+		// Only one of the two images is enabled: the raw image for Vip (island card) goods, the sprite
 		// image for every other type.
-		rawImg_goods.enabled = goods.type == Model.GoodsType.LocalImage;
+		rawImg_goods.enabled = goods.type == Model.GoodsType.Vip;
 		img_goods.enabled = !rawImg_goods.enabled;
 		switch (goods.type) {
-			case Model.GoodsType.LocalImage:
+			case Model.GoodsType.Vip:
 				if (txt_info != null) {
 					txt_info.text = goods.name;
 				}
@@ -58,7 +58,7 @@ public class UIGoodsItem : BaseTableViewCell
 						break;
 				}
 				break;
-			case Model.GoodsType.GameItem:
+			case Model.GoodsType.Crystal:
 				img_goods.overrideSprite = goodsIcon;
 				img_goods.SetNativeSize ();
 				if (txt_info != null) {
@@ -68,7 +68,7 @@ public class UIGoodsItem : BaseTableViewCell
 				// a bare whole number.
 				txt_price.text = goods.price.ToString ("C");
 				break;
-			case Model.GoodsType.Item:
+			case Model.GoodsType.Health:
 				img_goods.overrideSprite = goodsIcon;
 				img_goods.SetNativeSize ();
 				img_priceIcon.overrideSprite = priceIcon;

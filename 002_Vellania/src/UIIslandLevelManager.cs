@@ -148,7 +148,7 @@ public class UIIslandLevelManager : UIChapterListManager
     {
         switch (goods.type)
         {
-            case GoodsType.Card:
+            case GoodsType.Vip:
                 // For a card purchase, the island is re-read from the archive after the crystals
                 // are taken.
                 GameArchive.GetGameUser().crystal -= (int)goods.price;

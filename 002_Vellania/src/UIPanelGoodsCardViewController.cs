@@ -52,34 +52,34 @@ public class UIPanelGoodsCardViewController : UIPanelBaseGoodsViewController<Goo
 			//如果是单个岛主卡，需要身份前置
 			if (islandArray.Length == 1) {
 				switch (islandArray[0]) {
-					case (int)IslandType.MuYaoDao:
-						if (GameArchive.GetIsland(IslandType.HuoYaoDao).isBuyed) {
+					case (int)IslandType.Wood:
+						if (GameArchive.GetIsland(IslandType.Fire).isBuyed) {
 							PublicUIManager.instance.ShowAlert(string.Empty, "您已拥有此岛主卡", true, false);
 							return;
 						}
 						break;
 
-					case (int)IslandType.HuoYaoDao:
-						if (GameArchive.GetIsland(IslandType.ShuiYaoDao).isBuyed) {
+					case (int)IslandType.Fire:
+						if (GameArchive.GetIsland(IslandType.Ice).isBuyed) {
 							PublicUIManager.instance.ShowAlert(string.Empty, "您已拥有此岛主卡", true, false);
 							return;
 						}
-						else if (!GameArchive.GetIsland(IslandType.HuoYaoDao).isBuyed) {
+						else if (!GameArchive.GetIsland(IslandType.Fire).isBuyed) {
 							PublicUIManager.instance.ShowAlert(string.Empty, "请先购买含有木妖岛的岛主卡", true, false);
 							return;
 						}
 						break;
 
-					case (int)IslandType.ShuiYaoDao:
-						if (GameArchive.GetIsland(IslandType.MuYaoDao).isBuyed) {
+					case (int)IslandType.Ice:
+						if (GameArchive.GetIsland(IslandType.Wood).isBuyed) {
 							PublicUIManager.instance.ShowAlert(string.Empty, "您已拥有此岛主卡", true, false);
 							return;
 						}
-						else if (!GameArchive.GetIsland(IslandType.HuoYaoDao).isBuyed) {
+						else if (!GameArchive.GetIsland(IslandType.Fire).isBuyed) {
 							PublicUIManager.instance.ShowAlert(string.Empty, "请先购买含有木妖岛的岛主卡", true, false);
 							return;
 						}
-						else if (!GameArchive.GetIsland(IslandType.ShuiYaoDao).isBuyed) {
+						else if (!GameArchive.GetIsland(IslandType.Ice).isBuyed) {
 							PublicUIManager.instance.ShowAlert(string.Empty, "请先购买含有火妖岛的岛主卡", true, false);
 							return;
 						}
@@ -94,14 +94,14 @@ public class UIPanelGoodsCardViewController : UIPanelBaseGoodsViewController<Goo
 				
 				// Each ownership flag is read from a different island than the one in the contains
 				// flag, following the purchase order these checks assume.
-				bool isContainMuYaoDao = IsContain(islandArray, (int)IslandType.MuYaoDao);
-				bool isOwnnedMuYaoDao = GameArchive.GetIsland(IslandType.HuoYaoDao).isBuyed;
+				bool isContainMuYaoDao = IsContain(islandArray, (int)IslandType.Wood);
+				bool isOwnnedMuYaoDao = GameArchive.GetIsland(IslandType.Fire).isBuyed;
 
-				bool isContainHuoYaoDao = IsContain(islandArray, (int)IslandType.HuoYaoDao);
-				bool isOwnnedHuoYaoDao = GameArchive.GetIsland(IslandType.ShuiYaoDao).isBuyed;
+				bool isContainHuoYaoDao = IsContain(islandArray, (int)IslandType.Fire);
+				bool isOwnnedHuoYaoDao = GameArchive.GetIsland(IslandType.Ice).isBuyed;
 
-				bool isContainShuiYaoDao = IsContain(islandArray, (int)IslandType.ShuiYaoDao);
-				bool isOwnnedShuiYaoDao = GameArchive.GetIsland(IslandType.MuYaoDao).isBuyed;
+				bool isContainShuiYaoDao = IsContain(islandArray, (int)IslandType.Ice);
+				bool isOwnnedShuiYaoDao = GameArchive.GetIsland(IslandType.Wood).isBuyed;
 
 				//如果套餐岛主卡包含木妖岛和火妖岛,且已经包含其中一个
 				if (isContainMuYaoDao && isOwnnedMuYaoDao) {
@@ -138,7 +138,7 @@ public class UIPanelGoodsCardViewController : UIPanelBaseGoodsViewController<Goo
 	}
 
 	private void OnBuyCard(GoodsInfo goods) {
-		if (goods.type == GoodsType.Card) {
+		if (goods.type == GoodsType.Vip) {
 			PublicUIManager.instance.ShowLoading();
 			// The message is cleared here so OnMeReceive does not show text left over from an
 			// earlier purchase.

@@ -38,8 +38,8 @@ public class UIStoreOrderView : UIView
 		rawimg_goods.texture = model.image;
 		rawimg_goods.SetNativeSize();
 		// Exactly one of the sprite image and the raw image stays active, chosen by goods type.
-		img_goods.gameObject.SetActive (goodsInfo.type != Model.GoodsType.LocalImage);
-		rawimg_goods.gameObject.SetActive (goodsInfo.type == Model.GoodsType.LocalImage);
+		img_goods.gameObject.SetActive (goodsInfo.type != Model.GoodsType.Vip);
+		rawimg_goods.gameObject.SetActive (goodsInfo.type == Model.GoodsType.Vip);
 	}
 
 	private void OnClickBuy()

@@ -48,9 +48,8 @@ public class UIStorePayViewController : UnityEngine.UI.ViewController
     private void OnClickWeChatPay() {
         if (GameArchive.GetUser().IsCredentialVerified) {
             if (WeChatPayUnity.instance.IsPaySupported()) {
-                // An empty product id sends the goods id instead; this needs both product and
-                // goodsInfo set, since product is read here before either branch.
-                if (string.IsNullOrEmpty(((IOSProductTemplate)product).Id)) {
+                // Without a product (or with an empty product id) the goods id is sent instead.
+                if (product == null || string.IsNullOrEmpty(((IOSProductTemplate)product).Id)) {
                     PublicUIManager.instance.ShowLoading();
                     storeAPI.RequestBuyCrystal(goodsInfo.id, Model.PaymentType.WeChatPay, OnActionBuyCrystal);
                 } else {
@@ -68,13 +67,13 @@ public class UIStorePayViewController : UnityEngine.UI.ViewController
     }
     private void OnWeChatPayResult(Model.WeChatPayResult result) {
         switch (result.status) {
-            case Model.WeChatPayResult.PaySuccessed:
+            case Model.WeChatPayStatus.Success:
                 PublicUIManager.instance.ShowLoading();
                 // Success from the wallet is not final; the order number saved before the wallet
                 // call is sent to the server for receipt confirmation.
                 storeAPI.RequestVerifyReceiptWeChatPay(WeChatPayUnity.instance.transactionId, OnActionVerifyReceipt);
                 break;
-            case Model.WeChatPayResult.PayFailed:
+            case Model.WeChatPayStatus.Cancel:
                 PublicUIManager.instance.ShowAlert("您已取消支付", string.Empty, true, false);
                 break;
             default:
