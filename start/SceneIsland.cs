@@ -107,8 +107,8 @@ public static partial class SceneTable
     }
 
     /// <summary>
-    /// A tab's grid: one page (six goods) a cell, a page filling the grid's window; the page buttons
-    /// and flags sit in the view, which the tab shows.
+    /// A tab's panel (its grid, page buttons and flags), shown by its tab: one page (six goods) a cell,
+    /// a page filling the grid's window.
     /// </summary>
     static void GoodsTab<T>(UIPanelBaseGoodsViewController<T> panel, Toggle tab, ToggleGroup tabs, StoreAPI api, GameObject prefabs, UIView item)
     {
@@ -122,11 +122,8 @@ public static partial class SceneTable
         grid.cellPrefab = page;
         panel.btn_left.text = "<";
         panel.btn_right.text = ">";
-        panel.btn_left.transform.SetParent(grid.transform, false);
-        panel.btn_right.transform.SetParent(grid.transform, false);
-        panel.pageControl.transform.SetParent(grid.transform, false);
-        grid.gameObject.SetActive(false);
+        panel.gameObject.SetActive(false);
         tab.group = tabs;
-        tab.onValueChanged.AddListener(grid.gameObject.SetActive);
+        tab.onValueChanged.AddListener(panel.gameObject.SetActive);
     }
 }
