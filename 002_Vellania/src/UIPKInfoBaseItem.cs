@@ -72,7 +72,7 @@ public class UIPKInfoBaseItem : UITableViewCell
 
         // An expired match overrides every status: both buttons are hidden and the state button is
         // disabled.
-        if (model.resultStatus == PKResultStatus.expired)
+        if (model.resultStatus == PKResultStatus.Expired)
         {
             if (btn_pkState != null)
             {
@@ -90,11 +90,11 @@ public class UIPKInfoBaseItem : UITableViewCell
             switch (model.status)
             {
                 case PKStatus.waiting:
-                    if (myPKType == PKType.invitee)
+                    if (myPKType == PKType.Invitee)
                     {
                         // A pending challenge for the invitee is marked red in the typed lists;
-                        // only the list with type none labels it as in progress instead.
-                        if (listType != PKType.none)
+                        // only the list with type All labels it as in progress instead.
+                        if (listType != PKType.All)
                         {
                             isShowRed = true;
                         }
@@ -174,7 +174,7 @@ public class UIPKInfoBaseItem : UITableViewCell
                         SetButtonABPos();
                         ShowButton(btn_a, btn_b, true, true, OnClickShow, OnClickAgain);
                     }
-                    else if (myPKType == PKType.invitee)
+                    else if (myPKType == PKType.Invitee)
                     {
                         if (model.inviteeAnswerRecord.useTime > 0)
                         {

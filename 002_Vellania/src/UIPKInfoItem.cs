@@ -43,7 +43,7 @@ public class UIPKInfoItem : UIPKInfoBaseItem
         base.SetModel(info, listType);
 
         //头像设置
-        if (myPKType == PKType.invitee)
+        if (myPKType == PKType.Invitee)
         {
             if (btn_left != null)
             {

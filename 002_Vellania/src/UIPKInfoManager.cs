@@ -90,11 +90,11 @@ public class UIPKInfoManager : Scene
                 break;
             case LevelPage.MyLaunch:
                 isFirstLoadFriend = false;
-                ShowPanelPKList(PKType.LAUNCH);
+                ShowPanelPKList(PKType.SelectFriend);
                 break;
             case LevelPage.MyReceive:
                 isFirstLoadFriend = false;
-                ShowPanelPKList(PKType.RECEIVE);
+                ShowPanelPKList(PKType.Invitee);
                 break;
             default:
                 isFirstLoadFriend = false;
@@ -260,9 +260,9 @@ public class UIPKInfoManager : Scene
         {
             RequestGetPKInfoDetail(info.id, true);
         }
-        // Marks the result read only once a real outcome exists, skipping the DEFAULT and ERROR
+        // Marks the result read only once a real outcome exists, skipping the Default and Error
         // states.
-        if (!info.isResultRead && info.resultStatus != PKResultStatus.DEFAULT && info.resultStatus != PKResultStatus.ERROR)
+        if (!info.isResultRead && info.resultStatus != PKResultStatus.Default && info.resultStatus != PKResultStatus.Error)
         {
             Debug.Log("ShowPKResult.RequestUpdatePKStatus");
             RequestUpdatePKStatus(info);
@@ -452,13 +452,13 @@ public class UIPKInfoManager : Scene
         Debug.Log("OnUpdatePKStatus");
         PublicUIManager.instance.CloseLoading();
         panel_pkList.OnUpdatePKInfo(pkInfo);
-        // An accepted (WAIT) challenge goes straight to the card check; a rejected one closes its
+        // An accepted (continuing) challenge goes straight to the card check; a rejected one closes its
         // open detail panel.
-        if (pkInfo.status == PKStatus.WAIT)
+        if (pkInfo.status == PKStatus.continuing)
         {
             RequestCheckCardStatus(pkInfo);
         }
-        else if (pkInfo.status == PKStatus.REJECT)
+        else if (pkInfo.status == PKStatus.ignore)
         {
             if (panel_pkDetail.activeSelf)
             {

@@ -31,7 +31,7 @@ public class UIPKInviteeItem : UIPKInfoBaseItem
             // isShowPKState is only final after base.SetModel, so this must come after it.
             btn_pkState.gameObject.SetActive(isShowPKState);
         }
-        if (myPKType == PKType.invitee)
+        if (myPKType == PKType.Invitee)
         {
             targetUser = model.sponsorUser;
             txt_info.text = string.Format("{0}\n向您发起了对战", targetUser.nickname);

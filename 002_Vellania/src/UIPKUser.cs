@@ -61,27 +61,27 @@ public class UIPKUser : MonoBehaviour
         if (img_result != null)
         {
             // The badge shows only for the local user, with a known outcome, on a match that is
-            // neither unresolved nor expired. Its sprite is still set when hidden, and a none
+            // neither unresolved nor expired. Its sprite is still set when hidden, and a Wait
             // status keeps the old sprite.
-            img_result.enabled = isMine && status != PKSingleResultStatus.none && resultStatus != PKResultStatus.none && resultStatus != PKResultStatus.expired;
+            img_result.enabled = isMine && status != PKSingleResultStatus.Wait && resultStatus != PKResultStatus.Default && resultStatus != PKResultStatus.Expired;
 
             switch (status)
             {
-                case PKSingleResultStatus.win:
+                case PKSingleResultStatus.Win:
                     img_result.overrideSprite = spr_win;
                     break;
-                case PKSingleResultStatus.lost:
-                case PKSingleResultStatus.fail:
+                case PKSingleResultStatus.Lose:
+                case PKSingleResultStatus.Error:
                     img_result.overrideSprite = spr_lose;
                     break;
-                case PKSingleResultStatus.draw:
+                case PKSingleResultStatus.Draw:
                     img_result.overrideSprite = spr_draw;
                     break;
             }
         }
 
         // A wrong answer replaces the time with an error label.
-        if (status == PKSingleResultStatus.fail)
+        if (status == PKSingleResultStatus.Error)
         {
             txt_time.text = "回答错误";
         }

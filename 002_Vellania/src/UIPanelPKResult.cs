@@ -64,7 +64,7 @@ public class UIPanelPKResult : UIPanel {
         var cc = new System.Collections.Generic.List<Model.PKPrizeItem>(3);
         if(record.pkPoint > 0) cc.Add(new Model.PKPrizeItem(Model.LotteryType.Point, record.pkPoint));
         if(record.pkAnimal > 0) cc.Add(new Model.PKPrizeItem(Model.LotteryType.Animal, record.pkAnimal));
-        if(record.pkHealth > 0) cc.Add(new Model.PKPrizeItem(Model.LotteryType.Healthy, record.pkHealth));
+        if(record.pkHealth > 0) cc.Add(new Model.PKPrizeItem(Model.LotteryType.Health, record.pkHealth));
 
         SetResult(scoreData, info, cc.ToArray());
     }
@@ -105,6 +105,11 @@ public class UIPanelPKResult : UIPanel {
                 } else {
                     SetLose();
                 }
+                break;
+
+            case Model.PKResultStatus.DrawWin:
+            case Model.PKResultStatus.DrawLose:
+                SetDraw();
                 break;
 
             // Any other status is treated as not yet settled.
@@ -212,7 +217,7 @@ public class UIPanelPKResult : UIPanel {
                         animal += prizes[i].prizeNum;
                         break;
 
-                    case Model.LotteryType.Healthy:
+                    case Model.LotteryType.Health:
                         health += prizes[i].prizeNum;
                         break;
 
