@@ -14,6 +14,8 @@ public static partial class SceneTable
         EngineHost.Scenes["FirstInstall"] = FirstInstall;
         EngineHost.Scenes["StartMenu"] = StartMenu;
         EngineHost.Scenes["Register"] = RegisterScene;
+        EngineHost.Scenes["Loading"] = Loading;
+        EngineHost.Scenes["CardGame"] = CardGame;
         EngineHost.Scenes["Learn"] = LearnScene;
         EngineHost.Scenes["PlayerInfo"] = PlayerInfo;
         EngineHost.Scenes["Message"] = MessageScene;
