@@ -53,6 +53,10 @@ public static partial class SceneTable
         pk.addFriendController.transform.SetParent(pk.panel_addFriend.transform, false);
         pk.panel_showFriend.btn_add.text = "加为好友";
         pk.panel_showFriend.btn_close.text = "关闭";
+        // The duel's cell in the detail panel, filled as a prefab of its own (deeper than the scene's fill).
+        Object.DestroyImmediate(pk.panel_pkDetail.item.gameObject);
+        pk.panel_pkDetail.item = new GameObject("item").AddComponent<UIPKInfoItem>();
+        pk.panel_pkDetail.item.transform.SetParent(pk.panel_pkDetail.transform, false);
         pk.panel_pkDetail.btn_close.text = "关闭";
         pk.panel_pkResult.btn_back.text = "返回";
         pk.panel_pkResult.btn_share.text = "分享";

@@ -193,4 +193,21 @@ public class DuelTests
             Assert.Empty(EngineHost.Exceptions);
         }
     }
+
+    [Fact]
+    public void ADuelOpenedFromANotificationShowsItsDetailThenTheFriends()
+    {
+        using (var run = new GameRun())
+        {
+            run.server.LoadBook(Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, "replies.json"));
+            GameArchive.SaveUser(new User { id = "10001", nickname = "小明", age = 5 });
+            LevelManager.GotoPKDetail(504);
+            Assert.True(run.RunUntil(() => run.Screen.Contains("重新PK")));
+            Assert.Equal("504", run.server.RequestsTo("/PK/GetPKInfoDetail")[0]["pkId"]);
+            Assert.Contains("0'20\"25", run.Screen);
+            Assert.True(run.Click("关闭"));
+            Assert.True(run.RunUntil(() => run.Screen.Contains("等待应战") && !run.Screen.Contains("重新PK")));
+            Assert.Empty(EngineHost.Exceptions);
+        }
+    }
 }
