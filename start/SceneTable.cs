@@ -21,6 +21,9 @@ public static partial class SceneTable
         EngineHost.Scenes["Message"] = MessageScene;
         EngineHost.Scenes["Friend"] = FriendScene;
         EngineHost.Scenes["PKInfo"] = PKInfoScene;
+        EngineHost.Scenes["News"] = NewsScene;
+        EngineHost.Scenes["IslandEvent"] = IslandEventScene;
+        EngineHost.Scenes["Loading2017NewYear"] = Loading2017NewYear;
     }
 
     static T Root<T>(string name) where T : Component
