@@ -22,8 +22,8 @@ public static partial class SceneTable
         EngineHost.Scenes["Friend"] = FriendScene;
         EngineHost.Scenes["Lottery"] = LotteryScene;
         EngineHost.Scenes["Animals"] = AnimalsScene;
-
         EngineHost.Scenes["Island"] = IslandScene;
+        EngineHost.Scenes["PKInfo"] = PKInfoScene;
         EngineHost.Scenes["News"] = NewsScene;
         EngineHost.Scenes["IslandEvent"] = IslandEventScene;
         EngineHost.Scenes["Loading2017NewYear"] = Loading2017NewYear;

@@ -107,6 +107,11 @@ public class UIPanelPKResult : UIPanel {
                 }
                 break;
 
+            case Model.PKResultStatus.DrawWin:
+            case Model.PKResultStatus.DrawLose:
+                SetDraw();
+                break;
+
             // Any other status is treated as not yet settled.
             default:
                 // 还没有结算，等待中
