@@ -13,7 +13,15 @@ namespace Model
         /// </summary>
         CardHomeWork = 0,
         RangeHomeWork = 1,
-        IslandHomeWork = 2
+        IslandHomeWork = 2,
+        /// <summary>
+        /// 初级/中级/高级: the difficulty of a homework's chapter (server keys difKey, charterLevel;
+        /// the tabs and time badges of the homework screens), a meaning the members above lack.
+        /// The server's numbers for them are not in the code; these follow the members above.
+        /// </summary>
+        Beginner = 3,
+        Intermediate = 4,
+        Advanced = 5
     }
 
     /// <summary>

@@ -53,13 +53,13 @@ public class UIHomeWorkBaseLandController : ViewController, ITableViewDataSource
             landListView.SetHomeWorkLevel(array[i].level);
             switch (array[i].level.type)
             {
-                case HomeWorkLevelType.ELEMENTARY:
+                case HomeWorkLevelType.Beginner:
                     data_beginner = array[i];
                     break;
-                case HomeWorkLevelType.INTERMEDIATE:
+                case HomeWorkLevelType.Intermediate:
                     data_intermediate = array[i];
                     break;
-                case HomeWorkLevelType.ADVANCED:
+                case HomeWorkLevelType.Advanced:
                     data_advanced = array[i];
                     break;
             }

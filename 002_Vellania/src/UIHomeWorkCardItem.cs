@@ -18,18 +18,18 @@ public class UIHomeWorkCardItem : BaseTableViewCell
         this.status = status;
         txt_number.text = card.number.ToString();
 
-        // Done shows attempt and success counts, Wrong shows failures plus a pass mark if it was
+        // finish shows attempt and success counts, error shows failures plus a pass mark if it was
         // ever answered right, and any other status only marks cards answered at least once.
         switch (status)
         {
-            case HomeWorkStatus.Done:
+            case HomeWorkStatus.finish:
                 {
                     img_pass.enabled = false;
                     txt_status.text = string.Format("答题次数: <color=#DD5113FF>{0}</color>\n成功次数: <color=#DD5113FF>{1}</color>", card.answerCount, card.answerSuccessCount);
                     break;
                 }
 
-            case HomeWorkStatus.Wrong:
+            case HomeWorkStatus.error:
                 {
                     // A wrong-list card that later succeeded at least once shows the pass image.
                     img_pass.enabled = card.answerSuccessCount > 0;

@@ -76,6 +76,7 @@ public class UIHomeWorkController : ViewController, ITableViewDataSource, ITable
     public void SetChapterKeyDetails(Chapter chapter,ChapterKeyDetails model)
     {
         this.chapterKeyDetails = model;
+        this.homework = new HomeWork { chapter = chapter };
         cardList = model.cardList;
         // A chapter opened on its own always starts as not started.
         this.status = HomeWorkStatus.NOTSTART;

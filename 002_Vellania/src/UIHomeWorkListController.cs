@@ -268,19 +268,19 @@ public class UIHomeWorkListController : UIHomeWorkListBaseController, ITableView
 
         switch (homeworkList[index].level.type)
         {
-            case HomeWorkLevelType.beginner:
+            case HomeWorkLevelType.Beginner:
                 {
                     item.SetTimeColor(beginnerBGColor, beginnerTextColor);
                 }
                 break;
 
-            case HomeWorkLevelType.intermediate:
+            case HomeWorkLevelType.Intermediate:
                 {
                     item.SetTimeColor(intermediateBGColor, intermediateTextColor);
                 }
                 break;
 
-            case HomeWorkLevelType.advanced:
+            case HomeWorkLevelType.Advanced:
                 {
                     item.SetTimeColor(advancedBGColor, advancedTextColor);
                 }

@@ -74,19 +74,19 @@ public class UIHomeWorkListTeacherController : UIHomeWorkListBaseController, ITa
         // The colour follows the chosen difficulty level, not any value stored on the key row.
         switch (level.type)
         {
-            case HomeWorkLevelType.beginner:
+            case HomeWorkLevelType.Beginner:
                 {
                     item.SetTimeColor(beginnerBGColor, beginnerTextColor);
                 }
                 break;
 
-            case HomeWorkLevelType.intermediate:
+            case HomeWorkLevelType.Intermediate:
                 {
                     item.SetTimeColor(intermediateBGColor, intermediateTextColor);
                 }
                 break;
 
-            case HomeWorkLevelType.advanced:
+            case HomeWorkLevelType.Advanced:
                 {
                     item.SetTimeColor(advancedBGColor, advancedTextColor);
                 }

@@ -40,7 +40,7 @@ public class UIHomeWorkView : UIGridView
         txt_time.text = string.Format("{0}-{1}", homework.startTime.ToString("yyyy.MM.dd"), homework.endTime.ToString("yyyy.MM.dd"));
         switch (status)
         {
-            case HomeWorkStatus.Finished:
+            case HomeWorkStatus.finish:
                 // The comment row appears only for finished homework with a non-empty comment.
                 // Every other status hides it.
                 if (!string.IsNullOrEmpty(homework.comment))
