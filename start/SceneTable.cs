@@ -18,6 +18,7 @@ public static partial class SceneTable
         EngineHost.Scenes["PlayerInfo"] = PlayerInfo;
         EngineHost.Scenes["Message"] = MessageScene;
         EngineHost.Scenes["Friend"] = FriendScene;
+        EngineHost.Scenes["HomeWork"] = HomeWorkScene;
     }
 
     static T Root<T>(string name) where T : Component
