@@ -6,7 +6,8 @@ public static partial class SceneTable
     /// <summary>
     /// The homework scene: the student's list (wait / error / finish tabs), a homework's cards, the
     /// teacher's chapters by difficulty with the chosen chapter's keys beside them, the chapter
-    /// report's chapters, a chapter's description; every screen hidden until it is pushed.
+    /// report's chapters, a chapter's description; every screen hidden until it is pushed. Each screen has its own HomeWorkAPI: a request object
+    /// answers the last caller only, and the teacher's chapters and the report's both ask for the chapters.
     /// </summary>
     static void HomeWorkScene()
     {
@@ -16,14 +17,13 @@ public static partial class SceneTable
         GameObject prefabs = new GameObject("Prefabs");
         prefabs.SetActive(false);
         prefabs.transform.SetParent(root.transform, false);
-        // One request object serves every screen.
-        HomeWorkAPI api = nav.homeworkController.homeworkAPI;
 
         // The teacher's chapters: difficulty tabs, the chapters of the tab on as a column of
         // tabs, the chosen chapter's keys beside them (the teacher key list is part of this screen).
         UIHomeWorkLandListController land = nav.landListController;
-        land.homeworkAPI = api;
-        LevelTabs(land.landListView, land.group = land.gameObject.AddComponent<ToggleGroup>());
+        LevelTabs(land.landListView, land.landListView.gameObject.AddComponent<ToggleGroup>());
+        // The chapter tabs are a group of their own.
+        land.group = land.gameObject.AddComponent<ToggleGroup>();
         land.landListView.btn_back.text = "返回";
         land.landListView.btn_close.gameObject.SetActive(false);
         for (int i = 0; i < 4; i++)
@@ -36,7 +36,6 @@ public static partial class SceneTable
         land.homeworkListTeacherController = nav.homeworkListTeacherController;
         UIHomeWorkListTeacherController keys = nav.homeworkListTeacherController;
         keys.transform.SetParent(land.landListView.transform, false);
-        keys.homeworkAPI = api;
         keys.listView.btn_back.gameObject.SetActive(false);
         keys.listView.btn_close.gameObject.SetActive(false);
         keys.listView.view_noData.SetActive(false);
@@ -44,7 +43,6 @@ public static partial class SceneTable
 
         // The student's list: a tab for each status, pulled to refresh.
         UIHomeWorkListController list = nav.homeworkListController;
-        list.homeworkAPI = api;
         ToggleGroup statusGroup = list.listView.gameObject.AddComponent<ToggleGroup>();
         list.listView.tog_wait.text = "待完成";
         list.listView.tog_error.text = "错题";
@@ -72,8 +70,7 @@ public static partial class SceneTable
 
         // The chapter report's chapters by difficulty (vertical tab names), then the report.
         UIHomeWorkReportController report = nav.homeWorkReportController;
-        report.homeworkAPI = api;
-        LevelTabs(report.landListView, report.gameObject.AddComponent<ToggleGroup>());
+        LevelTabs(report.landListView, report.landListView.gameObject.AddComponent<ToggleGroup>());
         report.landListView.btn_back.text = "返回";
         report.landListView.btn_close.gameObject.SetActive(false);
         report.landListView.view_noData.SetActive(false);
