@@ -14,11 +14,16 @@ public static partial class SceneTable
         EngineHost.Scenes["FirstInstall"] = FirstInstall;
         EngineHost.Scenes["StartMenu"] = StartMenu;
         EngineHost.Scenes["Register"] = RegisterScene;
+        EngineHost.Scenes["Loading"] = Loading;
+        EngineHost.Scenes["CardGame"] = CardGame;
         EngineHost.Scenes["Learn"] = LearnScene;
         EngineHost.Scenes["PlayerInfo"] = PlayerInfo;
         EngineHost.Scenes["Message"] = MessageScene;
         EngineHost.Scenes["Friend"] = FriendScene;
         EngineHost.Scenes["HomeWork"] = HomeWorkScene;
+        EngineHost.Scenes["News"] = NewsScene;
+        EngineHost.Scenes["IslandEvent"] = IslandEventScene;
+        EngineHost.Scenes["Loading2017NewYear"] = Loading2017NewYear;
     }
 
     static T Root<T>(string name) where T : Component

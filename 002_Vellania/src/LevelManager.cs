@@ -133,6 +133,54 @@ public static class LevelManager
         Load("Loading");
     }
 
+    /// <summary>
+    /// The card-play scene, for GameData.loadedCard (the Loading scene goes on to it).
+    /// </summary>
+    public static void GotoCardGame()
+    {
+        Load("CardGame");
+    }
+
+    /// <summary>
+    /// From a card back to where it was chosen: the island's chapter cards (page CardList), the
+    /// homework, the duels, the news event chapter or the partner New Year page.
+    /// </summary>
+    public static void BackToCardList()
+    {
+        switch (GameData.currentIsland)
+        {
+            case IslandType.HOMEWORK:
+                page = LevelPage.Homework;
+                GotoHomeWork();
+                break;
+            case IslandType.APK:
+                GotoPKInfo();
+                break;
+            case IslandType.NewYear:
+                BackToNewYearEvent();
+                break;
+            case IslandType.Event:
+                GotoIslandEvent();
+                break;
+            case IslandType.Learn:
+                page = LevelPage.CardList;
+                GotoLearn();
+                break;
+            case IslandType.Fire:
+                page = LevelPage.CardList;
+                GotoFire();
+                break;
+            case IslandType.Ice:
+                page = LevelPage.CardList;
+                GotoIce();
+                break;
+            default:
+                page = LevelPage.CardList;
+                GotoWood();
+                break;
+        }
+    }
+
     public static void GotoLoading2017NewYear()
     {
         Load("Loading2017NewYear");
@@ -167,6 +215,14 @@ public static class LevelManager
     public static void GotoNews()
     {
         Load("News");
+    }
+
+    /// <summary>
+    /// The event chapter's cards, for GameData.eventChapter (a news item's linked chapter).
+    /// </summary>
+    public static void GotoIslandEvent()
+    {
+        Load("IslandEvent");
     }
 
     public static void GotoLottery()
