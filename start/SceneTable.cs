@@ -24,6 +24,7 @@ public static partial class SceneTable
         EngineHost.Scenes["Animals"] = AnimalsScene;
         EngineHost.Scenes["Island"] = IslandScene;
         EngineHost.Scenes["PKInfo"] = PKInfoScene;
+        EngineHost.Scenes["HomeWork"] = HomeWorkScene;
         EngineHost.Scenes["News"] = NewsScene;
         EngineHost.Scenes["IslandEvent"] = IslandEventScene;
         EngineHost.Scenes["Loading2017NewYear"] = Loading2017NewYear;
