@@ -1,4 +1,4 @@
-// Stand-in for Unity's asset types (engine not rebuilt): Texture, Texture2D, Sprite, AudioClip, Material, Shader and
+// Stand-in for Unity's asset types (engine not rebuilt): Texture, Texture2D, Sprite, AudioClip, Material and
 // Resources.Load, as blank placeholders. Texture2D keeps the bytes given to LoadImage and reads their size.
 using System;
 
@@ -109,13 +109,6 @@ namespace UnityEngine
     public partial class Material : Object
     {
         Material() { }
-        public Material(Shader shader) { }
-    }
-
-    public partial class Shader : Object
-    {
-        Shader() { }
-        public static Shader Find(string name) { return new Shader { name = name }; }
     }
 
     public static partial class Resources

@@ -6,27 +6,6 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Field)]
     public sealed partial class SerializeField : Attribute { }
 
-    [AttributeUsage(AttributeTargets.Field)]
-    public sealed partial class HideInInspector : Attribute { }
-
-    [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
-    public partial class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
-
-    [AttributeUsage(AttributeTargets.Field)]
-    public partial class TooltipAttribute : Attribute { public TooltipAttribute(string tooltip) { } }
-
-    [AttributeUsage(AttributeTargets.Field)]
-    public partial class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
-
-    [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
-    public partial class SpaceAttribute : Attribute { public SpaceAttribute() { } public SpaceAttribute(float height) { } }
-
-    [AttributeUsage(AttributeTargets.Field)]
-    public partial class TextAreaAttribute : Attribute { public TextAreaAttribute() { } public TextAreaAttribute(int minLines, int maxLines) { } }
-
-    [AttributeUsage(AttributeTargets.Field)]
-    public partial class MultilineAttribute : Attribute { public MultilineAttribute() { } public MultilineAttribute(int lines) { } }
-
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
     public partial class RequireComponent : Attribute
     {
@@ -38,14 +17,4 @@ namespace UnityEngine
 
     [AttributeUsage(AttributeTargets.Class)]
     public sealed partial class ExecuteInEditMode : Attribute { }
-
-    [AttributeUsage(AttributeTargets.Class)]
-    public sealed partial class DisallowMultipleComponent : Attribute { }
-
-    [AttributeUsage(AttributeTargets.Class)]
-    public sealed partial class AddComponentMenu : Attribute
-    {
-        public AddComponentMenu(string menuName) { }
-        public AddComponentMenu(string menuName, int order) { }
-    }
 }

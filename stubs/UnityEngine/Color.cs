@@ -1,4 +1,4 @@
-// Stand-in for Unity's Color, Color32 and Rect (engine not rebuilt): plain value types.
+// Stand-in for Unity's Color and Rect (engine not rebuilt): plain value types.
 using System;
 
 namespace UnityEngine
@@ -19,20 +19,7 @@ namespace UnityEngine
         public static bool operator !=(Color x, Color y) { return !(x == y); }
         public override bool Equals(object o) { return o is Color && this == (Color)o; }
         public override int GetHashCode() { return r.GetHashCode() ^ (g.GetHashCode() << 2) ^ (b.GetHashCode() >> 2) ^ (a.GetHashCode() >> 1); }
-        public static implicit operator Color(Color32 c) { return new Color(c.r / 255f, c.g / 255f, c.b / 255f, c.a / 255f); }
-        public static implicit operator Color32(Color c)
-        {
-            Func<float, byte> f = v => (byte)Math.Round(Mathf.Clamp01(v) * 255f);
-            return new Color32(f(c.r), f(c.g), f(c.b), f(c.a));
-        }
         public override string ToString() { return string.Format("RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})", r, g, b, a); }
-    }
-
-    public partial struct Color32
-    {
-        public byte r, g, b, a;
-        public Color32(byte r, byte g, byte b, byte a) { this.r = r; this.g = g; this.b = b; this.a = a; }
-        public override string ToString() { return string.Format("RGBA({0}, {1}, {2}, {3})", r, g, b, a); }
     }
 
     public partial struct Rect

@@ -34,27 +34,6 @@ namespace UnityEngine
         public abstract bool keepWaiting { get; }
     }
 
-    public sealed partial class WaitForSecondsRealtime : CustomYieldInstruction
-    {
-        readonly float m_End;
-        public WaitForSecondsRealtime(float time) { m_End = Time.realtimeSinceStartup + time; }
-        public override bool keepWaiting { get { return Time.realtimeSinceStartup < m_End; } }
-    }
-
-    public sealed partial class WaitUntil : CustomYieldInstruction
-    {
-        readonly Func<bool> m_Predicate;
-        public WaitUntil(Func<bool> predicate) { m_Predicate = predicate; }
-        public override bool keepWaiting { get { return !m_Predicate(); } }
-    }
-
-    public sealed partial class WaitWhile : CustomYieldInstruction
-    {
-        readonly Func<bool> m_Predicate;
-        public WaitWhile(Func<bool> predicate) { m_Predicate = predicate; }
-        public override bool keepWaiting { get { return m_Predicate(); } }
-    }
-
     /// <summary>A coroutine yielding one waits until isDone.</summary>
     public partial class AsyncOperation : YieldInstruction
     {
