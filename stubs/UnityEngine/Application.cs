@@ -11,8 +11,8 @@ namespace UnityEngine
 
     public static partial class Application
     {
-        /// <summary>The app's version string (a test may change it).</summary>
-        public static string version = "1.0.0";
+        /// <summary>The app's version string (a test may change it): a released build, not the audit one.</summary>
+        public static string version = "1.1.0";
         /// <summary>What the device's network is (a test may set NotReachable).</summary>
         public static NetworkReachability internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 

@@ -125,7 +125,7 @@ namespace UnityEngine
             quitRequested = quitDone = inFrame = false;
             Time.ResetClock();
             Input.Clear();
-            Application.version = "1.0.0";
+            Application.version = "1.1.0";
             Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
             SceneManagement.SceneManager.ResetState();
             PlayerPrefs.Reload();

@@ -1,5 +1,5 @@
-// Stand-in for Unity's PlayerPrefs (engine not rebuilt): kept in PlayerPrefs.json under Application.persistentDataPath,
-// written on every change.
+// Stand-in for Unity's PlayerPrefs (engine not rebuilt): kept in a file beside Application.persistentDataPath (as on
+// the device, not inside the folder that clearing the cache empties), written on every change.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -12,7 +12,7 @@ namespace UnityEngine
         static Dictionary<string, object> prefs;
         static string loadedFrom;
 
-        static string FilePath { get { return Path.Combine(Application.persistentDataPath, "PlayerPrefs.json"); } }
+        static string FilePath { get { return Application.persistentDataPath.TrimEnd(Path.DirectorySeparatorChar) + ".PlayerPrefs.json"; } }
 
         static Dictionary<string, object> Prefs
         {

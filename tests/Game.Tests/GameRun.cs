@@ -121,6 +121,6 @@ public sealed class GameRun : IDisposable
     {
         EngineHost.Reset();
         server.Dispose();
-        try { Directory.Delete(folder, true); } catch (Exception) { }
+        try { Directory.Delete(folder, true); File.Delete(folder + ".PlayerPrefs.json"); } catch (Exception) { }
     }
 }

@@ -54,7 +54,6 @@ public class SettingsTests
     {
         using (var run = MainMenu())
         {
-            Application.version = "1.1.0";
             run.server.SetReply("/User/GetVersion", Version);
             OpenSettings(run);
             Assert.True(run.Click("检查更新"));
@@ -70,7 +69,6 @@ public class SettingsTests
     {
         using (var run = MainMenu())
         {
-            Application.version = "1.1.0";
             run.server.SetReply("/User/GetVersion", Version);
             OpenSettings(run);
             Assert.True(run.Click("检查更新"));
@@ -101,6 +99,9 @@ public class SettingsTests
             Assert.False(Directory.Exists(folder));
             Assert.Contains("缓存清除成功", run.Screen);
             Assert.Empty(EngineHost.Exceptions);
+            // The preferences are not in the cache: the next start knows the install.
+            EngineHost.Reset();
+            Assert.False(GameArchive.IsFirstInstal());
         }
     }
 
