@@ -143,11 +143,6 @@ namespace Server
             return Requests.Where(r => r.Path == path).ToList();
         }
 
-        public void ClearRequests()
-        {
-            lock (requests) requests.Clear();
-        }
-
         void Loop()
         {
             while (true)

@@ -57,11 +57,6 @@ namespace UnityEngine.Networking
             return new UnityWebRequestAsyncOperation(this);
         }
 
-        public UnityWebRequestAsyncOperation Send()
-        {
-            return SendWebRequest();
-        }
-
         public bool isDone
         {
             get

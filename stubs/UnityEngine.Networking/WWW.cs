@@ -4,6 +4,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Text;
 using UnityEngine.Networking;
 
@@ -51,19 +52,15 @@ namespace UnityEngine
     }
 
     /// <summary>
-    /// Form fields for a POST: sent urlencoded, or as multipart/form-data once binary data is added.
+    /// Form fields for a POST, sent urlencoded.
     /// </summary>
     public partial class WWWForm
     {
-        class Field { public string name; public byte[] value; public string fileName; public string mimeType; }
-
-        readonly List<Field> m_Fields = new List<Field>();
-        readonly string m_Boundary = "----UnityForm" + Guid.NewGuid().ToString("N");
-        bool m_Multipart;
+        readonly List<KeyValuePair<string, string>> m_Fields = new List<KeyValuePair<string, string>>();
 
         public void AddField(string fieldName, string value)
         {
-            m_Fields.Add(new Field { name = fieldName, value = Encoding.UTF8.GetBytes(value ?? string.Empty) });
+            m_Fields.Add(new KeyValuePair<string, string>(fieldName, value ?? string.Empty));
         }
 
         public void AddField(string fieldName, int i)
@@ -71,47 +68,14 @@ namespace UnityEngine
             AddField(fieldName, i.ToString());
         }
 
-        public void AddBinaryData(string fieldName, byte[] contents, string fileName = null, string mimeType = null)
-        {
-            m_Multipart = true;
-            m_Fields.Add(new Field { name = fieldName, value = contents ?? new byte[0], fileName = fileName ?? fieldName + ".dat", mimeType = mimeType ?? "application/octet-stream" });
-        }
-
         public Dictionary<string, string> headers
         {
-            get
-            {
-                return new Dictionary<string, string> { { "Content-Type", m_Multipart ? "multipart/form-data; boundary=" + m_Boundary : "application/x-www-form-urlencoded" } };
-            }
+            get { return new Dictionary<string, string> { { "Content-Type", "application/x-www-form-urlencoded" } }; }
         }
 
         public byte[] data
         {
-            get
-            {
-                var body = new MemoryStream();
-                for (int i = 0; i < m_Fields.Count; i++)
-                {
-                    Field f = m_Fields[i];
-                    if (!m_Multipart)
-                    {
-                        Write(body, (i > 0 ? "&" : "") + Uri.EscapeDataString(f.name) + "=" + Uri.EscapeDataString(Encoding.UTF8.GetString(f.value)));
-                        continue;
-                    }
-                    Write(body, "--" + m_Boundary + "\r\nContent-Disposition: form-data; name=\"" + f.name + "\"");
-                    Write(body, f.fileName != null ? "; filename=\"" + f.fileName + "\"\r\nContent-Type: " + f.mimeType + "\r\n\r\n" : "\r\n\r\n");
-                    body.Write(f.value, 0, f.value.Length);
-                    Write(body, "\r\n");
-                }
-                if (m_Multipart) Write(body, "--" + m_Boundary + "--\r\n");
-                return body.ToArray();
-            }
-        }
-
-        static void Write(Stream stream, string text)
-        {
-            byte[] b = Encoding.UTF8.GetBytes(text);
-            stream.Write(b, 0, b.Length);
+            get { return Encoding.UTF8.GetBytes(string.Join("&", m_Fields.Select(f => Uri.EscapeDataString(f.Key) + "=" + Uri.EscapeDataString(f.Value)))); }
         }
     }
 }

@@ -10,9 +10,6 @@ namespace UnityEngine
         public Color(float r, float g, float b) : this(r, g, b, 1f) { }
 
         public static Color white { get { return new Color(1f, 1f, 1f, 1f); } }
-        public static Color black { get { return new Color(0f, 0f, 0f, 1f); } }
-        public static Color clear { get { return new Color(0f, 0f, 0f, 0f); } }
-        public static Color gray { get { return new Color(0.5f, 0.5f, 0.5f, 1f); } }
         public static Color red { get { return new Color(1f, 0f, 0f, 1f); } }
 
         public static bool operator ==(Color x, Color y) { return x.r == y.r && x.g == y.g && x.b == y.b && x.a == y.a; }
@@ -39,7 +36,6 @@ namespace UnityEngine
         public Vector2 min { get { return new Vector2(xMin, yMin); } }
         public Vector2 max { get { return new Vector2(xMax, yMax); } }
         public bool Contains(Vector2 p) { return p.x >= xMin && p.x < xMax && p.y >= yMin && p.y < yMax; }
-        public bool Overlaps(Rect o) { return o.xMax > xMin && o.xMin < xMax && o.yMax > yMin && o.yMin < yMax; }
 
         public static bool operator ==(Rect a, Rect b) { return a.x == b.x && a.y == b.y && a.width == b.width && a.height == b.height; }
         public static bool operator !=(Rect a, Rect b) { return !(a == b); }

@@ -4,7 +4,6 @@ namespace UnityEngine
 {
     public partial class Camera : Behaviour
     {
-        public static Camera main { get { return Object.FindObjectOfType<Camera>(); } }
     }
 
     public partial class Canvas : Behaviour

@@ -10,8 +10,6 @@ namespace UnityEngine
     public sealed partial class Coroutine : YieldInstruction
     {
         internal MonoBehaviour m_Owner;
-        internal IEnumerator m_Root;
-        internal string m_MethodName;
         internal readonly Stack<IEnumerator> m_Stack = new Stack<IEnumerator>();
         internal object m_Wait;
         internal float m_WaitUntil;
@@ -39,18 +37,11 @@ namespace UnityEngine
     {
         internal bool m_IsDone;
         public virtual bool isDone { get { return m_IsDone; } }
-        public virtual float progress { get { return isDone ? 1f : 0f; } }
-        public bool allowSceneActivation { get; set; }
-        public int priority { get; set; }
-        public event Action<AsyncOperation> completed;
-        public AsyncOperation() { allowSceneActivation = true; }
 
-        /// <summary>Marks it done and raises completed (stand-ins deriving from it call this).</summary>
+        /// <summary>Marks it done (stand-ins deriving from it call this).</summary>
         protected internal void SetDone()
         {
-            if (m_IsDone) return;
             m_IsDone = true;
-            if (completed != null) completed(this);
         }
     }
 }

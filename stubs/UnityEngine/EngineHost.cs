@@ -103,13 +103,6 @@ namespace UnityEngine
         /// <summary>Whether Application.Quit was called.</summary>
         public static bool QuitRequested { get { return quitRequested; } }
 
-        /// <summary>Sends OnApplicationPause(paused) to every script, as the player does when the app goes to the background and back.</summary>
-        public static void Pause(bool paused)
-        {
-            foreach (MonoBehaviour mb in behaviours.ToArray())
-                if (!mb.m_Destroyed) Call(mb, "OnApplicationPause", paused);
-        }
-
         /// <summary>Destroys every object and resets time, scenes, input, logs and PlayerPrefs' cache (tests call it between cases).</summary>
         public static void Reset()
         {
@@ -381,7 +374,7 @@ namespace UnityEngine
                 Debug.LogError("Coroutine couldn't be started because the game object '" + owner.name + "' is inactive!");
                 return null;
             }
-            var co = new Coroutine { m_Owner = owner, m_Root = routine, m_MethodName = methodName };
+            var co = new Coroutine { m_Owner = owner };
             co.m_Stack.Push(routine);
             coroutines.Add(co);
             Advance(co);

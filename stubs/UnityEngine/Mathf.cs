@@ -7,7 +7,6 @@ namespace UnityEngine
     {
         public const float PI = (float)Math.PI;
         public const float Epsilon = float.Epsilon;
-        public const float Deg2Rad = PI / 180f;
         public const float Rad2Deg = 180f / PI;
 
         public static float Max(float a, float b) { return a > b ? a : b; }
@@ -36,9 +35,6 @@ namespace UnityEngine
     public static partial class Random
     {
         static System.Random rng = new System.Random();
-
-        /// <summary>Sets the seed (a test may call it for a fixed draw).</summary>
-        public static void InitState(int seed) { rng = new System.Random(seed); }
 
         /// <summary>Int range: max exclusive (min when max &lt;= min).</summary>
         public static int Range(int min, int max) { return max <= min ? min : rng.Next(min, max); }

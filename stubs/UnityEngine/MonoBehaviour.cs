@@ -9,10 +9,6 @@ namespace UnityEngine
     {
         internal bool m_Awoken, m_OnEnableCalled, m_Started;
 
-        public bool useGUILayout { get; set; }
-
-        public static void print(object message) { Debug.Log(message); }
-
         public Coroutine StartCoroutine(IEnumerator routine) { return EngineHost.StartCoroutine(this, routine, null); }
         public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
         public Coroutine StartCoroutine(string methodName, object value)
@@ -26,14 +22,9 @@ namespace UnityEngine
             var routine = (IEnumerator)m.Invoke(this, m.GetParameters().Length == 1 ? new[] { value } : null);
             return EngineHost.StartCoroutine(this, routine, methodName);
         }
-        public void StopCoroutine(IEnumerator routine) { EngineHost.StopCoroutines(this, c => c.m_Root == routine); }
-        public void StopCoroutine(Coroutine routine) { EngineHost.StopCoroutines(this, c => c == routine); }
-        public void StopCoroutine(string methodName) { EngineHost.StopCoroutines(this, c => c.m_MethodName == methodName); }
-        public void StopAllCoroutines() { EngineHost.StopCoroutines(this, c => true); }
 
         /// <summary>Calls the method by name after time seconds of game time.</summary>
         public void Invoke(string methodName, float time) { EngineHost.AddInvoke(this, methodName, time, -1f); }
-        public void InvokeRepeating(string methodName, float time, float repeatRate) { EngineHost.AddInvoke(this, methodName, time, repeatRate); }
         public void CancelInvoke() { EngineHost.CancelInvoke(this, null); }
         public void CancelInvoke(string methodName) { EngineHost.CancelInvoke(this, methodName); }
         public bool IsInvoking(string methodName) { return EngineHost.IsInvoking(this, methodName); }

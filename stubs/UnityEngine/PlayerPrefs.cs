@@ -53,10 +53,7 @@ namespace UnityEngine
         public static float GetFloat(string key, float defaultValue) { return Get(key, defaultValue); }
         public static void SetString(string key, string value) { Set(key, value ?? ""); }
         public static void SetInt(string key, int value) { Set(key, value); }
-        public static void SetFloat(string key, float value) { Set(key, value); }
-        public static bool HasKey(string key) { return Prefs.ContainsKey(key); }
         public static void DeleteKey(string key) { if (Prefs.Remove(key)) Save(); }
-        public static void DeleteAll() { Prefs.Clear(); Save(); }
 
         public static void Save()
         {

@@ -28,8 +28,6 @@ namespace UnityEngine
 
         public Transform parent { get { return m_Parent; } set { SetParent(value, true); } }
         public Transform root { get { Transform t = this; while (t.m_Parent != null) t = t.m_Parent; return t; } }
-        public int childCount { get { return m_Children.Count; } }
-        public Transform GetChild(int index) { return m_Children[index]; }
         public IEnumerator GetEnumerator() { return m_Children.ToArray().GetEnumerator(); }
 
         public void SetParent(Transform parent) { SetParent(parent, true); }
@@ -64,17 +62,8 @@ namespace UnityEngine
             }
             return t;
         }
-        public Transform FindChild(string n) { return Find(n); }
-
-        public bool IsChildOf(Transform parent)
-        {
-            for (Transform t = this; t != null; t = t.m_Parent)
-                if (t == parent) return true;
-            return false;
-        }
 
         List<Transform> Siblings { get { return m_Parent != null ? m_Parent.m_Children : null; } }
-        public int GetSiblingIndex() { return Siblings == null ? 0 : Siblings.IndexOf(this); }
         public void SetSiblingIndex(int index)
         {
             List<Transform> s = Siblings;
@@ -153,14 +142,6 @@ namespace UnityEngine
             Vector2 pos = anchoredPosition;
             pos[axis] = end ? -inset - size * (1f - pivot[axis]) : inset + size * pivot[axis];
             anchoredPosition = pos;
-        }
-
-        public void SetSizeWithCurrentAnchors(Axis axis, float size)
-        {
-            int i = (int)axis;
-            RectTransform p = m_Parent as RectTransform;
-            float parentSize = p != null ? p.Size[i] : (i == 0 ? Screen.width : Screen.height);
-            sizeDelta[i] = size - parentSize * (anchorMax[i] - anchorMin[i]);
         }
     }
 }

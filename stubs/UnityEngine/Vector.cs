@@ -23,7 +23,6 @@ namespace UnityEngine
 
         public float magnitude { get { return (float)Math.Sqrt(x * x + y * y); } }
         public float sqrMagnitude { get { return x * x + y * y; } }
-        public Vector2 normalized { get { float m = magnitude; return m > 1E-05f ? this / m : zero; } }
 
         public static float Distance(Vector2 a, Vector2 b) { return (a - b).magnitude; }
         public static float Dot(Vector2 a, Vector2 b) { return a.x * b.x + a.y * b.y; }
@@ -89,7 +88,6 @@ namespace UnityEngine
     public partial struct Quaternion
     {
         public Vector3 eulerAngles;
-        public static Quaternion identity { get { return new Quaternion(); } }
         public static Quaternion Euler(float x, float y, float z) { return new Quaternion { eulerAngles = new Vector3(x, y, z) }; }
         public static Quaternion Euler(Vector3 euler) { return new Quaternion { eulerAngles = euler }; }
     }

@@ -46,14 +46,6 @@ public sealed class GameRun : IDisposable
         LevelManager.page = Model.LevelPage.None;
         EngineHost.Scenes.Clear();
         SceneTable.Register();
-        // Scenes of other jobs that are not in the table yet: blank, so a move to them shows.
-        foreach (string name in new[] { "Learn", "Island", "PKInfo" })
-        {
-            if (!EngineHost.Scenes.ContainsKey(name))
-            {
-                EngineHost.Scenes[name] = () => { };
-            }
-        }
     }
 
     public string Scene
