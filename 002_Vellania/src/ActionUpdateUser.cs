@@ -7,7 +7,7 @@ using UnityEngine.Networking;
 /// <summary>
 /// Updates the logged-in user's profile; the reply gives the crystals earned for each field filled
 /// in for the first time. A partial user (the edit panel's changes) leaves out its null strings,
-/// an age or sex of -1 and an unset credential type.
+/// an age or sex of -1, and the credential type without its number.
 /// </summary>
 public class ActionUpdateUser : BaseAction<RewardInfo>
 {
@@ -46,7 +46,7 @@ public class ActionUpdateUser : BaseAction<RewardInfo>
         {
             ps.Add(new HttpParameter("sex", user.sex));
         }
-        if (user.credentialType != CredentialType.None)
+        if (user.credentialNumber != null)
         {
             ps.Add(new HttpParameter("credentialType", (int)user.credentialType));
         }

@@ -84,6 +84,7 @@ public class PlayerInfoTests
             // Unchanged fields are left out.
             Assert.Null(sent[0]["school"]);
             Assert.Null(sent[0]["sex"]);
+            Assert.Null(sent[0]["credentialType"]);
             Assert.Contains("小新", run.Screen);
             Assert.False(edit.activeSelf);
             User saved = GameArchive.GetUser();
