@@ -22,7 +22,7 @@ public class UICardDetail : MonoBehaviour
     public UIQuestion currentQuestion;
     public List<UIQuestion> questionList;
     public CardGameState state;
-    public UICardTypeBase typeClick;
+    public UICardTypeClick typeClick;
     public UICardTypeDrag typeDrag;
     public UICardTypeLine typeLine;
 

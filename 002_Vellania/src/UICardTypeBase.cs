@@ -92,7 +92,7 @@ public class UICardTypeBase : MonoBehaviour, IPointerDownHandler, IBeginDragHand
     /// <summary>
     /// The subject's model: the item at the subject's place in its question.
     /// </summary>
-    private SubjectItem GetSubjectItem(UICardRectToggle subject)
+    protected SubjectItem GetSubjectItem(UICardRectToggle subject)
     {
         foreach (UIQuestion question in card.questionList)
         {
