@@ -30,8 +30,6 @@ namespace UnityEngine.Events
         List<UnityAction<T0>> m_Calls = new List<UnityAction<T0>>();
 
         public void AddListener(UnityAction<T0> call) { if (call != null) m_Calls.Add(call); }
-        public void RemoveListener(UnityAction<T0> call) { int i = m_Calls.LastIndexOf(call); if (i >= 0) m_Calls.RemoveAt(i); }
-        public void RemoveAllListeners() { m_Calls.Clear(); }
         public void Invoke(T0 arg0) { foreach (UnityAction<T0> call in m_Calls.ToArray()) call(arg0); }
     }
 
@@ -41,19 +39,6 @@ namespace UnityEngine.Events
         List<UnityAction<T0, T1>> m_Calls = new List<UnityAction<T0, T1>>();
 
         public void AddListener(UnityAction<T0, T1> call) { if (call != null) m_Calls.Add(call); }
-        public void RemoveListener(UnityAction<T0, T1> call) { int i = m_Calls.LastIndexOf(call); if (i >= 0) m_Calls.RemoveAt(i); }
-        public void RemoveAllListeners() { m_Calls.Clear(); }
         public void Invoke(T0 arg0, T1 arg1) { foreach (UnityAction<T0, T1> call in m_Calls.ToArray()) call(arg0, arg1); }
-    }
-
-    [Serializable]
-    public partial class UnityEvent<T0, T1, T2>
-    {
-        List<UnityAction<T0, T1, T2>> m_Calls = new List<UnityAction<T0, T1, T2>>();
-
-        public void AddListener(UnityAction<T0, T1, T2> call) { if (call != null) m_Calls.Add(call); }
-        public void RemoveListener(UnityAction<T0, T1, T2> call) { int i = m_Calls.LastIndexOf(call); if (i >= 0) m_Calls.RemoveAt(i); }
-        public void RemoveAllListeners() { m_Calls.Clear(); }
-        public void Invoke(T0 arg0, T1 arg1, T2 arg2) { foreach (UnityAction<T0, T1, T2> call in m_Calls.ToArray()) call(arg0, arg1, arg2); }
     }
 }

@@ -32,8 +32,6 @@ namespace UnityEngine
 
         public byte[] bytes { get { return isDone ? m_Transfer.data : new byte[0]; } }
 
-        public string text { get { return Encoding.UTF8.GetString(bytes); } }
-
         /// <summary>A blank texture holding the bytes received.</summary>
         public Texture2D texture
         {
@@ -61,11 +59,6 @@ namespace UnityEngine
         public void AddField(string fieldName, string value)
         {
             m_Fields.Add(new KeyValuePair<string, string>(fieldName, value ?? string.Empty));
-        }
-
-        public void AddField(string fieldName, int i)
-        {
-            AddField(fieldName, i.ToString());
         }
 
         public Dictionary<string, string> headers

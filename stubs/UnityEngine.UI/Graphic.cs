@@ -22,7 +22,6 @@ namespace UnityEngine.UI
         [SerializeField] TextAnchor m_Alignment = TextAnchor.UpperLeft;
 
         public string text { get { return m_Text; } set { m_Text = value ?? ""; } }
-        public int fontSize { get { return m_FontSize; } set { m_FontSize = value; } }
         public TextAnchor alignment { get { return m_Alignment; } set { m_Alignment = value; } }
 
         static readonly Regex RichTextTag = new Regex("</?(b|i|size|color)(=[^>]*)?>");

@@ -18,7 +18,6 @@ namespace UnityEngine
 
         public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
         public static bool isEditor { get { return false; } }
-        public static bool isPlaying { get { return true; } }
 
         public static string persistentDataPath
         {

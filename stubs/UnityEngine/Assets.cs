@@ -64,7 +64,6 @@ namespace UnityEngine
         /// <summary>The bytes last loaded (no encoder: a texture never loaded encodes to no bytes).</summary>
         public byte[] EncodeToPNG() { return m_Data ?? new byte[0]; }
         public byte[] EncodeToJPG() { return m_Data ?? new byte[0]; }
-        public byte[] EncodeToJPG(int quality) { return EncodeToJPG(); }
 
         Color[] Pixels { get { return m_Pixels ?? (m_Pixels = new Color[width * height]); } }
         public Color[] GetPixels() { return (Color[])Pixels.Clone(); }
@@ -77,11 +76,9 @@ namespace UnityEngine
                     if (x + i < width && y + j < height) p[(y + j) * width + x + i] = colors[j * blockWidth + i];
         }
         public void Apply() { }
-        public void Apply(bool updateMipmaps) { }
         public void Compress(bool highQuality) { }
         /// <summary>No renderer: the texture keeps blank pixels; its encoded bytes are the text screen read.</summary>
         public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps) { m_Data = System.Text.Encoding.UTF8.GetBytes(EngineHost.ScreenText()); }
-        public void ReadPixels(Rect source, int destX, int destY) { ReadPixels(source, destX, destY, false); }
     }
 
     public partial class Sprite : Object

@@ -7,10 +7,8 @@ namespace UnityEngine
     {
         public float r, g, b, a;
         public Color(float r, float g, float b, float a) { this.r = r; this.g = g; this.b = b; this.a = a; }
-        public Color(float r, float g, float b) : this(r, g, b, 1f) { }
 
         public static Color white { get { return new Color(1f, 1f, 1f, 1f); } }
-        public static Color red { get { return new Color(1f, 0f, 0f, 1f); } }
 
         public static bool operator ==(Color x, Color y) { return x.r == y.r && x.g == y.g && x.b == y.b && x.a == y.a; }
         public static bool operator !=(Color x, Color y) { return !(x == y); }
@@ -25,16 +23,12 @@ namespace UnityEngine
         public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
         public Rect(Vector2 position, Vector2 size) : this(position.x, position.y, size.x, size.y) { }
 
-        public static Rect zero { get { return new Rect(0f, 0f, 0f, 0f); } }
-        public Vector2 position { get { return new Vector2(x, y); } set { x = value.x; y = value.y; } }
         public Vector2 size { get { return new Vector2(width, height); } set { width = value.x; height = value.y; } }
         public Vector2 center { get { return new Vector2(x + width / 2f, y + height / 2f); } }
         public float xMin { get { return x; } }
         public float yMin { get { return y; } }
         public float xMax { get { return x + width; } }
         public float yMax { get { return y + height; } }
-        public Vector2 min { get { return new Vector2(xMin, yMin); } }
-        public Vector2 max { get { return new Vector2(xMax, yMax); } }
         public bool Contains(Vector2 p) { return p.x >= xMin && p.x < xMax && p.y >= yMin && p.y < yMax; }
 
         public static bool operator ==(Rect a, Rect b) { return a.x == b.x && a.y == b.y && a.width == b.width && a.height == b.height; }

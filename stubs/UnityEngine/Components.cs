@@ -49,7 +49,6 @@ namespace UnityEngine
             m_EndTime = Time.time + clip.length;
         }
         public void Stop() { m_EndTime = -1f; }
-        public void PlayOneShot(AudioClip clip) { }
         public void PlayOneShot(AudioClip clip, float volumeScale) { }
     }
 

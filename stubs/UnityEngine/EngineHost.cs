@@ -32,16 +32,13 @@ namespace UnityEngine
         static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
         static readonly List<Coroutine> coroutines = new List<Coroutine>();
         static readonly List<KeyValuePair<float, Object>> destroyQueue = new List<KeyValuePair<float, Object>>();
-        static readonly List<InvokeEntry> invokes = new List<InvokeEntry>();
         static readonly Dictionary<KeyValuePair<Type, string>, MethodInfo> methods = new Dictionary<KeyValuePair<Type, string>, MethodInfo>();
         internal static bool inFrame, quitRequested;
         static bool quitDone;
 
-        class InvokeEntry { public MonoBehaviour mb; public string name; public float due; public float rate; public int frame; }
-
         // ---------------- the loop ----------------
 
-        /// <summary>Runs one frame: Start for new scripts, Update, Invoke, coroutines, LateUpdate, end of frame, destroys.</summary>
+        /// <summary>Runs one frame: Start for new scripts, Update, coroutines, LateUpdate, end of frame, destroys.</summary>
         public static void Step()
         {
             inFrame = true;
@@ -51,7 +48,6 @@ namespace UnityEngine
                 RunStarts();
                 foreach (MonoBehaviour mb in behaviours.ToArray())
                     if (mb.m_Started && !mb.m_Destroyed && mb.isActiveAndEnabled) Call(mb, "Update");
-                RunInvokes();
                 RunCoroutines(false);
                 foreach (MonoBehaviour mb in behaviours.ToArray())
                     if (mb.m_Started && !mb.m_Destroyed && mb.isActiveAndEnabled) Call(mb, "LateUpdate");
@@ -112,7 +108,6 @@ namespace UnityEngine
             behaviours.Clear();
             coroutines.Clear();
             destroyQueue.Clear();
-            invokes.Clear();
             Exceptions.Clear();
             Log.Clear();
             quitRequested = quitDone = inFrame = false;
@@ -195,7 +190,7 @@ namespace UnityEngine
             if (m == null) return;
             object r = Invoke(mb, m, m.GetParameters().Length == 1 ? new[] { arg } : null);
             var routine = r as IEnumerator;
-            if (routine != null && !mb.m_Destroyed) StartCoroutine(mb, routine, null);
+            if (routine != null && !mb.m_Destroyed) StartCoroutine(mb, routine);
         }
 
         internal static object Invoke(object target, MethodInfo m, object[] args)
@@ -338,7 +333,6 @@ namespace UnityEngine
                     Disable(mb);
                     if (mb.m_Awoken) Call(mb, "OnDestroy");
                     behaviours.Remove(mb);
-                    CancelInvoke(mb, null);
                 }
                 if (c.m_GameObject != null) c.m_GameObject.m_Components.Remove(c);
             }
@@ -356,7 +350,6 @@ namespace UnityEngine
                     StopCoroutines(mb, co => true);
                     if (mb.m_Awoken) Call(mb, "OnDestroy");
                     behaviours.Remove(mb);
-                    CancelInvoke(mb, null);
                 }
                 c.m_Destroyed = true;
             }
@@ -366,7 +359,7 @@ namespace UnityEngine
 
         // ---------------- coroutines ----------------
 
-        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
+        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
             if (routine == null) return null;
             if (owner.m_Destroyed || !owner.gameObject.activeInHierarchy)
@@ -451,45 +444,7 @@ namespace UnityEngine
             }
         }
 
-        // ---------------- Invoke ----------------
-
-        internal static void AddInvoke(MonoBehaviour mb, string name, float time, float rate)
-        {
-            invokes.Add(new InvokeEntry { mb = mb, name = name, due = Time.time + time, rate = rate, frame = Time.frameCount });
-        }
-
-        internal static void CancelInvoke(MonoBehaviour mb, string name)
-        {
-            invokes.RemoveAll(e => e.mb == (object)mb && (name == null || e.name == name));
-        }
-
-        internal static bool IsInvoking(MonoBehaviour mb, string name)
-        {
-            return invokes.Any(e => e.mb == (object)mb && (name == null || e.name == name));
-        }
-
-        static void RunInvokes()
-        {
-            foreach (InvokeEntry e in invokes.ToArray())
-            {
-                if (!invokes.Contains(e) || e.frame >= Time.frameCount || Time.time < e.due - 1e-5f) continue;
-                if (e.mb.m_Destroyed) { invokes.Remove(e); continue; }
-                if (e.rate > 0f) e.due += e.rate; else invokes.Remove(e);
-                MethodInfo m = FindMethod(e.mb.GetType(), e.name);
-                if (m == null) { Debug.LogError("Trying to Invoke method: " + e.mb.GetType().Name + "." + e.name + " couldn't be called."); continue; }
-                Invoke(e.mb, m, m.GetParameters().Length == 1 ? new object[] { null } : null);
-            }
-        }
-
         // ---------------- Instantiate ----------------
-
-        internal static Transform TransformOf(Object o)
-        {
-            var go = o as GameObject;
-            if (go != null) return go.transform;
-            var c = o as Component;
-            return c != null ? c.transform : null;
-        }
 
         internal static Object Clone(Object original, Transform parent, bool worldPositionStays)
         {

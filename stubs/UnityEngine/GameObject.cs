@@ -19,12 +19,7 @@ namespace UnityEngine
         internal int m_FillDepth;
         string m_Tag = "Untagged";
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, true) { }
-        public GameObject(string name, params Type[] components) : this(name, true)
-        {
-            foreach (Type t in components) AddComponent(t);
-        }
 
         internal GameObject(string name, bool register)
         {
@@ -49,7 +44,6 @@ namespace UnityEngine
                 return p == null || p.gameObject.activeInHierarchy;
             }
         }
-        public bool CompareTag(string tag) { return m_Tag == tag; }
 
         public void SetActive(bool value)
         {
@@ -73,13 +67,6 @@ namespace UnityEngine
                 return AddComponent(type);
             return null;
         }
-        public T[] GetComponents<T>()
-        {
-            var list = new List<T>();
-            foreach (Component c in m_Components)
-                if (c is T && !c.m_Destroyed) list.Add((T)(object)c);
-            return list.ToArray();
-        }
         public Component[] GetComponents(Type type)
         {
             var list = new List<Component>();
@@ -94,14 +81,6 @@ namespace UnityEngine
             T[] all = GetComponentsInChildren<T>(includeInactive);
             return all.Length > 0 ? all[0] : default(T);
         }
-        public Component GetComponentInChildren(Type type) { return GetComponentInChildren(type, false); }
-        public Component GetComponentInChildren(Type type, bool includeInactive)
-        {
-            var list = new List<Component>();
-            Collect(this, type, includeInactive, list, true);
-            return list.Count > 0 ? list[0] : null;
-        }
-        public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
         public T[] GetComponentsInChildren<T>(bool includeInactive)
         {
             var list = new List<Component>();
@@ -109,11 +88,6 @@ namespace UnityEngine
             var result = new T[list.Count];
             for (int i = 0; i < result.Length; i++) result[i] = (T)(object)list[i];
             return result;
-        }
-        public void GetComponentsInChildren<T>(bool includeInactive, List<T> result)
-        {
-            result.Clear();
-            result.AddRange(GetComponentsInChildren<T>(includeInactive));
         }
 
         static bool Collect(GameObject go, Type type, bool includeInactive, List<Component> list, bool firstOnly)
@@ -140,22 +114,8 @@ namespace UnityEngine
             }
             return default(T);
         }
-        public T[] GetComponentsInParent<T>(bool includeInactive = false)
-        {
-            var list = new List<T>();
-            for (Transform t = m_Transform; t != null; t = t.m_Parent)
-            {
-                if (!includeInactive && !t.gameObject.activeInHierarchy) continue;
-                foreach (Component c in t.gameObject.m_Components)
-                    if (c is T && !c.m_Destroyed) list.Add((T)(object)c);
-            }
-            return list.ToArray();
-        }
 
-        /// <summary>Calls the method of that name (public or not) on every script of this object.</summary>
-        public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
         public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
-        public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
         public void SendMessage(string methodName, object value, SendMessageOptions options)
         {
             bool received = false;

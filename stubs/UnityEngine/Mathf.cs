@@ -11,8 +11,6 @@ namespace UnityEngine
 
         public static float Max(float a, float b) { return a > b ? a : b; }
         public static int Max(int a, int b) { return a > b ? a : b; }
-        public static float Max(params float[] values) { float m = values[0]; foreach (var v in values) if (v > m) m = v; return m; }
-        public static int Max(params int[] values) { int m = values[0]; foreach (var v in values) if (v > m) m = v; return m; }
         public static float Min(float a, float b) { return a < b ? a : b; }
         public static int Min(int a, int b) { return a < b ? a : b; }
         public static float Clamp(float value, float min, float max) { return value < min ? min : value > max ? max : value; }
@@ -22,10 +20,6 @@ namespace UnityEngine
         public static int FloorToInt(float f) { return (int)Math.Floor(f); }
         public static int RoundToInt(float f) { return (int)Math.Round(f, MidpointRounding.ToEven); }
         public static float Sign(float f) { return f >= 0f ? 1f : -1f; }
-        public static float Abs(float f) { return Math.Abs(f); }
-        public static int Abs(int i) { return Math.Abs(i); }
-        public static float Sqrt(float f) { return (float)Math.Sqrt(f); }
-        public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
         public static bool Approximately(float a, float b)
         {
             return Math.Abs(b - a) < Math.Max(1E-06f * Math.Max(Math.Abs(a), Math.Abs(b)), Epsilon * 8f);
@@ -38,8 +32,5 @@ namespace UnityEngine
 
         /// <summary>Int range: max exclusive (min when max &lt;= min).</summary>
         public static int Range(int min, int max) { return max <= min ? min : rng.Next(min, max); }
-        /// <summary>Float range: both ends inclusive.</summary>
-        public static float Range(float min, float max) { return min + (float)rng.NextDouble() * (max - min); }
-        public static float value { get { return (float)rng.NextDouble(); } }
     }
 }

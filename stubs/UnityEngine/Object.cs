@@ -52,19 +52,7 @@ namespace UnityEngine
             go.transform.root.gameObject.m_DontDestroy = true;
         }
 
-        public static Object Instantiate(Object original) { return EngineHost.Clone(original, null, false); }
-        public static Object Instantiate(Object original, Transform parent) { return EngineHost.Clone(original, parent, false); }
-        public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace) { return EngineHost.Clone(original, parent, instantiateInWorldSpace); }
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-        {
-            Object o = EngineHost.Clone(original, null, false);
-            Transform t = EngineHost.TransformOf(o);
-            if (t != null) { t.position = position; t.rotation = rotation; }
-            return o;
-        }
         public static T Instantiate<T>(T original) where T : Object { return (T)EngineHost.Clone(original, null, false); }
-        public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)EngineHost.Clone(original, parent, false); }
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object { return (T)EngineHost.Clone(original, parent, worldPositionStays); }
 
         public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
         public static Object FindObjectOfType(Type type)

@@ -22,7 +22,6 @@ namespace UnityEngine
             get { return m_Parent == null ? localPosition : m_Parent.position + localPosition; }
             set { localPosition = m_Parent == null ? value : value - m_Parent.position; }
         }
-        public Quaternion rotation { get { return localRotation; } set { localRotation = value; } }
         public Vector3 localEulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
         public Vector3 eulerAngles { get { return localEulerAngles; } set { localEulerAngles = value; } }
 
