@@ -228,7 +228,7 @@ public static class Program
     /// <summary>The enabled components of the object that handle that pointer event.</summary>
     static T[] Handlers<T>(GameObject target)
     {
-        return target.GetComponents<MonoBehaviour>().Where(c => c.isActiveAndEnabled).OfType<T>().ToArray();
+        return target.GetComponents(typeof(MonoBehaviour)).Cast<MonoBehaviour>().Where(c => c.isActiveAndEnabled).OfType<T>().ToArray();
     }
 
     static void Press(Selectable target)
