@@ -23,13 +23,13 @@ public static partial class SceneTable
 
         UIPanelMyFriend myFriend = friend.panel_myFriend;
         myFriend.btn_seach.text = "搜索";
-        FriendTable(myFriend, myFriend.pullToRefresh, FriendCell<UIMyFriendItem>(prefabs));
+        FriendTable(myFriend.gridView, myFriend.pullToRefresh, FriendCell<UIMyFriendItem>(prefabs));
 
         UIPanelAddFriend addFriend = friend.panel_addFriend;
         addFriend.btn_seach.text = "查找";
         UIAddFriend add = FriendCell<UIAddFriend>(prefabs);
         add.btn_add.text = "加好友";
-        FriendTable(addFriend, addFriend.pullToRefresh, add);
+        FriendTable(addFriend.gridView, addFriend.pullToRefresh, add);
 
         UIPanelShowFriend show = friend.panel_friendShow;
         show.btn_add.text = "加为好友";
@@ -48,7 +48,7 @@ public static partial class SceneTable
         {
             UIRankingItem item = FriendCell<UIRankingItem>(prefabs);
             item.btn_gift.text = "鼓励TA";
-            FriendTable(table, table.scrollRect, item);
+            FriendTable(table.gridView, table.scrollRect, item);
             table.gameObject.SetActive(false);
         }
 
@@ -78,11 +78,11 @@ public static partial class SceneTable
     }
 
     /// <summary>A table scrolled by its list's scroll view, five rows high.</summary>
-    static void FriendTable(UITableView table, ScrollRect scroll, BaseTableViewCell cell)
+    static void FriendTable(GridView grid, ScrollRect scroll, BaseTableViewCell cell)
     {
-        table.gridView.scroll = scroll;
+        grid.scroll = scroll;
         ((RectTransform)scroll.transform).sizeDelta = new Vector2(600, 500);
-        table.gridView.cellSize = new Vector2(600, 100);
-        table.gridView.cellPrefab = cell;
+        grid.cellSize = new Vector2(600, 100);
+        grid.cellPrefab = cell;
     }
 }

@@ -30,7 +30,7 @@ public static partial class SceneTable
         select.btn_seach.text = "搜索";
         UIPKFriendItem friend = FriendCell<UIPKFriendItem>(prefabs);
         friend.btn_launchPK.text = "挑战";
-        FriendTable(select, select.pullToRefresh, friend);
+        FriendTable(select.gridView, select.pullToRefresh, friend);
 
         UIPanelPKNoRecord noRecord = list.panel_noRecord;
         noRecord.btn_addFriend.text = "添加好友";
@@ -50,7 +50,14 @@ public static partial class SceneTable
         level.btn_back.text = "返回";
         level.btn_selectCardLevel.text = "开始PK";
 
-        pk.addFriendController.transform.SetParent(pk.panel_addFriend.transform, false);
+        // The add-friend list, made whole on its own (deeper than the scene's fill) as the Friend scene's.
+        Object.DestroyImmediate(pk.addFriendController.gameObject);
+        pk.addFriendController = Prefab<UIAddFriendController>(pk.panel_addFriend.gameObject, "AddFriend");
+        UIAddFriendView addFriend = pk.addFriendController.friendView;
+        addFriend.btn_seach.text = "查找";
+        UIAddFriendCell add = FriendCell<UIAddFriendCell>(prefabs);
+        add.btn_add.text = "加好友";
+        FriendTable(addFriend.gridView, addFriend.refresh, add);
         pk.panel_showFriend.btn_add.text = "加为好友";
         pk.panel_showFriend.btn_close.text = "关闭";
         // The duel's cell in the detail panel, filled as a prefab of its own (deeper than the scene's fill).
@@ -77,6 +84,6 @@ public static partial class SceneTable
 
     static void PKTable(UIPanelPKList table, BaseTableViewCell cell)
     {
-        FriendTable(table, table.pullToRefresh, cell);
+        FriendTable(table.gridView, table.pullToRefresh, cell);
     }
 }

@@ -89,36 +89,26 @@ public class FriendTests
     }
 
     [Fact]
-    public void TheAddFriendControllerReportsAFailedRecommendationThenSearchesAndAddsThroughTheFriendAPI()
+    public void TheDuelsAddFriendListReportsAFailedRecommendationThenSearchesAndAddsThroughTheFriendAPI()
     {
         using (var run = new GameRun())
         {
+            run.server.LoadBook(Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, "replies.json"));
+            run.server.SetReply("/Friendship/GetMyFriend?type=2", "{\"ret\":0,\"msg\":\"\",\"UserMsg\":[]}");
             run.server.SetReply("/Friendship/RecommendFriend", "{\"ret\":1,\"msg\":\"推荐失败\"}");
-            run.server.SetReply("/Friendship/SearchFriend", "{\"ret\":0,\"msg\":\"\",\"UserMsg\":[{\"id\":\"10006\",\"nickName\":\"小华\",\"age\":6}]}");
-            run.server.SetReply("/Friendship/AddFriend", "{\"ret\":0,\"msg\":\"\"}");
             GameArchive.SaveUser(new User { id = "10001", nickname = "小明", age = 5 });
-            var go = new GameObject("AddFriend");
-            go.SetActive(false);
-            var controller = go.AddComponent<UIAddFriendController>();
-            var prefabs = new GameObject("Prefabs");
-            prefabs.SetActive(false);
-            var cell = new GameObject("cell");
-            cell.transform.SetParent(prefabs.transform, false);
-            var add = cell.AddComponent<UIAddFriendCell>();
-            add.btn_add.text = "加好友";
-            controller.friendView.gridView.cellPrefab = add;
-            ((RectTransform)controller.friendView.gridView.scroll.transform).sizeDelta = new Vector2(600, 500);
-            controller.friendView.btn_seach.text = "查找";
-            go.SetActive(true);
-
+            LevelManager.GotoPKInfo();
+            Assert.True(run.RunUntil(() => run.Screen.Contains("添加好友")));
+            Assert.True(run.Click("添加好友"));
             Assert.True(run.RunUntil(() => run.Screen.Contains("推荐失败")));
             Assert.True(run.Click("确定"));
-            controller.friendView.inp_seach.text = "小华";
+            Object.FindObjectOfType<UIAddFriendView>().inp_seach.text = "小华";
             Assert.True(run.Click("查找"));
             Assert.True(run.RunUntil(() => run.Screen.Contains("6岁")));
             Assert.True(run.Click("加好友"));
             Assert.True(run.RunUntil(() => run.Screen.Contains("好友申请已发送")));
             Assert.Equal("0", run.server.RequestsTo("/Friendship/AddFriend")[0]["addType"]);
+            Assert.Empty(EngineHost.Exceptions);
         }
     }
 
