@@ -27,8 +27,9 @@ public static partial class SceneTable
         lottery.panel_2dAnima.gameObject.SetActive(false);
 
         lottery.panel_alert.gameObject.SetActive(false);
-        lottery.panel_store.btn_back.text = "返回";
-        lottery.panel_store.gameObject.SetActive(false);
+        Object.DestroyImmediate(lottery.panel_store.gameObject);
+        lottery.panel_store = Store();
+        lottery.panel_store.transform.SetParent(root.transform, false);
         root.SetActive(true);
     }
 }

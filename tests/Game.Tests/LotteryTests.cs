@@ -98,6 +98,19 @@ public class LotteryTests
     }
 
     [Fact]
+    public void ShortOfCrystalsTheAlertOpensTheCrystalStore()
+    {
+        using (var run = Lottery(0, 5))
+        {
+            run.server.LoadBook(Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, "replies.json"));
+            Assert.True(run.Click("抽奖"));
+            Assert.True(run.Click("购买水晶"));
+            Assert.True(run.RunUntil(() => run.Screen.Contains("x 60")));
+            Assert.Empty(EngineHost.Exceptions);
+        }
+    }
+
+    [Fact]
     public void AMonsterPrizePlaysItsAnimationBeforeItsMessage()
     {
         using (var run = Lottery(1, 0))
