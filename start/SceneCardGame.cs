@@ -44,6 +44,7 @@ public static partial class SceneTable
         win.btn_share.text = "分享";
         win.btn_ok.text = "查看结果";
         win.btn_backAiShangXue.text = "返回闯年关";
+        win.btn_backAiShangXue.transform.SetParent(win.panel_backTitle.transform, false);
         win.btn_saveAnimal.text = "解救动物";
         win.panel_backTitle.SetActive(false);
         win.panel_animal.SetActive(false);
@@ -55,6 +56,7 @@ public static partial class SceneTable
         lose.btn_close.text = "返回";
         lose.btn_showError.text = "查看错误";
         lose.btn_backAiShangXue.text = "返回闯年关";
+        lose.btn_backAiShangXue.transform.SetParent(lose.panel_backTitle.transform, false);
         lose.panel_backTitle.SetActive(false);
         lose.gameObject.AddComponent<Text>().text = "答错了";
     
