@@ -29,7 +29,7 @@ public static partial class SceneTable
 
     /// <summary>
     /// The store: three tabs (crystals, health, island cards), each a paged grid of goods that its
-    /// tab shows; one set of requests (StoreAPI) serves them all; the order and pay panels open over it.
+    /// tab shows with its own requests (StoreAPI); the order and pay panels open over it.
     /// </summary>
     static UIStoreManager Store()
     {
@@ -48,7 +48,6 @@ public static partial class SceneTable
         store.tog_health.text = "体力";
         store.tog_card.text = "岛主卡";
 
-        StoreAPI api = store.gameObject.AddComponent<StoreAPI>();
         UIStoreOrderView order = Part(store, store.panel_health.orderView, "Order");
         store.panel_health.orderView = order;
         order.btn_buy.text = "兑换";
@@ -58,7 +57,6 @@ public static partial class SceneTable
         store.panel_card.orderView = order;
         UIStorePayViewController pay = Part(store, store.panel_iosStore.panel_pay, "Pay");
         store.panel_iosStore.panel_pay = pay;
-        pay.storeAPI = api;
         pay.payView.btn_close.text = "关闭";
         pay.payView.gameObject.SetActive(false);
 
@@ -67,15 +65,15 @@ public static partial class SceneTable
         UIIOSProductItem product = Prefab<UIIOSProductItem>(prefabs, "ProductItem");
         product.txt_num.transform.SetParent(product.btn_buy.transform, false);
         Box(product, product.txt_description, "GiftBox");
-        GoodsTab(store.panel_iosStore, store.tog_crystal, tabs, api, prefabs, product);
+        GoodsTab(store.panel_iosStore, store.tog_crystal, tabs, prefabs, product);
         UIGoodsItem health = Prefab<UIGoodsItem>(prefabs, "HealthItem");
         health.txt_info.transform.SetParent(health.btn_buy.transform, false);
         Box(health, health.img_priceIcon, "PriceBox");
-        GoodsTab(store.panel_health, store.tog_health, tabs, api, prefabs, health);
+        GoodsTab(store.panel_health, store.tog_health, tabs, prefabs, health);
         UIGoodsItem card = Prefab<UIGoodsItem>(prefabs, "CardItem");
         card.txt_info.transform.SetParent(card.btn_buy.transform, false);
         Box(card, card.img_priceIcon, "PriceBox");
-        GoodsTab(store.panel_card, store.tog_card, tabs, api, prefabs, card);
+        GoodsTab(store.panel_card, store.tog_card, tabs, prefabs, card);
         return store;
     }
 
@@ -110,10 +108,8 @@ public static partial class SceneTable
     /// A tab's panel (its grid, page buttons and flags), shown by its tab: one page (six goods) a cell,
     /// a page filling the grid's window.
     /// </summary>
-    static void GoodsTab<T>(UIPanelBaseGoodsViewController<T> panel, Toggle tab, ToggleGroup tabs, StoreAPI api, GameObject prefabs, UIView item)
+    static void GoodsTab<T>(UIPanelBaseGoodsViewController<T> panel, Toggle tab, ToggleGroup tabs, GameObject prefabs, UIView item)
     {
-        Object.DestroyImmediate(panel.storeAPI.gameObject);
-        panel.storeAPI = api;
         GridView grid = panel.gridView;
         ((RectTransform)grid.scroll.transform).sizeDelta = new Vector2(600, 400);
         grid.cellSize = new Vector2(600, 400);

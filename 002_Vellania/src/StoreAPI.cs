@@ -3,8 +3,8 @@ using Model;
 using UnityEngine;
 
 /// <summary>
-/// The store's requests (island cards and health for crystals, crystals for money), one action each,
-/// shared by the store's panels.
+/// The store's requests (island cards and health for crystals, crystals for money), one action each;
+/// each panel of the store has its own.
 /// </summary>
 public class StoreAPI : MonoBehaviour
 {

@@ -169,10 +169,14 @@ public class StoreTests
             CheckCard(run, "{\"ret\":9,\"msg\":\"体力不足\"}", "购买体力");
             Assert.True(run.Click("购买体力"));
             Assert.True(run.RunUntil(() => run.Screen.Contains("x10")));
+            Assert.True(run.Click("岛主卡"));
+            Assert.True(run.Click("体力"));
             Assert.True(run.Click("x10"));
             Assert.True(run.Click("兑换"));
             Assert.True(run.RunUntil(() => run.Screen.Contains("水晶不足，请先购买水晶")));
             Assert.DoesNotContain("10点体力", run.Screen);
+            // Once, though the card tab too has been shown.
+            Assert.Single(EngineHost.Log, line => line.EndsWith("水晶不足，请先购买水晶"));
             Assert.Equal(5, GameArchive.GetGameUser().HP);
             Assert.True(run.Click("购买水晶"));
             Assert.True(run.RunUntil(() => run.Screen.Contains("x 60")));
