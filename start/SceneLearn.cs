@@ -25,8 +25,10 @@ public static partial class SceneTable
         chapter.btn_back.text = "返回";
 
         // The covers: a horizontal row, one chapter a cell, the cover being the cell's toggle
-        // graphic.
+        // graphic; beside the chapter panel, as the island fills and shows the list while a
+        // chapter's cards hide that panel.
         UIPanelChapterList list = chapter.panel_chapterList;
+        list.transform.SetParent(chapter.transform.parent, false);
         ((RectTransform)list.scroll.transform).sizeDelta = new Vector2(600, 150);
         list.scroll.horizontal = true;
         list.scroll.vertical = false;

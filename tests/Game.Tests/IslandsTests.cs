@@ -55,6 +55,23 @@ public class IslandsTests
     }
 
     [Fact]
+    public void BackFromACardTheChaptersCardsShowAgainWithoutAnError()
+    {
+        using (var run = LearnIsland())
+        {
+            Assert.True(run.Click("开始"));
+            Assert.True(run.RunUntil(() => run.Screen.Contains("找规律")));
+            Assert.True(run.Click("比大小"));
+            Assert.True(run.RunUntilScene("Loading"));
+            // The card's 返回.
+            LevelManager.BackToCardList();
+            Assert.True(run.RunUntil(() => run.Scene == "Learn" && run.Screen.Contains("找规律")));
+            Assert.False(run.RunUntil(() => EngineHost.Log.Any(line => line.StartsWith("Error:")), 3));
+            Assert.Equal(2, run.server.RequestsTo("/Card/ChapterList").Count(r => r.Query["islandID"] == "1"));
+        }
+    }
+
+    [Fact]
     public void ShortOfCrystalsOrHealthTheCardStaysAndTheAlertTellsWhy()
     {
         using (var run = LearnIsland())
