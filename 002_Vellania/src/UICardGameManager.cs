@@ -83,7 +83,8 @@ public class UICardGameManager : MonoBehaviour
         panel_gameFinished.btn_share.onClick.AddListener(OnClickShare);
         panel_gameFinished.gameObject.SetActive(false);
 
-        if (guidanceManager.IsUseGuidance() && GameArchive.IsUseGuidance(card.type))
+        // The guidance knows the click, drag and line cards only (a one-key card has none).
+        if (guidanceManager.IsUseGuidance() && card.type != CardType.OneKey && GameArchive.IsUseGuidance(card.type))
         {
             guidanceManager.Init();
             guidanceManager.UseGuidance();
