@@ -33,15 +33,8 @@ namespace UnityEngine
     }
 
     /// <summary>A coroutine yielding one waits until isDone.</summary>
-    public partial class AsyncOperation : YieldInstruction
+    public abstract partial class AsyncOperation : YieldInstruction
     {
-        internal bool m_IsDone;
-        public virtual bool isDone { get { return m_IsDone; } }
-
-        /// <summary>Marks it done (stand-ins deriving from it call this).</summary>
-        protected internal void SetDone()
-        {
-            m_IsDone = true;
-        }
+        public abstract bool isDone { get; }
     }
 }
