@@ -37,12 +37,12 @@ public class UIHomeWorkChapterItem : BaseTableViewCell {
     }
 
     /// <summary>
-    /// Note the flag is passed straight to interactable, so SetDisable leaves the item interactable
-    /// and SetNormal turns it off; both the target and the extra graphics share the gray material.
+    /// SetDisable turns the item off and SetNormal turns it back on; both the target and the extra
+    /// graphics share the gray material.
     /// </summary>
     private void SetDisable(bool isDisable)
     {
-        selectable.interactable = isDisable;
+        selectable.interactable = !isDisable;
 
         selectable.targetGraphic.material = isDisable ? mat_gary : null;
 
