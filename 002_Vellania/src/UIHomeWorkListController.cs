@@ -115,9 +115,9 @@ public class UIHomeWorkListController : UIHomeWorkListBaseController, ITableView
                     isStartLoad = isStartLoadWait;
                     isStartLoadWait = false;
 
-                    // homeworkList points at the shared GameData list itself, so the cached rows
-                    // show at once while the request runs.
-                    homeworkList = GameData.waitHomeworkList;
+                    // homeworkList is a copy of the shared GameData list, so the cached rows show at
+                    // once while the request runs, and a page's rows go into each list once.
+                    homeworkList = new List<HomeWork>(GameData.waitHomeworkList);
                 }
                 break;
 
@@ -126,7 +126,7 @@ public class UIHomeWorkListController : UIHomeWorkListBaseController, ITableView
                     isStartLoad = isStartLoadFinish;
                     isStartLoadFinish = false;
 
-                    homeworkList = GameData.finishHomeworkList;
+                    homeworkList = new List<HomeWork>(GameData.finishHomeworkList);
                 }
                 break;
 
@@ -135,7 +135,7 @@ public class UIHomeWorkListController : UIHomeWorkListBaseController, ITableView
                     isStartLoad = isStartLoadError;
                     isStartLoadError = false;
 
-                    homeworkList = GameData.errorHomeworkList;
+                    homeworkList = new List<HomeWork>(GameData.errorHomeworkList);
                 }
                 break;
         }
@@ -205,8 +205,6 @@ public class UIHomeWorkListController : UIHomeWorkListBaseController, ITableView
             }
         }
 
-        // homeworkList may be the same object as the GameData list cleared and filled below, in
-        // which case those steps act on one list.
         homeworkList.AddRange(array);
 
         switch (currentStatus)
@@ -242,12 +240,13 @@ public class UIHomeWorkListController : UIHomeWorkListBaseController, ITableView
         listView.refresh.RefreshFinish(UIPullToRefresh.RefreshResult.Succeed);
     }
     /// <summary>
-    /// pageIndex is left advanced after a failed footer load, so the next footer pull asks for the
-    /// page after it.
+    /// A failed footer load takes pageIndex back, so the next footer pull asks for that page again.
     /// </summary>
     void OnActionGetHomwWorkListError(string title, string msg)
     {
         PublicUIManager.instance.OnActionError(title, msg);
+        if (pageIndex > 1)
+            pageIndex -= 1;
 
         listView.refresh.RefreshFinish(UIPullToRefresh.RefreshResult.Fail);
     }

@@ -102,4 +102,17 @@ public class HomeWorkTests
             Assert.Empty(EngineHost.Exceptions);
         }
     }
+
+    [Fact]
+    public void AFooterPullAddsTheNextPageOnce()
+    {
+        using (var run = HomeWork(RoleType.Student, "认识钟表"))
+        {
+            run.server.SetReply("/Task/GetMyTask?status=0&pageIndex=2", "{\"ret\":0,\"msg\":\"\",\"MyTaskDatas\":[{\"taskId\":\"T3\",\"charterId\":203,\"charterName\":\"比较长短\",\"charterLevel\":3,\"TaskCards\":[]}]}");
+            Object.FindObjectOfType<UIHomeWorkListController>().listView.refresh.content.anchoredPosition = new Vector2(0, 150);
+            Assert.True(run.RunUntil(() => run.Screen.Contains("比较长短")));
+            Assert.Equal(new[] { "T1", "T2", "T3" }, GameData.waitHomeworkList.Select(h => h.id));
+            Assert.Equal(3, Object.FindObjectOfType<UIHomeWorkListController>().GetDataCount());
+        }
+    }
 }
