@@ -127,6 +127,9 @@ public class UIAddFriendController : ViewController, ITableViewDataSource, ITabl
     {
         PublicUIManager.instance.CloseLoading();
         PublicUIManager.instance.OnActionError(title, msg);
+        // A failed footer page is asked for again by the next footer pull.
+        if (this.page > 1)
+            this.page--;
         friendView.refresh.RefreshFinish(UIPullToRefresh.RefreshResult.Fail);
     }
 
@@ -197,7 +200,7 @@ public class UIAddFriendController : ViewController, ITableViewDataSource, ITabl
     }
     void OnFooterRefreshing()
     {
-        // The page is advanced before the request. A failed request leaves it advanced.
+        // The page is advanced before the request. A failed request takes it back.
         this.page++;
         RequestRecommendFriend(page, size);
 

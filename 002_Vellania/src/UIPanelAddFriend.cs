@@ -136,6 +136,9 @@ public class UIPanelAddFriend : UITableView
     {
         PublicUIManager.instance.CloseLoading();
         PublicUIManager.instance.OnActionError(title, msg);
+        // A failed footer page is asked for again by the next footer pull.
+        if (page > 1)
+            page = page - 1;
         // The pull control is finished as failed so it resets even when the request errors.
         pullToRefresh.RefreshFinish(UIPullToRefresh.RefreshResult.Fail);
     }
