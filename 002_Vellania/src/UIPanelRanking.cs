@@ -20,8 +20,8 @@ public class UIPanelRanking : UITableView
     public List<GameUser> gameUserList = new List<GameUser>();
 
     /// <summary>
-    /// int.MaxValue means the current user's row has not been met yet. It is set once, to the first
-    /// row whose id matches the logged-in user.
+    /// int.MaxValue means the current user's row has not been met yet. It is set once per list, to
+    /// the first row whose id matches the logged-in user.
     /// </summary>
     int myRankingNum = int.MaxValue;
     int currentIndex = -1;
@@ -87,6 +87,7 @@ public class UIPanelRanking : UITableView
         userList.AddRange(user);
         gameUserList.Clear();
         gameUserList.AddRange(gameUser);
+        myRankingNum = int.MaxValue;
 
         dataCount = userList.Count;
         Reload();
