@@ -230,4 +230,22 @@ public class WidgetTests : ITableViewDelegate
         Assert.False(crystal.textOutline.enabled || crystal.textShadow.enabled);
         Assert.True(health.textOutline.enabled && health.textShadow.enabled);
     }
+
+    [Fact]
+    public void MovingRightInARowGridScrolledRightKeepsAShownCellInPlace()
+    {
+        OpenScreen(30);
+        grid.constraintRank = GridView.Rank.Row;
+        grid.Reload();
+        grid.SelectFirstCell();
+        Assert.True(EngineHost.RunUntil(() => grid.lastSelect != null, 1f));
+
+        // Two rows of columns 100 wide, 3 columns shown: the fourth scrolls the content one column.
+        Assert.True(grid.DoMoveSelectCell(MoveDirection.Right) && grid.DoMoveSelectCell(MoveDirection.Right) && grid.DoMoveSelectCell(MoveDirection.Right));
+        Assert.Equal(-100f, grid.scroll.content.anchoredPosition.x);
+        // Back to the third column and right again: the fourth is fully shown, nothing scrolls.
+        Assert.True(grid.DoMoveSelectCell(MoveDirection.Left) && grid.DoMoveSelectCell(MoveDirection.Right));
+        Assert.Equal(-100f, grid.scroll.content.anchoredPosition.x);
+        Assert.Equal(6, grid.lastSelect.id);
+    }
 }

@@ -805,7 +805,7 @@ namespace UnityEngine.UI
                     {
                         if (scroll.viewport.rect.width - scroll.content.rect.width < 0)
                         {
-                            if (pos.x + cellSize.x > scroll.content.anchoredPosition.x + scroll.viewport.rect.width)
+                            if (pos.x + cellSize.x > -scroll.content.anchoredPosition.x + scroll.viewport.rect.width)
                             {
                                 pos.x = scroll.content.anchoredPosition.x - cellSize.x - spaceHorizontal.value;
                                 float adapt_x = scroll.viewport.rect.width - scroll.content.rect.width;
