@@ -76,9 +76,8 @@ namespace Model
         /// <returns></returns>
         public bool IsUpdate()
         {
-            // A string comparison, not a numeric one. For example, "1.10.0" sorts below "1.9.0",
-            // so it does not count as newer. A null version throws.
-            return version.CompareTo(Application.version) > 0;
+            // Compared part by part as numbers, so "1.10.0" is newer than "1.9.0". A null version throws.
+            return VersionInfo.Compare(version, Application.version) > 0;
         }
 
         /// <summary>
@@ -87,7 +86,7 @@ namespace Model
         /// <returns></returns>
         public int VersionCompare()
         {
-            return version.CompareTo(Application.version);
+            return VersionInfo.Compare(version, Application.version);
         }
 
         /// <summary>

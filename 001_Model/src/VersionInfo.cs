@@ -51,9 +51,8 @@ namespace Model
         /// <returns></returns>
         public bool IsUpdate()
         {
-            // The same string comparison as UnreadCount.IsUpdate. For example, "2.0" is newer than
-            // "10.0" because '2' > '1'.
-            return version.CompareTo(Application.version) > 0;
+            // Compared part by part as numbers, as UnreadCount.IsUpdate does: "1.10" is newer than "1.9".
+            return Compare(version, Application.version) > 0;
         }
 
         /// <summary>
@@ -62,7 +61,26 @@ namespace Model
         /// <returns></returns>
         public int VersionCompare()
         {
-            return version.CompareTo(Application.version);
+            return Compare(version, Application.version);
+        }
+
+        /// <summary>
+        /// Compares two dotted versions part by part as numbers; a missing or non-numeric part counts as 0.
+        /// </summary>
+        public static int Compare(string a, string b)
+        {
+            string[] x = a.Split('.'), y = b.Split('.');
+            for (int i = 0; i < Math.Max(x.Length, y.Length); i++)
+            {
+                int m, n;
+                int.TryParse(i < x.Length ? x[i] : "0", out m);
+                int.TryParse(i < y.Length ? y[i] : "0", out n);
+                if (m != n)
+                {
+                    return m.CompareTo(n);
+                }
+            }
+            return 0;
         }
 
         /// <summary>

@@ -175,4 +175,17 @@ public class SettingsTests
             Assert.Empty(EngineHost.Exceptions);
         }
     }
+
+    [Fact]
+    public void ANewerVersionWithATwoDigitPartIsOffered()
+    {
+        using (var run = MainMenu())
+        {
+            Application.version = "1.9.0";
+            run.server.SetReply("/User/GetVersion", Version.Replace("1.2.0", "1.10.0"));
+            OpenSettings(run);
+            Assert.True(run.Click("检查更新"));
+            Assert.True(run.RunUntil(() => run.Screen.Contains("爱魔数 1.10.0"), 2));
+        }
+    }
 }
