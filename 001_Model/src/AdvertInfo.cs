@@ -39,11 +39,10 @@ namespace Model
         {
             get
             {
-                // Takes the text from the last '.'. A url with no '.' makes Substring throw, and a
-                // suffix such as ".GIF?v" still matches because the check lowercases and uses
-                // Contains.
-                var suffix = url.Substring(url.LastIndexOf('.'));
-                return suffix.ToLower().Contains("gif");
+                // Takes the text from the last '.'; a url with no '.' is no gif. A suffix such as
+                // ".GIF?v" still matches because the check lowercases and uses Contains.
+                var dot = url.LastIndexOf('.');
+                return dot >= 0 && url.Substring(dot).ToLower().Contains("gif");
             }
         }
     }   

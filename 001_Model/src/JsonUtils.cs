@@ -283,7 +283,7 @@ public class JsonUtils
         hash.Add("coverImageURL", model.coverImageURL);
         hash.Add("description", model.description);
         hash.Add("islandID", (int)model.islandId);
-        hash.Add("mosterID", model.monsterId);
+        hash.Add("monsterID", model.monsterId);
         hash.Add("level", model.level);
         hash.Add("cardCount", model.cardCount);
         hash.Add("price", model.price);
@@ -580,7 +580,7 @@ public class JsonUtils
         var hashs = new Hashtable[list.Length];
         for (var index = 0; index < list.Length; index++)
         {
-            hashs[index] = ToIdHashtable(list[index]);
+            hashs[index] = ToHashtable(list[index]);
         }
         return hashs;
     }
@@ -1530,7 +1530,7 @@ public class JsonUtils
         var product = new IOSProductTemplate();
         product.Id = Convert.ToString(data["productIdentifier"]);
         product.Price = Convert.ToSingle(data["price"]);
-        product.LocalizedPrice = Convert.ToString(data["price\u200BLocale"]);
+        product.LocalizedPrice = Convert.ToString(data["priceLocale"]);
         product.DisplayName = Convert.ToString(data["localizedTitle"]);
         product.Description = Convert.ToString(data["localizedDescription"]);
         return product;
@@ -1547,7 +1547,7 @@ public class JsonUtils
         product.goodsId = Convert.ToInt32(data["id"]);
         product.Id = Convert.ToString(data["iosid"]);
         product.Price = Convert.ToSingle(data["price"]);
-        product.LocalizedPrice = Convert.ToString(data["price\u200BLocale"]);
+        product.LocalizedPrice = Convert.ToString(data["priceLocale"]);
         product.DisplayName = Convert.ToString(data["name"]);
         product.Description = Convert.ToString(data["desp"]);
         return product;

@@ -776,7 +776,7 @@ public class LitJsonUtils
         {
             Id = data.OptString("productIdentifier"),
             Price = data.OptSingle("price"),
-            LocalizedPrice = data.OptString("price\u200BLocale"),
+            LocalizedPrice = data.OptString("priceLocale"),
             DisplayName = data.OptString("localizedTitle"),
             Description = data.OptString("localizedDescription"),
         };
@@ -794,7 +794,7 @@ public class LitJsonUtils
             goodsId = data.OptInt32("id"),
             Id = data.OptString("iosid"),
             Price = data.OptSingle("price"),
-            LocalizedPrice = data.OptString("price\u200BLocale"),
+            LocalizedPrice = data.OptString("priceLocale"),
             DisplayName = data.OptString("name"),
             Description = data.OptString("desp"),
         };

@@ -90,9 +90,8 @@ namespace Model
             int success = 0;
             for (int i = 0; i < subjectItems.Length; i++)
             {
-                // Always passes false, so subjects are matched without order, whatever answerType
-                // holds.
-                result = subjectItems[i].CheckAnswer(false);
+                // An Order question matches each subject's picks in order, any other without order.
+                result = subjectItems[i].CheckAnswer(answerType == AnswerType.Order);
                 if (result == AnswerResultType.Right)
                 {
                     success++;

@@ -59,9 +59,15 @@ public class Encryption
         CryptoStream decryptionStream = new CryptoStream(fileStream, rijndael.CreateDecryptor(Key, IV), CryptoStreamMode.Read);
 
         object obj = null;
-        obj = formatter.Deserialize(decryptionStream);
-        decryptionStream.Close();
-        fileStream.Close();
+        try
+        {
+            obj = formatter.Deserialize(decryptionStream);
+            decryptionStream.Close();
+        }
+        finally
+        {
+            fileStream.Close();
+        }
 
         return obj;
     }
@@ -229,7 +235,7 @@ public class Encryption
     public static string Md5(string strText)
     {
         MD5 md5 = new MD5CryptoServiceProvider();
-        return System.Text.Encoding.Default.GetString(md5.ComputeHash(System.Text.Encoding.Default.GetBytes(strText)));
+        return BitConverter.ToString(md5.ComputeHash(System.Text.Encoding.Default.GetBytes(strText))).Replace("-", "").ToLower();
     }
 
     #region Base64

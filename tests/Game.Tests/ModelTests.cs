@@ -113,4 +113,47 @@ public class ModelTests
         Assert.Equal(result.message, lit.message);
         Assert.Equal(result.message, mini.message);
     }
+
+    [Fact]
+    public void SavedChapterKeepsMonsterId()
+    {
+        var back = JsonUtils.ParseChapter(JsonUtils.ToJsonString(new Chapter { id = 3, monsterId = 4 }));
+        Assert.Equal(4, back.monsterId);
+    }
+
+    [Fact]
+    public void ZoneArrayKeepsFrameAndAttract()
+    {
+        var zones = new List<InteractionZone>(LitJsonUtils.ParseCardDetail(JsonMapper.ToObject(CardJson)).interactionZoneDict.Values);
+        var back = JsonUtils.ParseInteractionZoneArray(new ArrayList(JsonUtils.ToHashTableArray(zones.ToArray())));
+        Assert.Equal(100, back[0].frame.rect.width);
+        Assert.Equal(50, back[0].attract.rect.y);
+    }
+
+    [Fact]
+    public void ProductParsersReadTheLocalizedPrice()
+    {
+        const string product = @"{""id"":21,""iosid"":""p60"",""productIdentifier"":""p60"",""price"":6,""priceLocale"":""¥6.00""}";
+        Assert.Equal("¥6.00", LitJsonUtils.ParseProductInfo(JsonMapper.ToObject(product)).LocalizedPrice);
+        Assert.Equal("¥6.00", LitJsonUtils.ParseIOSProductTemplate(JsonMapper.ToObject(product)).LocalizedPrice);
+        Assert.Equal("¥6.00", JsonUtils.ParseProductInfo(Hash(product)).LocalizedPrice);
+        Assert.Equal("¥6.00", JsonUtils.ParseIOSProductTemplate(Hash(product)).LocalizedPrice);
+    }
+
+    [Fact]
+    public void OrderedQuestionGradesAWrongOrderWrong()
+    {
+        var question = LitJsonUtils.ParseCardDetail(JsonMapper.ToObject(CardJson)).questions[0];
+        question.answerType = AnswerType.Order;
+        question.subjectItems[0].myAnswer = new List<int> { 12, 11 };
+        Assert.Equal(AnswerResultType.ErrorAll, question.CheckAnswer());
+        question.subjectItems[0].myAnswer = new List<int> { 11, 12 };
+        Assert.Equal(AnswerResultType.Right, question.CheckAnswer());
+    }
+
+    [Fact]
+    public void Md5GivesTheHexDigest()
+    {
+        Assert.Equal("900150983cd24fb0d6963f7d28e17f72", Encryption.Md5("abc"));
+    }
 }
