@@ -85,6 +85,23 @@ public class DBAccess
         command.Dispose();
     }
 
+    /// <summary>
+    /// Writes the given columns of the row whose primary key (the first key) has the first value,
+    /// adding the row first when it is missing; the row's other columns keep their values. Joins
+    /// the transaction begun by BeginTransaction, if any.
+    /// </summary>
+    public void UpdateInto(string table, string[] keys, string[] values)
+    {
+        var insert = Command(string.Format("INSERT OR IGNORE INTO {0} ({1}) VALUES (@p0)", table, keys[0]), new[] { values[0] });
+        insert.Transaction = transaction;
+        insert.ExecuteNonQuery();
+        insert.Dispose();
+        var update = Command(string.Format("UPDATE {0} SET {1} WHERE {2} = @p0", table, Assignments(keys), keys[0]), values);
+        update.Transaction = transaction;
+        update.ExecuteNonQuery();
+        update.Dispose();
+    }
+
     /// <summary>Deletes the rows where every key equals its value.</summary>
     public void Delete(string table, string[] keys, string[] values)
     {
@@ -141,6 +158,16 @@ public class DBAccess
         for (int i = 0; i < count; i++)
         {
             builder.Append(i > 0 ? ", @p" : "@p").Append(i);
+        }
+        return builder.ToString();
+    }
+
+    private static string Assignments(string[] keys)
+    {
+        var builder = new StringBuilder();
+        for (int i = 1; i < keys.Length; i++)
+        {
+            builder.Append(i > 1 ? ", " : string.Empty).Append(keys[i]).Append(" = @p").Append(i);
         }
         return builder.ToString();
     }

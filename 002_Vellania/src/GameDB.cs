@@ -445,7 +445,7 @@ public static class GameDB
     /// </summary>
     public static void UpdateUser(Model.User model)
     {
-        DBAccess.instance.ReplaceInto(TableUser, userKeys, GetUserValues(model));
+        DBAccess.instance.UpdateInto(TableUser, userKeys, GetUserValues(model));
     }
 
     /// <summary>
@@ -466,7 +466,7 @@ public static class GameDB
 
     private static void UpdateUserFormTransaction(Model.User model)
     {
-        DBAccess.instance.ReplaceIntoFormTransaction(TableUser, userKeys, GetUserValues(model));
+        DBAccess.instance.UpdateInto(TableUser, userKeys, GetUserValues(model));
     }
 
     public static void UpdateUserArray(Model.User[] array)
@@ -550,7 +550,7 @@ public static class GameDB
     /// </summary>
     public static void UpdateGameUser(Model.GameUser model)
     {
-        DBAccess.instance.ReplaceInto(TableUser, gameUserKeys, GetGameUserValues(model));
+        DBAccess.instance.UpdateInto(TableUser, gameUserKeys, GetGameUserValues(model));
     }
 
     /// <summary>
@@ -571,7 +571,7 @@ public static class GameDB
 
     private static void UpdateGameUserFormTransaction(Model.GameUser model)
     {
-        DBAccess.instance.ReplaceIntoFormTransaction(TableUser, gameUserKeys, GetGameUserValues(model));
+        DBAccess.instance.UpdateInto(TableUser, gameUserKeys, GetGameUserValues(model));
     }
 
     public static void UpdateGameUserArray(Model.GameUser[] array)

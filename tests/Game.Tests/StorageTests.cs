@@ -112,4 +112,41 @@ public class StorageTests
             Assert.Equal(new object[] { "u1", "小明", 12, 3 }, new object[] { gameUser.id, gameUser.nickname, gameUser.crystal, gameUser.HP });
         }
     }
+
+    static void SaveFriend()
+    {
+        GameDB.UpdateFullUserArray(new[] { new User { id = "u1", nickname = "小明", age = 6, school = "一小", className = "", vellaniaNickname = "", qqNickname = "", wechatNickname = "", realName = "" } }, new[] { new GameUser { id = "u1", nickname = "小明", crystal = 7 } });
+    }
+
+    [Fact]
+    public void SavingAProfileKeepsTheRowsGameStats()
+    {
+        using (new GameRun())
+        {
+            SaveFriend();
+            GameDB.UpdateUser(new User { id = "u1", nickname = "小新", age = 7, school = "二小", className = "", vellaniaNickname = "", qqNickname = "", wechatNickname = "", realName = "" });
+
+            List<User> users;
+            List<GameUser> gameUsers;
+            GameDB.GetFullUserList(out users, out gameUsers);
+            Assert.Equal("二小", users.Single().school);
+            Assert.Equal(7, gameUsers.Single().crystal);
+        }
+    }
+
+    [Fact]
+    public void SavingGameStatsKeepsTheRowsProfile()
+    {
+        using (new GameRun())
+        {
+            SaveFriend();
+            GameDB.UpdateGameUserArray(new[] { new GameUser { id = "u1", nickname = "小明", crystal = 9 } });
+
+            List<User> users;
+            List<GameUser> gameUsers;
+            GameDB.GetFullUserList(out users, out gameUsers);
+            Assert.Equal(9, gameUsers.Single().crystal);
+            Assert.Equal(new object[] { 6, "一小" }, new object[] { users[0].age, users[0].school });
+        }
+    }
 }
