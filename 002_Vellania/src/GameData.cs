@@ -235,8 +235,8 @@ public class GameData
 				count++;
 		}
 		// True only when every learn chapter has at least one finished card; an empty chapter list
-		// makes 0 == 0, so it caches true.
-		unreadCount.isLearn = count == chapterLearnList.Count;
+		// (not loaded yet) gives false, which is not cached.
+		unreadCount.isLearn = chapterLearnList.Count > 0 && count == chapterLearnList.Count;
 		return unreadCount.isLearn;
 	}
 
