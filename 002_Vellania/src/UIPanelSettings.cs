@@ -132,7 +132,9 @@ public class UIPanelSettings : UIPanel
         if (GameArchive.CheckHealthTime(false))
         {
             int value = GameArchive.GetHealthGameTime() / 60;
-            int newValue = Convert.ToInt32(text);
+            // An empty or non-numeric entry reads as 0, so it is raised to the minimum below.
+            int newValue;
+            int.TryParse(text, out newValue);
             // An unchanged value is ignored, so the remaining time is not restarted by a simple
             // refocus.
             if (value != newValue)
@@ -159,8 +161,10 @@ public class UIPanelSettings : UIPanel
         else
         {
             // In this branch, values outside the range are clamped in the field and an alert is
-            // shown, but nothing is saved. Only an in-range value is stored as pending.
-            int newValue = Convert.ToInt32(text);
+            // shown, but nothing is saved. Only an in-range value is stored as pending. An empty or
+            // non-numeric entry reads as 0.
+            int newValue;
+            int.TryParse(text, out newValue);
             if (newValue < minTime)
             {
                 newValue = minTime;

@@ -175,4 +175,34 @@ public class SettingsTests
             Assert.Empty(EngineHost.Exceptions);
         }
     }
+
+    [Fact]
+    public void AClearedPlayTimeLimitIsRaisedToTheMinimum()
+    {
+        using (var run = MainMenu())
+        {
+            var settings = OpenSettings(run);
+            settings.ipt_healthGameTime.text = "";
+            settings.ipt_healthGameTime.onEndEdit.Invoke("");
+            Assert.Equal(5 * 60, GameArchive.GetHealthGameTime());
+            Assert.Equal("5", settings.ipt_healthGameTime.text);
+            Assert.Contains("防沉迷设置最小时间为5分钟。", run.Screen);
+        }
+    }
+
+    [Fact]
+    public void AClearedPendingPlayTimeLimitIsRaisedToTheMinimumAndNotStored()
+    {
+        using (var run = MainMenu())
+        {
+            var settings = OpenSettings(run);
+            // The limit has passed: a new one would only take effect next time.
+            GameData.currentPlayTime = GameArchive.GetHealthGameTime() + 1;
+            settings.ipt_healthGameTime.text = "";
+            settings.ipt_healthGameTime.onEndEdit.Invoke("");
+            Assert.Equal("5", settings.ipt_healthGameTime.text);
+            Assert.Contains("防沉迷设置最小时间为5分钟。", run.Screen);
+            Assert.Equal(0, GameArchive.GetTempHealthGameTime());
+        }
+    }
 }
