@@ -472,9 +472,10 @@ public class UIPanelEditPlayerInfo : UIPanelAccountBindBase
         {
             RequestUpdateUser(editUser);
         }
-        else
+        else if (!string.IsNullOrEmpty(inp_nickname.text.Trim()))
         {
-            // With no changes there is no request; the panel just closes.
+            // With no changes there is no request; the panel just closes. An empty nickname keeps
+            // it open under its alert.
             Close();
         }
     }

@@ -150,4 +150,23 @@ public class PlayerInfoTests
             Assert.Empty(EngineHost.Exceptions);
         }
     }
+
+    [Fact]
+    public void AnEmptyNicknameKeepsTheEditPageOpenWithItsOtherEdits()
+    {
+        using (var run = Open("\"nickName\":\"小明\",\"school\":\"实验小学\"", LevelManager.GotoUserInfo))
+        {
+            Assert.True(run.RunUntil(() => run.Screen.Contains("学 校：实验小学")));
+            Assert.True(run.Click("编辑"));
+            UIPanelEditPlayerInfo edit = Scene.panel_edit;
+            Assert.True(run.Type(edit.inp_nickname, ""));
+            Assert.True(run.Type(edit.inp_school, "阳光小学"));
+            Assert.True(run.Click("保存"));
+            Assert.True(run.Click("确定"));
+
+            Assert.True(edit.activeSelf);
+            Assert.Equal("阳光小学", edit.inp_school.text);
+            Assert.Empty(run.server.RequestsTo("/User/UpdateUser"));
+        }
+    }
 }
