@@ -137,8 +137,9 @@ public class UIPanelSelectUser : UIView, ITableViewDataSource, ITableViewDelegat
 			user.avatarUrl = loginedUser.avatarUrl;
 		}
 
-		// Here the age check decides whether the sex value is copied.
+		// An account with no age has not finished sign-up: it takes the local age and sex.
 		if (user.age <= 0) {
+			user.age = loginedUser.age;
 			user.sex = loginedUser.sex;
 		}
 		if (gotoLogin != null) {

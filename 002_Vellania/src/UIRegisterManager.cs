@@ -187,9 +187,10 @@ public class UIRegisterManager : Scene
             {
                 user.avatarUrl = localUser.avatarUrl;
             }
-            // The condition checks age but copies sex, as written.
+            // An account with no age has not finished sign-up: it takes the local age and sex.
             if (user.age <= 0)
             {
+                user.age = localUser.age;
                 user.sex = localUser.sex;
             }
             GameArchive.SaveUser(user);

@@ -163,4 +163,19 @@ public class RegisterTests
             Assert.Equal("qq-7", sent["openQQ"]);
         }
     }
+
+    [Fact]
+    public void AChosenAccountWithoutAnAgeTakesTheLocalAgeAndSexBeforeThePhoneChange()
+    {
+        var accounts = new[] { new User { id = "10002", nickname = "小红", age = 0 } };
+        using (var run = Open(new User { nickname = "QQ小明", openQQ = "qq-7", age = 7, sex = 1 }, () => LevelManager.GotoSelectUser(accounts)))
+        {
+            Assert.True(run.Click("小红"));
+            Assert.True(run.Click("更换手机号"));
+
+            Assert.True(Scene.panel_phone.activeSelf);
+            User saved = GameArchive.GetUser();
+            Assert.Equal(new object[] { "10002", 7, 1 }, new object[] { saved.id, saved.age, saved.sex });
+        }
+    }
 }
