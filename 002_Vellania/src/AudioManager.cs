@@ -72,10 +72,14 @@ public class AudioManager : MonoBehaviour
     private static float _bgmVolume;
     private static float _soundVolume;
 
+    // A later instance destroys itself at once and leaves the shared sources to the first.
+    private bool isDuplicate;
+
     void Awake()
     {
         if (musicSource != null)
         {
+            isDuplicate = true;
             Destroy(gameObject);
             return;
         }
@@ -142,6 +146,11 @@ public class AudioManager : MonoBehaviour
     /// </summary>
     void OnDestroy()
     {
+        if (isDuplicate)
+        {
+            return;
+        }
+
         if (isChange)
         {
             SaveAudioSetting();

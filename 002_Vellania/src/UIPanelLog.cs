@@ -35,8 +35,8 @@ public class UIPanelLog : UIPanel
     {
         if (_log.Length > 0)
         {
-            // Clearing does not refresh txt_log; the old text stays visible until the next AddLog.
             _log.Remove(0,_log.Length);
+            txt_log.text = _log.ToString();
         }
     }
 
