@@ -182,10 +182,47 @@ public class SettingsTests
         using (var run = MainMenu())
         {
             Application.version = "1.9.0";
-            run.server.SetReply("/User/GetVersion", Version.Replace("1.2.0", "1.10.0"));
-            OpenSettings(run);
-            Assert.True(run.Click("检查更新"));
-            Assert.True(run.RunUntil(() => run.Screen.Contains("爱魔数 1.10.0"), 2));
+            try
+            {
+                run.server.SetReply("/User/GetVersion", Version.Replace("1.2.0", "1.10.0"));
+                OpenSettings(run);
+                Assert.True(run.Click("检查更新"));
+                Assert.True(run.RunUntil(() => run.Screen.Contains("爱魔数 1.10.0"), 2));
+            }
+            finally
+            {
+                Application.version = "1.1.0";
+            }
+        }
+    }
+
+    [Fact]
+    public void AClearedPlayTimeLimitIsRaisedToTheMinimum()
+    {
+        using (var run = MainMenu())
+        {
+            var settings = OpenSettings(run);
+            settings.ipt_healthGameTime.text = "";
+            settings.ipt_healthGameTime.onEndEdit.Invoke("");
+            Assert.Equal(5 * 60, GameArchive.GetHealthGameTime());
+            Assert.Equal("5", settings.ipt_healthGameTime.text);
+            Assert.Contains("防沉迷设置最小时间为5分钟。", run.Screen);
+        }
+    }
+
+    [Fact]
+    public void AClearedPendingPlayTimeLimitIsRaisedToTheMinimumAndNotStored()
+    {
+        using (var run = MainMenu())
+        {
+            var settings = OpenSettings(run);
+            // The limit has passed: a new one would only take effect next time.
+            GameData.currentPlayTime = GameArchive.GetHealthGameTime() + 1;
+            settings.ipt_healthGameTime.text = "";
+            settings.ipt_healthGameTime.onEndEdit.Invoke("");
+            Assert.Equal("5", settings.ipt_healthGameTime.text);
+            Assert.Contains("防沉迷设置最小时间为5分钟。", run.Screen);
+            Assert.Equal(0, GameArchive.GetTempHealthGameTime());
         }
     }
 }
