@@ -75,7 +75,8 @@ public class UICardTypeLine : UICardTypeBase
 
     /// <summary>
     /// Hides the line and clears the toggles it lit. In PATH mode the begin toggle is left alone
-    /// because it is the end of the previous segment. Requires endZone to be set.
+    /// because it is the end of the previous segment. A drag line dropped outside every zone has
+    /// no end zone.
     /// </summary>
     private void AddToLinePool(UILine line)
     {
@@ -84,7 +85,10 @@ public class UICardTypeLine : UICardTypeBase
         {
             line.beginZone.toggle.isOn = false;
         }
-        line.endZone.toggle.isOn = false;
+        if (line.endZone != null)
+        {
+            line.endZone.toggle.isOn = false;
+        }
         linePool.Enqueue(line);
     }
 
@@ -114,8 +118,8 @@ public class UICardTypeLine : UICardTypeBase
 
     /// <summary>
     /// Removes only the lines of the current question. In PATH mode it also removes lines that
-    /// start from a zone listed in a subject's myAnswer. removeLines may hold one line twice,
-    /// because several subjects or answer ids can match it.
+    /// start from a zone listed in a subject's myAnswer. Several subjects or answer ids can match
+    /// one line, so each line is removed once.
     /// </summary>
     public void ClearCurrentQuestionLine()
     {
@@ -142,6 +146,7 @@ public class UICardTypeLine : UICardTypeBase
             }
         }
 
+        removeLines = removeLines.Distinct().ToList();
         for (int i = 0; i < removeLines.Count; i++)
         {
             Debug.Log(removeLines[i].beginZone.interactionZone.id);
