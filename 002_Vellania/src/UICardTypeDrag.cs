@@ -28,11 +28,11 @@ public class UICardTypeDrag : UICardTypeBase
     public void Init()
     {
         // The sprites are cut from this copy, so blanking areas of cardImage further down never
-        // changes the pieces already created.
+        // changes the pieces already created; the card shows cardImage, holes and all.
         Texture2D texture = new Texture2D(card.card.cardImage.width, card.card.cardImage.height);
         texture.SetPixels(card.card.cardImage.GetPixels());
         texture.Apply();
-        GetComponent<RawImage>().texture = texture;
+        GetComponent<RawImage>().texture = card.card.cardImage;
         for (int j = 0; j < card.questionList.Count; j++)
         {
             UIQuestion question = card.questionList[j];
@@ -293,7 +293,7 @@ public class UICardTypeDrag : UICardTypeBase
                     {
                         answerItem.answer.toggle.isOn = false;
                         answerItem.subject.toggle.isOn = false;
-                        answerItem.answer.anchoredPosition = answerItem.subject.interactionZone.attract.pivot;
+                        answerItem.answer.anchoredPosition = answerItem.subject.interactionZone.attract.pivot + answerItem.answer.interactionZone.attract.rect.center - answerItem.answer.interactionZone.attract.pivot;
                     }
                     else
                     {
