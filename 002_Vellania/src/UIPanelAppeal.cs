@@ -18,6 +18,7 @@ public class UIPanelAppeal : UIPanel
     private int cardId;
     private string reason;
     private string questions;
+    private string appealedReason;
 
     ActionAppeal action_appeal;
 
@@ -72,8 +73,8 @@ public class UIPanelAppeal : UIPanel
             action_appeal.onNotLogin = PublicUIManager.instance.OnNotLogin;
             action_appeal.onReceive = OnActionAppeal;
         }
-        // Resubmitting the same reason as the last request sends nothing.
-        if (!reason.Equals(action_appeal.reason))
+        // Resubmitting the reason of an appeal already accepted sends nothing.
+        if (!reason.Equals(appealedReason))
         {
             action_appeal.SetParameter(cardId, reason, questions);
             action_appeal.Run();
@@ -82,6 +83,7 @@ public class UIPanelAppeal : UIPanel
 
     void OnActionAppeal(string msg)
     {
+        appealedReason = action_appeal.reason;
         // Both alert buttons route to the callbacks set by the caller.
         PublicUIManager.instance.ShowAlert(string.Empty, msg, true, true, onBack, onNext, "返回", "继续闯关");
     }
