@@ -146,6 +146,7 @@ public class Guidance : UnityEngine.UI.UIView
         startPos = pos;
         isLoop = loop;
 
+        SetLineActive(false);
         SetFlagPosition(pos);
         SetPointerActive(false);
     }
