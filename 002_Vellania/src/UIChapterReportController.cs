@@ -49,8 +49,10 @@ public class UIChapterReportController : ViewController, ITableViewDataSource, I
         this.chapterId = chapterId;
         reportView.SetTitle(string.Format("{0}--{1}", islandName, chapterName));
         reportView.Show();
-        // The request completes later and recalculates the scale itself. Until then, this scale is
-        // built from the previous chapter's list.
+        // The request completes later and recalculates the scale itself. Until then, no earlier
+        // chapter's bars, scale or overview stay.
+        overview = null;
+        list_keyRecord.Clear();
         RequestChapterKeyRecord(chapterId);
         CalculateScale();
         reportView.ReloadTableView();
@@ -86,7 +88,8 @@ public class UIChapterReportController : ViewController, ITableViewDataSource, I
         valueUnit = maxScaleValue / maxView;
         // Rounds the per-cell value up, so the axis always reaches the maximum.
         valueUnit = maxScaleValue % maxView == 0 ? valueUnit : valueUnit + 1;
-        unitWidth = viewWidth / maxScaleValue;
+        // With no answer at all every bar is empty.
+        unitWidth = maxScaleValue > 0 ? viewWidth / maxScaleValue : 0;
         // One more than the intervals, because the scale draws both end marks.
         int cellCount = Mathf.Min(maxScaleValue, maxView) + 1;
         if (cellCount > 1)

@@ -71,6 +71,12 @@ public class UIChapterReportManager : ViewController
         // The chapter title shown in the report is reused as the chapter name in the message.
         string msg = string.Format("您已成功闯过<{0}>，", panel_report.reportView.txt_title.text);
         var overview = panel_report.overview;
+        // Without the chapter's overview (not come yet, or failed) the message has no numbers.
+        if (overview == null)
+        {
+            panel_share.SetShareMessage(msg);
+            return;
+        }
         // A surpass rate of 0.6 or higher is quoted as a percentage; below that, a fixed 60%
         // wording is used.
         if (overview.surpassRate >= 0.6f)

@@ -82,4 +82,19 @@ public class ShareTests
             Assert.Equal(crystal, GameArchive.GetGameUser().crystal);
         }
     }
+
+    [Fact]
+    public void AReportWithNoAnswerShowsEmptyBars()
+    {
+        using (var run = ChapterReport(false))
+        {
+            run.server.SetReply("/Card/ChapterKeyRecord?chapterID=101", "{\"ret\":0,\"msg\":\"\",\"overview\":{\"chapterId\":101,\"surpassRate\":0,\"cardCount\":3,\"successRate\":0,\"playCount\":0,\"successCount\":0}," +
+                "\"keyRecordList\":[{\"id\":1,\"name\":\"数数\",\"answerCount\":0,\"failureCount\":0}]}");
+            Assert.True(run.Click("关闭"));
+            Assert.True(run.Click("报告"));
+            Assert.True(run.RunUntil(() => run.Screen.Contains("闯关成功次数：0")));
+            EngineHost.Step();
+            Assert.Equal(0f, Object.FindObjectsOfType<UIChapterKeyRecordItem>().Single(x => x.gameObject.activeInHierarchy).rect_slider.sizeDelta.x);
+        }
+    }
 }
