@@ -21,9 +21,9 @@ public class UILevelChapter : MonoBehaviour {
 
     private void OnLoadChapterCover(Chapter chapter, Texture2D texture, bool isError)
     {
-        chapter.cover = texture;
         if (!isError)
         {
+            chapter.cover = texture;
             rawimg_icon.texture = chapter.cover;
         }
     }

@@ -11,6 +11,10 @@ public class UIMonsterGif : GifTexture
     /// 音源
     /// </summary>
     private AudioSource audioSource;
+    /// <summary>
+    /// Counts the clips started, so only the last one's end restores the volume.
+    /// </summary>
+    private int talkCount;
 
     protected override void Start()
     {
@@ -41,6 +45,7 @@ public class UIMonsterGif : GifTexture
         // Audio is turned down for the clip's length and restored afterwards; OnDestroy restores
         // it if the object dies mid-clip.
         AudioManager.DelVolume(0.2f);
+        int talk = ++talkCount;
 
         if (audioSource == null)
         {
@@ -56,7 +61,10 @@ public class UIMonsterGif : GifTexture
         audioSource.Play();
         yield return new WaitForSeconds(clip.length);
 
-        AudioManager.ResumeVolume();
+        if (talk == talkCount)
+        {
+            AudioManager.ResumeVolume();
+        }
     }
 
     void OnDestroy()

@@ -110,9 +110,11 @@ public class UIPanelWin : UIPanel
 			} else {
 				panel_animal.SetActive (false);
 			}
-			// The server rate is forced into 1..3, so at least one star is lit. Stars are only
-			// switched on here, never off.
+			// The server rate is forced into 1..3, so at least one star is lit. Stars above the
+			// rate are switched off first.
 			data.rate = Mathf.Clamp (data.rate, 1, 3);
+			img_rate2.enabled = false;
+			img_rate3.enabled = false;
 			switch (data.rate) {
 			case 1:
 				img_rate1.enabled = true;
