@@ -44,4 +44,25 @@ public class PushTests
             Assert.Empty(EngineHost.Exceptions);
         }
     }
+
+    [Fact]
+    public void AFailedAliasIsAskedAgainOnlyAMinuteAfterATimeout()
+    {
+        using (var run = new GameRun())
+        {
+            GameArchive.SaveUser(new User { id = "10001", nickname = "小明", age = 5 });
+            JPushUnity push = new GameObject("JPushUnity").AddComponent<JPushUnity>();
+            Object.DontDestroyOnLoad(push.gameObject);
+            // Not yet registered: the service times out (6002).
+            push.SetJPushAlias();
+            JPushBridge.registrationId = "r-1";
+            // Another failure (6011, set too often) is not asked again.
+            push.OnAliasCallback("{\"code\":6011,\"alias\":\"10001\",\"tags\":[]}");
+            Assert.Null(JPushBridge.alias);
+            run.RunUntil(() => false, 59);
+            Assert.Null(JPushBridge.alias);
+            Assert.True(run.RunUntil(() => GameArchive.IsSetAlias(), 2));
+            Assert.Equal("10001", JPushBridge.alias);
+        }
+    }
 }

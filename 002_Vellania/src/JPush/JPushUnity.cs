@@ -91,11 +91,19 @@ namespace JPush
 				break;
 			case 6002:
 				Debug.Log ("Failed to set alias due to timeout. Try again after 60s.");
+				StartCoroutine(SetJPushAliasLater());
 				break;
 			default:
-				SetAlias(GameArchive.GetUser().id);
 				Debug.Log ("Failed with errorCode = " + code);
 				break;
+			}
+		}
+
+		IEnumerator SetJPushAliasLater()
+		{
+			yield return new WaitForSeconds(60);
+			if (GameArchive.IsLogin() && !GameArchive.IsSetAlias()) {
+				SetJPushAlias();
 			}
 		}
 
