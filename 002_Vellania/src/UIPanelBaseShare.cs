@@ -42,15 +42,13 @@ public class UIPanelBaseShare : UIView
         if(txt_charCount != null)
         {
         	ipt_message.onValueChanged.AddListener(SetCharCount);
+        	txt_charCount.gameObject.SetActive(false);
         }
-        // txt_charCount is used here without the null check above, so the panel needs it assigned.
-        txt_charCount.gameObject.SetActive(false);
     }
 
     void SetCharCount(string msg)
     {
-        // An empty message leaves the previous count shown.
-        if (txt_charCount != null && !string.IsNullOrEmpty(msg))
+        if (txt_charCount != null)
         {
             int length = msg.Length;
             // Past 140 characters the count is drawn in red; the text itself is not shortened.

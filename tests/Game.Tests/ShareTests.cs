@@ -82,4 +82,31 @@ public class ShareTests
             Assert.Equal(crystal, GameArchive.GetGameUser().crystal);
         }
     }
+
+    [Fact]
+    public void EachSceneLoadAsksThePartnerAppForItsSignInOnce()
+    {
+        using (var run = new GameRun())
+        {
+            Assert.NotNull(ShareSDKManager.instance);
+            EngineHost.Scenes["Blank"] = () => { };
+            run.Load("Blank");
+            run.RunUntil(() => false, 0.1f);
+            Assert.Single(com.baby.aimoshu.VellaniaBridge.calls, c => c == "receiveAiShangXue");
+        }
+    }
+
+    [Fact]
+    public void ASharePanelWithoutACharacterCounterIsSetUp()
+    {
+        using (var run = new GameRun())
+        {
+            UIPanelShare share = new GameObject("Share").AddComponent<UIPanelShare>();
+            share.txt_charCount = null;
+            run.RunUntil(() => false, 0.1f);
+            share.btn_close.onClick.Invoke();
+            Assert.False(share.gameObject.activeSelf);
+            Assert.Empty(EngineHost.Exceptions);
+        }
+    }
 }
