@@ -140,7 +140,7 @@ public class ShareMessage
         // The defaults here have to be set through the setters so that the fields and the content
         // agree from the start.
         this.SetShareText("爱魔数");
-        this.content.SetTitle("爱魔数");
+        this.SetShareTitle("爱魔数");
         this.content.SetSite("爱魔数");
         this.content.SetDesc("爱魔数");
 
