@@ -59,7 +59,7 @@ public class TakePhotoManager : MonoBehaviour
         WWW www = new WWW(path);
         while (!www.isDone)
         {
-
+            yield return null;
         }
         yield return www;
         OnTakePhoto(www.texture, www.bytes);
