@@ -187,6 +187,7 @@ public abstract class BaseActionNoReceive
         onLackHelath = null;
         onLackCrystal = null;
         onForceUpgrade = null;
+        onNotCheckCard = null;
     }
 }
 
