@@ -144,10 +144,13 @@ public class UIPanelFeedbackReply : UIPanel
     {
         base.OnDestroy();
 
-        // Only the feedback action's callbacks are removed here.
         if (action_feedbackReply != null)
         {
             action_feedbackReply.RemoveAllAction();
+        }
+        if (action_appealReply != null)
+        {
+            action_appealReply.RemoveAllAction();
         }
     }
 
