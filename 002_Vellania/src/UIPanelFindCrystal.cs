@@ -315,10 +315,10 @@ public class UIPanelFindCrystal : UIPanel
             return;
         }
 
-        // int.Parse throws on non-numeric or overflowing input; zero or negative values pass the
-        // range check below.
+        // int.Parse throws on non-numeric or overflowing input; zero or negative values are
+        // refused below as an incorrect number.
         transferCrystalCount = int.Parse(inp_crystal.text);
-        if (findCrystalCount >= transferCrystalCount)
+        if (transferCrystalCount > 0 && findCrystalCount >= transferCrystalCount)
         {
             PublicUIManager.instance.ShowLoading();
 
