@@ -75,6 +75,8 @@ public class UIStoreManager : UIView {
 		
 		panel_health.onLackCrystal = OnLackCrystal;
 		panel_card.onLackCrystal = OnLackCrystal;
+
+		tog_card.onValueChanged.AddListener(OnSelectCardStore);
 	}
 
 	public void OnLackCrystal(string title, string msg) {
