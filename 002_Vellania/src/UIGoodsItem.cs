@@ -71,11 +71,13 @@ public class UIGoodsItem : BaseTableViewCell
 			case Model.GoodsType.Health:
 				img_goods.overrideSprite = goodsIcon;
 				img_goods.SetNativeSize ();
+				img_priceIcon.rectTransform.parent.gameObject.SetActive (true);
 				img_priceIcon.overrideSprite = priceIcon;
 				if (txt_info != null) {
 					txt_info.text = string.Format ("x{0}", goods.info);
 				}
 				txt_price.text = goods.price.ToString ("F0");
+				txt_price.alignment = TextAnchor.MiddleLeft;
 				break;
 		}
 	}
