@@ -10,6 +10,7 @@ public class UIAdvertItem : UnityEngine.UI.UIView
     public RawImage rawImg;
     public GifTexture gif_image;
     public Model.AdvertInfo model;
+    private Texture2D texture2D;
     void Update()
     {
     }
@@ -58,8 +59,10 @@ public class UIAdvertItem : UnityEngine.UI.UIView
         // Empty or missing data leaves the previous picture in place.
         if (data != null && data.Length > 0) {
             rawImg.color = Color.white;
-            // The size is a placeholder; LoadImage resizes the texture to the decoded image.
-            Texture2D texture2D = new Texture2D(100, 100);
+            // One texture per tile, made once; LoadImage resizes it to each decoded image.
+            if (texture2D == null) {
+                texture2D = new Texture2D(100, 100);
+            }
             texture2D.LoadImage(data);
             texture2D.Apply();
             rawImg.texture = texture2D;
