@@ -138,4 +138,29 @@ public class NetworkTests
             }
         }
     }
+
+    [Fact]
+    public void WithNoCacheAndDownloadsOffAnimalAudioAndAdvertsFailOnceWithoutARequest()
+    {
+        using (var run = new GameRun())
+        {
+            PlayerPrefs.SetString("AutoDownload", "{\"isWifiAutoDownload\":false,\"useLocalData\":true,\"ignoreNetwork\":false}");
+            FieldInfo loaded = typeof(GameArchive).GetField("isOtherSettingLoad", BindingFlags.NonPublic | BindingFlags.Static);
+            loaded.SetValue(null, false);
+            try
+            {
+                int calls = 0;
+                NetworkOperate.instance.LoadAnimalAudio(new AnimalInfo { voiceUrl = run.server.Url + "/audio/panda.mp3" }, (a, clip, error) => { calls++; Assert.True(error); });
+                NetworkOperate.instance.LoadAdvertImage(new AdvertInfo { coverImageUrl = run.server.Url + "/img/ad.png", url = "https://news.example/1.html" }, (a, gif, data, error) => { calls++; Assert.True(error); });
+                run.RunUntil(() => false, 1);
+
+                Assert.Equal(2, calls);
+                Assert.Empty(run.server.Requests);
+            }
+            finally
+            {
+                loaded.SetValue(null, false);
+            }
+        }
+    }
 }
