@@ -104,6 +104,7 @@ public class UIStoreManager : UIView {
 	public void ShowCardStore() {
 		Show();
 		tog_card.isOn = true;
+		CheckVipTime(true);
 	}
 
 	/// <summary>
