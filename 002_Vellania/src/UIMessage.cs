@@ -125,10 +125,11 @@ public class UIMessage : UITableViewCell
 
         if (!isImgIcon)
         {
-            // Fetch the avatar only when a URL exists and nothing is cached yet; otherwise show
-            // the cached texture, which may be null.
+            // Fetch the avatar only when a URL exists and nothing is cached yet, clearing the
+            // recycled cell's old one meanwhile; otherwise show the cached texture, which may be null.
             if (!string.IsNullOrEmpty(model.user.avatarUrl) && model.user.avatar == null)
             {
+                rawimg.texture = null;
                 NetworkOperate.instance.LoadPhoto(model.user, OnLoadPhoto);
             }
             else

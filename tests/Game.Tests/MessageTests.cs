@@ -263,4 +263,27 @@ public class MessageTests
             Assert.True(run.RunUntilScene("Register"));
         }
     }
+    [Fact]
+    public void ARowReboundToAFriendWhoseAvatarFailsDropsTheOldAvatar()
+    {
+        using (var run = Open("13800000000"))
+        {
+            byte[] png = { 0x89, (byte)'P', (byte)'N', (byte)'G', 13, 10, 26, 10, 0, 0, 0, 13, (byte)'I', (byte)'H', (byte)'D', (byte)'R', 0, 0, 0, 64, 0, 0, 0, 32 };
+            run.server.SetReply("/img/a.png", png, "image/png");
+            string a = FriendRequest.Replace("\"url\":\"\"", "\"url\":\"" + run.server.Url + "/img/a.png\"");
+            string b = string.Format(Message, 5, "小刚的申请", "加我吧", 2, "10004", 1, 0).Replace("\"url\":\"\"", "\"url\":\"http://127.0.0.1:1/b.png\"");
+            run.server.SetReply("/Message/GetAllMessage", Messages(a));
+            Assert.True(run.Click("找回水晶"));
+            Assert.True(run.Click("取消"));
+            Assert.True(run.RunUntil(() => run.Screen.Contains("好友申请") && Row("好友申请").rawimg.texture != null));
+
+            // A newer request takes the top row; its avatar does not load.
+            run.server.SetReply("/Message/GetAllMessage", Messages(b, a));
+            Assert.True(run.Click("找回水晶"));
+            Assert.True(run.Click("取消"));
+            Assert.True(run.RunUntil(() => run.Screen.Contains("小刚的申请")));
+            run.RunUntil(() => false, 1);
+            Assert.Null(Row("小刚的申请").rawimg.texture);
+        }
+    }
 }
