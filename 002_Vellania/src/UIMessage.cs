@@ -56,10 +56,10 @@ public class UIMessage : UITableViewCell
         img_newFlag.SetActive(model.status == 0);
         txt_time.text = model.time.ToString("yyyy-MM-dd");
         // giveCrystal messages have no buttons, so their case inside the switch below is never
-        // reached; they keep the default appeal icon.
+        // reached; their icon is chosen here.
         buttonGroup.SetActive(model.type != MessageType.GiveCrystal);
         bool isImgIcon = true;
-        Sprite icon = spr_appeal;
+        Sprite icon = model.type == MessageType.GiveCrystal ? spr_giveCrystal : spr_appeal;
 
         if (buttonGroup.activeSelf)
         {
