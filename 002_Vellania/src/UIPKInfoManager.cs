@@ -137,8 +137,9 @@ public class UIPKInfoManager : Scene
     protected override void OnClickBack()
     {
         // Pop returning false means nothing is left to go back to, so the scene itself is left,
-        // toward the event page when the challenge came from it.
-        if (!Pop())
+        // toward the event page when the challenge came from it. Nothing is popped while the store
+        // is open.
+        if (!panel_store.activeSelf && !Pop())
         {
             if (GameData.vellaniaAction == Vellania.VellaniaAction.PK)
             {
@@ -151,7 +152,7 @@ public class UIPKInfoManager : Scene
         }
         else
         {
-            // An open store is closed first and the underlying panel stays as it is, so one back
+            // An open store is closed first and the panels under it stay as they are, so one back
             // press only dismisses the store.
             if (panel_store.activeSelf)
             {

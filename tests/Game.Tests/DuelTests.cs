@@ -210,4 +210,24 @@ public class DuelTests
             Assert.Empty(EngineHost.Exceptions);
         }
     }
+    [Fact]
+    public void BackFromTheStoreOpenedForADuelLeavesTheCardLevelsShown()
+    {
+        using (var run = Duels())
+        {
+            run.server.SetReply("/Card/CheckCardStatus", "{\"ret\":8,\"msg\":\"水晶不足\"}");
+            Assert.True(run.RunUntil(() => run.Screen.Contains("挑战")));
+            Assert.True(run.Click("挑战"));
+            Assert.True(run.Click("确定"));
+            Assert.True(run.RunUntil(() => run.Screen.Contains("开始PK")));
+            Assert.True(run.Click("开始PK"));
+            Assert.True(run.RunUntil(() => run.Screen.Contains("水晶不足")));
+            Assert.True(run.Click("购买水晶"));
+            Assert.True(Scene.panel_store.activeSelf);
+            Input.SetKeyDown(KeyCode.Escape);
+            Assert.True(run.RunUntil(() => !Scene.panel_store.activeSelf));
+            Assert.True(Scene.panel_selectPKCardLevel.activeSelf);
+            Assert.Contains("开始PK", run.Screen);
+        }
+    }
 }
