@@ -108,7 +108,7 @@ public class UIPKUser : MonoBehaviour
             int m = s / 60;
             int s1 = s % 60;
             int ms = Mathf.CeilToInt(time * 100) % 100;
-            txt_time.text = string.Format("{0}'{1}\"{2}", m, s1, ms);
+            txt_time.text = string.Format("{0}'{1}\"{2:00}", m, s1, ms);
         }
         else
         {

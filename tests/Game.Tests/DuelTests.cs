@@ -230,4 +230,16 @@ public class DuelTests
             Assert.Contains("开始PK", run.Screen);
         }
     }
+    [Fact]
+    public void AnAnswerTimeShowsItsHundredthsInTwoDigits()
+    {
+        using (var run = Duels())
+        {
+            Assert.True(run.RunUntil(() => run.Screen.Contains("小红")));
+            var info = new PKInfo { id = 9, inviteeUser = new User { id = "10002", nickname = "小红" }, sponsorUser = new User { id = "10001", nickname = "小明" } };
+            info.sponsorAnswerRecord.useTime = 65.0625f;
+            Scene.panel_pkResult.SetResult(info);
+            Assert.Equal("1'5\"07", Scene.panel_pkResult.user_sponsor.txt_time.text);
+        }
+    }
 }
