@@ -48,7 +48,12 @@ public class UISavingAnimalView : UIView, IPointerDownHandler {
     }
     protected override void OnEnable() {
         // Reset here because the view is reused; each enable starts a fresh round with cancel
-        // usable and no cracks shown.
+        // usable and no cracks shown. A shake cut off by closing the view (which stops Vibrate
+        // before its Kill) is ended too, or it would keep playing and block every tap.
+        if (tween != null) {
+            tween.Kill();
+            rawimg_animal.rectTransform.anchoredPosition = new Vector2(0, 20);
+        }
         clickCount = 0;
         btn_cancel.enabled = true;
         for (int i = 0; i < crackList.Count; i++) {
@@ -109,7 +114,7 @@ public class UISavingAnimalView : UIView, IPointerDownHandler {
     private IEnumerator Vibrate(float seconds) {
         if (tween == null || tween.IsPlaying() == false) {
             // Loops forever in yoyo between the current position and (20, 20); only the Kill below
-            // ends it.
+            // (or in OnEnable) ends it.
             tween = rawimg_animal.rectTransform.DOAnchorPos(new Vector2(20, 20), 0.1f, true).SetLoops(-1, LoopType.Yoyo).SetEase(Ease.Linear);
             Handheld.Vibrate();
             yield return new WaitForSeconds(seconds);  // 等待n秒后停止动画播放，恢复位置

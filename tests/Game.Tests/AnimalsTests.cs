@@ -84,5 +84,22 @@ public class AnimalsTests
             Assert.Equal(LevelPage.None, LevelManager.page);
         }
     }
+    [Fact]
+    public void CancellingDuringAShakeLeavesTheNextRoundTappable()
+    {
+        using (var run = Animals())
+        {
+            Assert.True(run.Click("解救动物"));
+            Assert.True(run.RunUntil(() => run.Screen.Contains("小熊猫")));
+            Assert.True(run.Click("小熊猫"));
+            var saving = Object.FindObjectOfType<UISavingAnimalView>();
+            saving.OnPointerDown(null);
+            Assert.True(run.Click("取消"));
+            Assert.True(run.Click("小熊猫"));
+            run.RunUntil(() => false, 0.6f);
+            saving.OnPointerDown(null);
+            Assert.True(saving.crackList[0].enabled);
+        }
+    }
 }
 
