@@ -37,6 +37,7 @@ public class UIPanelLottery : UIPanel
     public UIStoreManager panel_store = null;
 
     private Tweener tweener;
+    private bool isFreeLottery = false;
     private int[] sort = null;
     private ActionLotteryInfo action_lotteryInfo;
     private ActionLotteryResult action_lotteryResult;
@@ -112,18 +113,22 @@ public class UIPanelLottery : UIPanel
         action_lotteryResult.Run();
     }
     /// <summary>
-    /// Stops the endless spin so the wheel halts where it is. Crystals already taken off in
-    /// StartLottery are not given back here.
+    /// Stops the endless spin so the wheel halts where it is. The crystals and free spin taken off
+    /// in StartLottery are given back.
     /// </summary>
     private void OnLackCrystal(string title, string msg)
     {
         tweener.Kill();
+        GameArchive.GetGameUser().crystal += isFreeLottery ? freePrice : price;
+        SetFreeCound(isFreeLottery ? freeCound + 1 : freeCound);
         btn_start.interactable = true;
         panel_store.OnLackCrystal(title, msg);
     }
     private void OnActionError(string title, string msg)
     {
         tweener.Kill();
+        GameArchive.GetGameUser().crystal += isFreeLottery ? freePrice : price;
+        SetFreeCound(isFreeLottery ? freeCound + 1 : freeCound);
         btn_start.interactable = true;
         PublicUIManager.instance.OnActionError(title, msg);
     }
@@ -388,6 +393,7 @@ public class UIPanelLottery : UIPanel
     private void StartLottery()
     {
         //减去水晶
+        isFreeLottery = freeCound > 0;
         if (freeCound > 0)
         {
             GameArchive.GetGameUser().crystal -= freePrice;
