@@ -465,7 +465,7 @@ public class UIPanelLottery : UIPanel
     {
         if (panel_2dAnima.activeSelf)
         {
-            PublicUIManager.instance.CallExit();
+            panel_2dAnima.Close();
         }
         else if (panel_store.activeSelf)
         {
