@@ -113,7 +113,7 @@ public class NetworkTests
     }
 
     [Fact]
-    public void WithNoCacheAndDownloadsOffCardAudioFailsOnceWithoutARequest()
+    public void WithNoCacheAndDownloadsOffAudioAndAdvertsFailOnceWithoutARequest()
     {
         using (var run = new GameRun())
         {
@@ -127,34 +127,11 @@ public class NetworkTests
                 var card = new CardDetail { cardInfoAudioURL = run.server.Url + "/audio/card.mp3" };
                 int calls = 0;
                 NetworkOperate.instance.LoadCardAudio(card, (c, clip, error) => { calls++; Assert.True(error); });
-                run.RunUntil(() => false, 1);
-
-                Assert.Equal(1, calls);
-                Assert.Empty(run.server.Requests);
-            }
-            finally
-            {
-                loaded.SetValue(null, false);
-            }
-        }
-    }
-
-    [Fact]
-    public void WithNoCacheAndDownloadsOffAnimalAudioAndAdvertsFailOnceWithoutARequest()
-    {
-        using (var run = new GameRun())
-        {
-            PlayerPrefs.SetString("AutoDownload", "{\"isWifiAutoDownload\":false,\"useLocalData\":true,\"ignoreNetwork\":false}");
-            FieldInfo loaded = typeof(GameArchive).GetField("isOtherSettingLoad", BindingFlags.NonPublic | BindingFlags.Static);
-            loaded.SetValue(null, false);
-            try
-            {
-                int calls = 0;
                 NetworkOperate.instance.LoadAnimalAudio(new AnimalInfo { voiceUrl = run.server.Url + "/audio/panda.mp3" }, (a, clip, error) => { calls++; Assert.True(error); });
                 NetworkOperate.instance.LoadAdvertImage(new AdvertInfo { coverImageUrl = run.server.Url + "/img/ad.png", url = "https://news.example/1.html" }, (a, gif, data, error) => { calls++; Assert.True(error); });
                 run.RunUntil(() => false, 1);
 
-                Assert.Equal(2, calls);
+                Assert.Equal(3, calls);
                 Assert.Empty(run.server.Requests);
             }
             finally
