@@ -58,15 +58,15 @@ public class UICardTypeDrag : UICardTypeBase
                 }
             }
 
-            List<UICardRectToggle> answerItem = question.answerItems;
-            for (int i = 0; i < answerItem.Count; i++)
+            List<UICardRectToggle> answerItems = question.answerItems;
+            for (int i = 0; i < answerItems.Count; i++)
             {
                 // Only answer toggles whose zone was cut out above get a visible point image.
-                if (spriteDict.ContainsKey(answerItem[i].interactionZone.id))
+                if (spriteDict.ContainsKey(answerItems[i].interactionZone.id))
                 {
-                    answerItem[i].SetPointActive(true);
-                    answerItem[i].pointImage.sprite = spriteDict[answerItem[i].interactionZone.id];
-                    answerItem[i].pointImage.SetNativeSize();
+                    answerItems[i].SetPointActive(true);
+                    answerItems[i].pointImage.sprite = spriteDict[answerItems[i].interactionZone.id];
+                    answerItems[i].pointImage.SetNativeSize();
                 }
             }
         }
@@ -470,11 +470,11 @@ public class UICardTypeDrag : UICardTypeBase
                     // Only pieces whose id is recorded as an error for that exact subject are
                     // marked.
                     AnswerItem[] items = useAnswer.Where(x => x.subject.interactionZone.id == subject.zone.id && x.answer.interactionZone.id == subject.errorAnswer[j]).ToArray();
-                    for (int sss = 0; sss < items.Length; sss++)
+                    for (int l = 0; l < items.Length; l++)
                     {
-                        items[sss].answer.toggle.isOn = true;
-                        items[sss].answer.image.enabled = true;
-                        items[sss].answer.image.color = card.card.color.errorAnswer;
+                        items[l].answer.toggle.isOn = true;
+                        items[l].answer.image.enabled = true;
+                        items[l].answer.image.color = card.card.color.errorAnswer;
                     }
                     errorAnswer.AddRange(items);
                 }
@@ -511,18 +511,18 @@ public class UICardTypeDrag : UICardTypeBase
                 UICardRectToggle answer = GetUICardRectToggle(card.currentQuestion.answerItems, subjectItem.answers[index].answer[j]);
                 if (answer != null)
                 {
-                    AnswerItem answerItem2 = GetAnswerItem();
+                    AnswerItem item = GetAnswerItem();
                     if (card.card.answerType == AnswerType.Many
                         || card.card.answerType == AnswerType.MultiselectManyToMany)
                     {
-                        GetAnswerItem(ref answerItem2, answer);
+                        GetAnswerItem(ref item, answer);
                     }
                     else
                     {
-                        answerItem2.answer = answer;
+                        item.answer = answer;
                     }
-                    answerItem2.subject = subject;
-                    AddAnswer(answerItem2);
+                    item.subject = subject;
+                    AddAnswer(item);
                 }
             }
         }
