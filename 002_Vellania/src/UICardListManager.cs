@@ -230,14 +230,14 @@ public class UICardListManager : UIPanel
         // Page 2 covers cards 18 to 26; pool slots past the end of the list are hidden.
         int index = pageControl.currentPage * perPageCardCount;
         int count = index + perPageCardCount;
-        int tempIndex;
+        int slot;
         UIRecCard uiCard;
         for (int i = index; i < count; i++)
         {
-            tempIndex = i - index;
+            slot = i - index;
             if (i < listBaseCard.Count)
             {
-                uiCard = listUICard[tempIndex];
+                uiCard = listUICard[slot];
                 uiCard.SetActive(true);
                 uiCard.SetModel(island, listBaseCard[i]);
 
@@ -251,7 +251,7 @@ public class UICardListManager : UIPanel
             }
             else
             {
-                listUICard[tempIndex].SetActive(false);
+                listUICard[slot].SetActive(false);
             }
         }
         // The kept card is unlocked only when its view still shows the same card number, since
