@@ -81,8 +81,8 @@ public class UIChapterReportController : ViewController, ITableViewDataSource, I
         if (maxView < maxScaleValue)
         {
             maxView -= maxView % 5;
-            int x = (maxScaleValue % 5);
-            maxScaleValue = x == 0 ? maxScaleValue : maxScaleValue + 5 - x;
+            int remainder = (maxScaleValue % 5);
+            maxScaleValue = remainder == 0 ? maxScaleValue : maxScaleValue + 5 - remainder;
         }
 
         valueUnit = maxScaleValue / maxView;
