@@ -60,7 +60,7 @@ public class UICardListManager : UIPanel
         // 0 to 8.
         for (int i = 0; i < perPageCardCount; i++)
         {
-            var go_card = Instantiate(prefab) as UIRecCard;
+            var go_card = Instantiate(prefab);
             go_card.transform.SetParent(cardParent, false);
             listUICard.Add(go_card);
             go_card.onClickCard = OnClickCard;

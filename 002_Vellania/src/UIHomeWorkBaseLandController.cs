@@ -26,7 +26,7 @@ public class UIHomeWorkBaseLandController : ViewController, ITableViewDataSource
     {
         get
         {
-            return landListView as UIView;
+            return landListView;
         }
     }
 

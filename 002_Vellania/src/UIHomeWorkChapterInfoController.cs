@@ -16,7 +16,7 @@ public class UIHomeWorkChapterInfoController : ViewController
     {
         get
         {
-            return chapterInfoView as UIView;
+            return chapterInfoView;
         }
     }
 

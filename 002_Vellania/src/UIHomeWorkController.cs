@@ -37,7 +37,7 @@ public class UIHomeWorkController : ViewController, ITableViewDataSource, ITable
     {
         get
         {
-            return homeworkView as UIView;
+            return homeworkView;
         }
     }
 
