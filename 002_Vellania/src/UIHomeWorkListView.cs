@@ -22,13 +22,13 @@ public class UIHomeWorkListView : UIHomeWorkListTeacherView {
 
         // Ids are cast to HomeWorkStatus on selection, so they must match its values: -1 error, 0
         // waiting, 1 finished.
-        tog_error.id = -1;
+        tog_error.id = (int)HomeWorkStatus.error;
         tog_error.onValueChanged2.AddListener(OnToggleChanged);
 
-        tog_wait.id = 0;
+        tog_wait.id = (int)HomeWorkStatus.wait;
         tog_wait.onValueChanged2.AddListener(OnToggleChanged);
 
-        tog_finish.id = 1;
+        tog_finish.id = (int)HomeWorkStatus.finish;
         tog_finish.onValueChanged2.AddListener(OnToggleChanged);
 
          btn_chapterReport.onClick.AddListener(OnClickChapterReport);
