@@ -396,16 +396,16 @@ namespace Vellania
         public void VellaniaCallback(string json)
         {
             Debug.Log("VellaniaCallback");
-            Hashtable hs = (Hashtable)MiniJSON.jsonDecode(json);
-            if (hs == null || hs.Count <= 0)
+            Hashtable message = (Hashtable)MiniJSON.jsonDecode(json);
+            if (message == null || message.Count <= 0)
             {
                 return;
             }
 
-            VellaniaAction vellania_action = (VellaniaAction)System.Convert.ToInt32(hs["vellania_action"]);
-            int isSSO = System.Convert.ToInt32(hs["isSSO"]);
-            int status = System.Convert.ToInt32(hs["status"]);
-            Hashtable res = (Hashtable)hs["res"];
+            VellaniaAction vellania_action = (VellaniaAction)System.Convert.ToInt32(message["vellania_action"]);
+            int isSSO = System.Convert.ToInt32(message["isSSO"]);
+            int status = System.Convert.ToInt32(message["status"]);
+            Hashtable res = (Hashtable)message["res"];
             // Recorded before dispatch so scenes loaded afterwards can see which action launched
             // the game.
             GameData.vellaniaAction = vellania_action;
@@ -471,36 +471,36 @@ namespace Vellania
                 // skipped if Logo is already active.
                 case VellaniaAction.NewYearCard:
                     GameData.currentIsland = Model.IslandType.NewYear;
-                    GameArchive.Set2017NewYearLevel(JsonUtils.ParseNewYear2017Level((Hashtable)hs["level"]));
-                    GameArchive.SetAiShangXueAuthorizeUser(JsonUtils.ParseVellaniaUser((Hashtable)hs["authorize"]));
+                    GameArchive.Set2017NewYearLevel(JsonUtils.ParseNewYear2017Level((Hashtable)message["level"]));
+                    GameArchive.SetAiShangXueAuthorizeUser(JsonUtils.ParseVellaniaUser((Hashtable)message["authorize"]));
                     if (!SceneManager.GetActiveScene().name.Equals("Logo"))
                     {
                         LevelManager.GotoLogo();
                     }
                     break;
                 case VellaniaAction.AudoLogin:
-                    GameArchive.SetAiShangXueAuthorizeUser(JsonUtils.ParseVellaniaUser((Hashtable)hs["authorize"]));
+                    GameArchive.SetAiShangXueAuthorizeUser(JsonUtils.ParseVellaniaUser((Hashtable)message["authorize"]));
                     if (!SceneManager.GetActiveScene().name.Equals("Logo"))
                     {
                         LevelManager.GotoLogo();
                     }
                     break;
                 case VellaniaAction.WaitSaveAnimal:
-                    GameArchive.SetAiShangXueAuthorizeUser(JsonUtils.ParseVellaniaUser((Hashtable)hs["authorize"]));
+                    GameArchive.SetAiShangXueAuthorizeUser(JsonUtils.ParseVellaniaUser((Hashtable)message["authorize"]));
                     if (!SceneManager.GetActiveScene().name.Equals("Logo"))
                     {
                         LevelManager.GotoLogo();
                     }
                     break;
                 case VellaniaAction.FindFriend:
-                    GameArchive.SetAiShangXueAuthorizeUser(JsonUtils.ParseVellaniaUser((Hashtable)hs["authorize"]));
+                    GameArchive.SetAiShangXueAuthorizeUser(JsonUtils.ParseVellaniaUser((Hashtable)message["authorize"]));
                     if (!SceneManager.GetActiveScene().name.Equals("Logo"))
                     {
                         LevelManager.GotoLogo();
                     }
                     break;
                 case VellaniaAction.PK:
-                    GameArchive.SetAiShangXueAuthorizeUser(JsonUtils.ParseVellaniaUser((Hashtable)hs["authorize"]));
+                    GameArchive.SetAiShangXueAuthorizeUser(JsonUtils.ParseVellaniaUser((Hashtable)message["authorize"]));
                     if (!SceneManager.GetActiveScene().name.Equals("Logo"))
                     {
                         LevelManager.GotoLogo();
@@ -509,8 +509,8 @@ namespace Vellania
                 case VellaniaAction.Store:
                     // storeType has to be set before reaching Logo so the store opens on that
                     // goods type.
-                    GameData.storeType =(Model.GoodsType)System.Convert.ToInt32(hs["storeType"]);
-                    GameArchive.SetAiShangXueAuthorizeUser(JsonUtils.ParseVellaniaUser((Hashtable)hs["authorize"]));
+                    GameData.storeType =(Model.GoodsType)System.Convert.ToInt32(message["storeType"]);
+                    GameArchive.SetAiShangXueAuthorizeUser(JsonUtils.ParseVellaniaUser((Hashtable)message["authorize"]));
                     if (!SceneManager.GetActiveScene().name.Equals("Logo"))
                     {
                         LevelManager.GotoLogo();
