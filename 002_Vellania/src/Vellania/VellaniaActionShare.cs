@@ -56,15 +56,15 @@ namespace Vellania
 				string formdataTemplate = basic_boundary +
 					"\r\nContent-Disposition: form-data; name=\"{0}\"\r\n\r\n{1}\r\n";
 				
-				NameValueCollection file_nvc = new NameValueCollection();
-				file_nvc.Add("Content", shareContent);
-				file_nvc.Add("url", url);
-				file_nvc.Add("imgUrl", imgUrl);
+				NameValueCollection formFields = new NameValueCollection();
+				formFields.Add("Content", shareContent);
+				formFields.Add("url", url);
+				formFields.Add("imgUrl", imgUrl);
 				
 				// Content, url and imgUrl each become a text part, written before the image part.
-				foreach (string key in file_nvc.Keys)
+				foreach (string key in formFields.Keys)
 				{
-					string formitem = string.Format(formdataTemplate, key, file_nvc[key]);
+					string formitem = string.Format(formdataTemplate, key, formFields[key]);
 					byte[] formitembytes = System.Text.Encoding.UTF8.GetBytes(formitem);
 					postStream.Write(formitembytes, 0, formitembytes.Length);
 				}
