@@ -61,12 +61,12 @@ public class UIPanelPKResult : UIPanel {
 
         // Only prizes above zero are listed, so a record with no prizes gives an empty array and
         // ShowPrize hides the prize panel.
-        var cc = new System.Collections.Generic.List<Model.PKPrizeItem>(3);
-        if(record.pkPoint > 0) cc.Add(new Model.PKPrizeItem(Model.LotteryType.Point, record.pkPoint));
-        if(record.pkAnimal > 0) cc.Add(new Model.PKPrizeItem(Model.LotteryType.Animal, record.pkAnimal));
-        if(record.pkHealth > 0) cc.Add(new Model.PKPrizeItem(Model.LotteryType.Health, record.pkHealth));
+        var prizeList = new System.Collections.Generic.List<Model.PKPrizeItem>(3);
+        if(record.pkPoint > 0) prizeList.Add(new Model.PKPrizeItem(Model.LotteryType.Point, record.pkPoint));
+        if(record.pkAnimal > 0) prizeList.Add(new Model.PKPrizeItem(Model.LotteryType.Animal, record.pkAnimal));
+        if(record.pkHealth > 0) prizeList.Add(new Model.PKPrizeItem(Model.LotteryType.Health, record.pkHealth));
 
-        SetResult(scoreData, info, cc.ToArray());
+        SetResult(scoreData, info, prizeList.ToArray());
     }
 
     public void SetResult(Model.ScoreData scoreData, Model.PKInfo info, Model.PKPrizeItem[] pkWinerPrizeList) {
