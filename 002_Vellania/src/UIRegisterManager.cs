@@ -386,9 +386,9 @@ public class UIRegisterManager : Scene
             if (reward > 0)
             {
                 // The last character is trimmed from the AppendLine text before it is shown.
-                string s = builder.ToString();
+                string rewardText = builder.ToString();
                 PublicUIManager.instance.ShowCrystalAlert(string.Empty,
-                    s.Substring(0, s.Length - 1), reward, true, LevelManager.GotoStartMenu, "确定");
+                    rewardText.Substring(0, rewardText.Length - 1), reward, true, LevelManager.GotoStartMenu, "确定");
             }
             else
             {
