@@ -35,7 +35,7 @@ public class UISavedAnimalsView : UIView {
 			image.texture = animal.avatar;
 			return;
 		}
-		NetworkOperate.instance.LoadAnimalAvatar(animal, (model, texture, success) => {
+		NetworkOperate.instance.LoadAnimalAvatar(animal, (model, texture, isError) => {
 			model.avatar = texture;
 			image.texture = texture;
 		});
