@@ -39,10 +39,9 @@ public class UIWaitSaveAnimalsViewController : ViewController, ITableViewDataSou
     {
         base.Start();
         gridView.SetDelegate(this).SetDataSource(this);
-        UISavingAnimalViewController uISavingAnimalViewController = this.savingViewController;
         // Appends to the existing callback, so other listeners on the saving controller are still
         // called.
-        uISavingAnimalViewController.didSavedAnimal = (UnityAction)Delegate.Combine(uISavingAnimalViewController.didSavedAnimal, new UnityAction(this.DidSavedAnimal));
+        this.savingViewController.didSavedAnimal = (UnityAction)Delegate.Combine(this.savingViewController.didSavedAnimal, new UnityAction(this.DidSavedAnimal));
         PublicUIManager.instance.ShowLoading();
         animalsAPI.RequestAnimalList(OnActionAnimalList);
     }
