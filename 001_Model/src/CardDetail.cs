@@ -12,10 +12,10 @@ namespace Model
         /// <summary>
         /// Numbering starts at 1, so a zero value from data matches no card type.
         /// </summary>
-        ClickPair = 1,      //全交互 (was AllInteraction): click pairs
-        DragPair,           //全自动 (was AllFunction): drag pieces onto subjects
+        ClickPair = 1,      //全交互: click pairs
+        DragPair,           //全自动: drag pieces onto subjects
         OneKey,             //一键
-        Line                //半自动 (was PartFunction): draw lines; 1, 2, 4 are the guidance bits		
+        Line                //半自动: draw lines; 1, 2, 4 are the guidance bits		
     }
 
     /// <summary>

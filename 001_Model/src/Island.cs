@@ -10,12 +10,12 @@ namespace Model
         /// <summary>
         /// Starts at 1. Island.id and Chapter.islandId hold these values, so 0 names no island.
         /// </summary>
-        Learn = 1,             // 学习岛 (the learn island; was IceberBenryIsland)
+        Learn = 1,             // 学习岛 (the learn island)
         SummerCreekIsland,     // 夏溪岛
         GiganticSnowIsland,    // 巨雪岛
-        Fire,                  // 火妖岛 (was FlyMonster)
-        Ice,                   // 冰妖岛 (was SeaMonster)
-        Wood,                  // 木妖岛 (was TreeMonster)
+        Fire,                  // 火妖岛
+        Ice,                   // 冰妖岛
+        Wood,                  // 木妖岛
         Yu,                    // 雨岛
         Event,                 // 活动章节
         NewYear,               // 2017新年关卡
