@@ -14,7 +14,7 @@ namespace Model
         LearnNewHand,       // 新手
         LearnOld,           // 老手
         LearnUpLevel,       // 高手
-        Received = 4        // 已鼓励：the player encouraged this friend (ranking gift button off; the server's number is not shown by the repo)
+        Received = 4        // 已鼓励：the player encouraged this friend (ranking gift button off)
     }
 
     /// <summary>

@@ -17,7 +17,7 @@ namespace Model
         /// <summary>
         /// 初级/中级/高级: the difficulty of a homework's chapter (server keys difKey, charterLevel;
         /// the tabs and time badges of the homework screens), a meaning the members above lack.
-        /// The server's numbers for them are not in the code; these follow the members above.
+        /// Their numbers follow on from the members above.
         /// </summary>
         Beginner = 3,
         Intermediate = 4,

@@ -3,8 +3,7 @@ using System;
 namespace Model
 {
     /// <summary>
-    /// 抽奖奖品类型 (server keys conditiontype and prizeType; None = 0 is "no prize", the other
-    /// numbers are not shown by the repo)
+    /// 抽奖奖品类型 (server keys conditiontype and prizeType; None = 0 is "no prize")
     /// </summary>
     public enum LotteryType
     {

@@ -14,10 +14,10 @@ namespace Model
         /// </summary>
         Missive = 1,    // 用户私信消息
         Friend = 2,     // 好友申请消息
-        Encourage = 3,  // 鼓励消息（the server's number is not shown by the repo）
-        Feedback = 4,   // 意见反馈的回复（"查看" opens the reply; number not shown by the repo）
-        Appeal = 5,     // 申诉的回复（"查看" opens the reply; number not shown by the repo）
-        GiveCrystal = 6, // 赠送水晶（no buttons; number not shown by the repo）
+        Encourage = 3,  // 鼓励消息
+        Feedback = 4,   // 意见反馈的回复（"查看" opens the reply）
+        Appeal = 5,     // 申诉的回复（"查看" opens the reply）
+        GiveCrystal = 6, // 赠送水晶（no buttons）
     }
 
     /// <summary>

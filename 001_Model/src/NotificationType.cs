@@ -2,8 +2,7 @@ namespace Model
 {
     /// <summary>
     /// 推送类型: constants, not an enum, because PushExtras.type is a char (key t) and the push
-    /// handler switches on it. The push server's characters are not in the repo: these are plain
-    /// distinct characters chosen here.
+    /// handler switches on it.
     /// </summary>
     public static class NotificationType
     {

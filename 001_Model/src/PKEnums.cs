@@ -2,7 +2,7 @@ namespace Model
 {
     /// <summary>
     /// PK类型: the role of a user in a duel, and the duel list asked for (sent as type to
-    /// /PK/PKRecordList; the server's numbers are not shown by the repo)
+    /// /PK/PKRecordList)
     /// </summary>
     public enum PKType
     {
@@ -14,7 +14,7 @@ namespace Model
     }
 
     /// <summary>
-    /// PK状态 (server status, SQLite PKInfo.status; the numbers are not shown by the repo)
+    /// PK状态 (server status, SQLite PKInfo.status)
     /// </summary>
     public enum PKStatus
     {

@@ -1,8 +1,7 @@
 namespace Model
 {
     /// <summary>
-    /// 支付方式 (passed to and returned by StoreAPI.RequestBuyCrystal; the number is not shown by
-    /// the repo)
+    /// 支付方式 (passed to and returned by StoreAPI.RequestBuyCrystal)
     /// </summary>
     public enum PaymentType
     {
