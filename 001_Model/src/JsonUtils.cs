@@ -1564,36 +1564,36 @@ public class JsonUtils
 
     public static PushExtras ParsePushExtras(Hashtable hash)
     {
-        var o = new PushExtras();
+        var extras = new PushExtras();
         // The value must convert to a single char. A string of any other length throws, and null
         // gives '\0'.
-        o.type = Convert.ToChar(hash["t"]);
-        o.id = Convert.ToString(hash["i"]);
-        return o;
+        extras.type = Convert.ToChar(hash["t"]);
+        extras.id = Convert.ToString(hash["i"]);
+        return extras;
     }
 
     public static PushMessage ParsePushMessage(Hashtable hash)
     {
-        var o = new PushMessage();
+        var push = new PushMessage();
         // Push fields are set only when their key is present. Absent ones keep the values a new
         // object starts with, not the Convert defaults.
         if (hash.ContainsKey("message"))
-            o.message = Convert.ToString(hash["message"]);
+            push.message = Convert.ToString(hash["message"]);
         if (hash.ContainsKey("extras"))
-            o.extras = ParsePushExtras((Hashtable)hash["extras"]);
-        return o;
+            push.extras = ParsePushExtras((Hashtable)hash["extras"]);
+        return push;
     }
 
     public static PushNotification ParsePushNotification(Hashtable hash)
     {
-        var o = new PushNotification();
+        var notification = new PushNotification();
         if (hash.ContainsKey("title"))
-            o.title = Convert.ToString(hash["title"]);
+            notification.title = Convert.ToString(hash["title"]);
         if (hash.ContainsKey("content"))
-            o.message = Convert.ToString(hash["content"]);
+            notification.message = Convert.ToString(hash["content"]);
         if (hash.ContainsKey("extras"))
-            o.extras = ParsePushExtras((Hashtable)hash["extras"]);
-        return o;
+            notification.extras = ParsePushExtras((Hashtable)hash["extras"]);
+        return notification;
     }
 
     #endregion PushNotification
@@ -1602,35 +1602,35 @@ public class JsonUtils
 
     public static VersionInfo ParseVersionInfo(Hashtable hash)
     {
-        var o = new VersionInfo();
-        o.time = Convert.ToDateTime(hash["update_time"]);
-        o.title = Convert.ToString(hash["update_title"]);
-        o.description = Convert.ToString(hash["update_description"]);
-        o.size = Convert.ToInt32(hash["update_size"]);
-        o.appUrl = Uri.EscapeUriString(Convert.ToString(hash["update_url"]));
-        o.version = Convert.ToString(hash["update_version"]);
-        o.isForceUpgrade = Convert.ToBoolean(hash["is_update"]);
-        return o;
+        var info = new VersionInfo();
+        info.time = Convert.ToDateTime(hash["update_time"]);
+        info.title = Convert.ToString(hash["update_title"]);
+        info.description = Convert.ToString(hash["update_description"]);
+        info.size = Convert.ToInt32(hash["update_size"]);
+        info.appUrl = Uri.EscapeUriString(Convert.ToString(hash["update_url"]));
+        info.version = Convert.ToString(hash["update_version"]);
+        info.isForceUpgrade = Convert.ToBoolean(hash["is_update"]);
+        return info;
     }
 
     public static VersionInfo ParseVersionInfoIOS(Hashtable hash)
     {
-        var o = new VersionInfo();
-        o.time = Convert.ToDateTime(hash["currentVersionReleaseDate"]);
+        var info = new VersionInfo();
+        info.time = Convert.ToDateTime(hash["currentVersionReleaseDate"]);
         // The title is the track name with "更新" appended.
-        o.title = string.Format("{0}更新", Convert.ToString(hash["trackName"]));
-        o.description = Convert.ToString(hash["releaseNotes"]);
+        info.title = string.Format("{0}更新", Convert.ToString(hash["trackName"]));
+        info.description = Convert.ToString(hash["releaseNotes"]);
         // The byte count is divided by 1024 in integer division. For example, 1,500,000 bytes
         // gives 1464. Convert.ToInt32 throws OverflowException for sizes of 2 GiB or more.
-        o.size = Convert.ToInt32(hash["fileSizeBytes"]) / 1024;
-        o.appUrl = Uri.EscapeUriString(Convert.ToString(hash["trackViewUrl"]));
-        o.version = Convert.ToString(hash["version"]);
+        info.size = Convert.ToInt32(hash["fileSizeBytes"]) / 1024;
+        info.appUrl = Uri.EscapeUriString(Convert.ToString(hash["trackViewUrl"]));
+        info.version = Convert.ToString(hash["version"]);
         // The release notes are split on '-'. The upgrade is forced only when the second piece is
         // exactly the fixed phrase. For example, "a-强烈推荐更新-b" gives true, while notes with no '-'
         // give false.
-        var items = o.description.Split('-');
-        o.isForceUpgrade = items.Length > 1 ? items[1].Equals("强烈推荐更新") : false;
-        return o;
+        var items = info.description.Split('-');
+        info.isForceUpgrade = items.Length > 1 ? items[1].Equals("强烈推荐更新") : false;
+        return info;
     }
 
     #endregion VersionInfo
@@ -1639,15 +1639,15 @@ public class JsonUtils
 
     public static RewardInfo ParseRewardInfo(Hashtable hash)
     {
-        var o = new RewardInfo();
-        o.school = Convert.ToInt32(hash["SchoolReward"]);
-        o.className = Convert.ToInt32(hash["ClassReward"]);
-        o.nickname = Convert.ToInt32(hash["NickNameReward"]);
-        o.avatar = Convert.ToInt32(hash["AvatarReward"]);
-        o.email = Convert.ToInt32(hash["EmailReward"]);
-        o.phone = Convert.ToInt32(hash["PhoneReward"]);
-        o.credential = Convert.ToInt32(hash["CredentialReward"]);
-        return o;
+        var reward = new RewardInfo();
+        reward.school = Convert.ToInt32(hash["SchoolReward"]);
+        reward.className = Convert.ToInt32(hash["ClassReward"]);
+        reward.nickname = Convert.ToInt32(hash["NickNameReward"]);
+        reward.avatar = Convert.ToInt32(hash["AvatarReward"]);
+        reward.email = Convert.ToInt32(hash["EmailReward"]);
+        reward.phone = Convert.ToInt32(hash["PhoneReward"]);
+        reward.credential = Convert.ToInt32(hash["CredentialReward"]);
+        return reward;
     }
 
     #endregion
