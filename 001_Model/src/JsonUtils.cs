@@ -1258,12 +1258,12 @@ public class JsonUtils
 
     public static DailyReward[] ParseDailyRewardArray(ArrayList array)
     {
-        var activityInfo = new DailyReward[array.Count];
+        var rewards = new DailyReward[array.Count];
         for (var i = 0; i < array.Count; i++)
         {
-            activityInfo[i] = ParseDailyReward((Hashtable)array[i]);
+            rewards[i] = ParseDailyReward((Hashtable)array[i]);
         }
-        return activityInfo;
+        return rewards;
     }
 
     #endregion DailyReward

@@ -657,15 +657,15 @@ public class LitJsonUtils
 
     public static CardRect ParseCardRect(JsonData data)
     {
-        var models = new CardRect();
-        models.id = data.OptInt32("id");
-        models.rect.x = data.OptSingle("x");
-        models.rect.y = data.OptSingle("y");
-        models.rect.width = data.OptSingle("w");
-        models.rect.height = data.OptSingle("h");
-        models.pivot.x = data.OptSingle("px");
-        models.pivot.y = data.OptSingle("py");
-        return models;
+        var cardRect = new CardRect();
+        cardRect.id = data.OptInt32("id");
+        cardRect.rect.x = data.OptSingle("x");
+        cardRect.rect.y = data.OptSingle("y");
+        cardRect.rect.width = data.OptSingle("w");
+        cardRect.rect.height = data.OptSingle("h");
+        cardRect.pivot.x = data.OptSingle("px");
+        cardRect.pivot.y = data.OptSingle("py");
+        return cardRect;
     }
 
     public static CardRect[] ParseCardRectArray(JsonData array)
