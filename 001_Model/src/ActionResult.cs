@@ -34,12 +34,12 @@ namespace Model
         /// <returns></returns>
 		public Hashtable ToHashtable()
 		{
-			Hashtable msg = new Hashtable();
+			Hashtable hash = new Hashtable();
 			// The keys "ret" and "msg" match the ones ToString writes, so both forms carry the
 			// same two fields.
-			msg.Add("ret", state);
-			msg.Add("msg", message);
-			return msg;
+			hash.Add("ret", state);
+			hash.Add("msg", message);
+			return hash;
 		}
 
         /// <summary>

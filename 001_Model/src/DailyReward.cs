@@ -51,9 +51,9 @@ namespace Model
         /// </summary>
         public PropItem(string str)
         {
-            string[] tmp = str.Split(',');
-            item = (Prop) Enum.Parse(typeof (Prop), tmp[0]);
-            num =  int.Parse(tmp[1]);
+            string[] parts = str.Split(',');
+            item = (Prop) Enum.Parse(typeof (Prop), parts[0]);
+            num =  int.Parse(parts[1]);
         }
 
         public PropItem(Prop type, int v)
