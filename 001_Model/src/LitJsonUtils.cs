@@ -1079,15 +1079,13 @@ public class LitJsonUtils
         // card id filled below.
         if (data.ContainsKeyAndNotNull("inviteeAnswerRecord"))
         {
-            var inviteeAnswerRecordJsonData = data["inviteeAnswerRecord"];
-            ParseAnswerRecord(inviteeAnswerRecordJsonData, ref model.inviteeAnswerRecord);
+            ParseAnswerRecord(data["inviteeAnswerRecord"], ref model.inviteeAnswerRecord);
         }
 
         model.sponsorUser = ParseUser(data["sponsor"]);
         if (data.ContainsKeyAndNotNull("sponsorAnswerRecord"))
         {
-            var sponsorAnswerRecordJsonData = data["sponsorAnswerRecord"];
-            ParseAnswerRecord(sponsorAnswerRecordJsonData, ref model.sponsorAnswerRecord);
+            ParseAnswerRecord(data["sponsorAnswerRecord"], ref model.sponsorAnswerRecord);
         }
 
         model.status = (PKStatus)data.OptInt32("status");
