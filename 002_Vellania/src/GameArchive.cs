@@ -306,12 +306,12 @@ public class GameArchive
         if (GetHealthGameTime() < GameData.currentPlayTime)
         {
             GameData.isRestTime = true;
-            Debug.Log("currentPlayTime:" + GameData.currentPlayTime + "  currentRestTime:" + GameData.currentRestTime + "  restTime:" + (1800f - GameData.currentRestTime));
+            Debug.Log("currentPlayTime:" + GameData.currentPlayTime + "  currentRestTime:" + GameData.currentRestTime + "  restTime:" + (GameData.restTime - GameData.currentRestTime));
             if (showUI)
             {
                 // The remaining rest is rounded up to whole minutes. For example, with 1000 s
                 // already rested, 800 s remain, which is 13.3 minutes, shown as 14.
-                int restMinute = Mathf.CeilToInt((1800f - GameData.currentRestTime) / 60f);
+                int restMinute = Mathf.CeilToInt((GameData.restTime - GameData.currentRestTime) / 60f);
                 PublicUIManager.instance.ShowAlert(string.Empty, string.Format("您已经玩了很长时间了，\n\n先休息{0}分钟吧！", restMinute), true, false, GotoRestTimeScene, null, "确定", "取消");
             }
             return false;
@@ -366,7 +366,7 @@ public class GameArchive
                 // with 600 s rested and reopening 1500 s later gives 2100 s, which is over 1800,
                 // so the counters reset and play may continue.
                 GameData.currentRestTime += Convert.ToSingle((DateTime.UtcNow - prevGameTime).TotalSeconds);
-                if (GameData.currentRestTime > 1800f)
+                if (GameData.currentRestTime > GameData.restTime)
                 {
                     // 休息时间已过
                     InitRestTime();
