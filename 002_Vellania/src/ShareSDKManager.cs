@@ -101,7 +101,7 @@ public class ShareSDKManager : UIView
     public bool IsAuthorized(PlatformType type)
     {
         // Platform value 100 is routed to VellaniaApi; every other type goes to ShareSDK.
-        if (type == (PlatformType)100)
+        if (type == PlatformType.Vellania)
         {
             return VellaniaApi.IsAuthorized();
         }
