@@ -162,25 +162,25 @@ public class ThirdLoginManager : MonoBehaviour
                     case PlatformType.WeChat:
                     case PlatformType.WeChatFavorite:
                     case PlatformType.WeChatMoments:
-                        ThirdUser wechatUserhash = JsonUtils.ParseWeChatUser(result);
-                        if (!string.IsNullOrEmpty(user.openWeChat) && !wechatUserhash.openId.Equals(user.openWeChat))
+                        ThirdUser wechatUser = JsonUtils.ParseWeChatUser(result);
+                        if (!string.IsNullOrEmpty(user.openWeChat) && !wechatUser.openId.Equals(user.openWeChat))
                         {
                             Logout();
                             user = GameArchive.GetUser();
                         }
-                        user.openWeChat = wechatUserhash.openId;
-                        user.wechatNickname = wechatUserhash.nickname;
+                        user.openWeChat = wechatUser.openId;
+                        user.wechatNickname = wechatUser.nickname;
                         if (string.IsNullOrEmpty(user.nickname))
                         {
                             user.nickname = user.wechatNickname;
                         }
                         if (string.IsNullOrEmpty(user.avatarUrl))
                         {
-                            user.avatarUrl = wechatUserhash.avatarUrl;
+                            user.avatarUrl = wechatUser.avatarUrl;
                         }
                         if (user.age <= 0)
                         {
-                            user.sex = wechatUserhash.sex;
+                            user.sex = wechatUser.sex;
                         }
                         break;
                     case PlatformType.Vellania:
