@@ -84,13 +84,13 @@ public class AudioManager : MonoBehaviour
             return;
         }
 
-        GameObject mobj = GameObject.FindGameObjectWithTag("Music");
+        GameObject musicObject = GameObject.FindGameObjectWithTag("Music");
 
-        if (mobj == null)
+        if (musicObject == null)
         {
-            mobj = new GameObject("Music");
-            mobj.tag = "Music";
-            musicSource = mobj.AddComponent<AudioSource>();
+            musicObject = new GameObject("Music");
+            musicObject.tag = "Music";
+            musicSource = musicObject.AddComponent<AudioSource>();
 
             musicSource.loop = true;
             
@@ -98,7 +98,7 @@ public class AudioManager : MonoBehaviour
         }
         LoadAudioSetting();
 
-        musicSource = mobj.GetComponent<AudioSource>();
+        musicSource = musicObject.GetComponent<AudioSource>();
         // A clip is assigned only once, so music keeps playing across scene loads without
         // restarting.
         if (musicSource.clip == null)
