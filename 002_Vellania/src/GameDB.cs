@@ -742,7 +742,7 @@ public static class GameDB
         {
             info.sponsorAnswerRecord.cardId = info.card.id;
         }
-        // A stored UnKnown result is recomputed from the loaded fields on every read. The
+        // A stored Default result is recomputed from the loaded fields on every read. The
         // recomputed value is not written back here.
         if (info.resultStatus == Model.PKResultStatus.Default)
         {

@@ -317,14 +317,14 @@ public class GameData
 			case IslandType.Wood:
 			case IslandType.Fire:
 				// On the elemental islands the chapter's own monster appears only after the last
-				// card (no next card); before that a plain Hard monster with default fields is
+				// card (no next card); before that a plain Adult monster with default fields is
 				// returned.
 				if(nextCard == null)
 					monster = GetMonster(currentChapter.monsterId);
 				else 
 					monster.level = MonsterLevel.Adult;
 				return monster;
-			// Learn and any other island always get a Normal, Hard monster and ignore the card
+			// Learn and any other island always get an Adult TerrestrialMonster and ignore the card
 			// list.
 			default:
 				monster.type = MonsterType.TerrestrialMonster;
