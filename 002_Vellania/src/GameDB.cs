@@ -208,7 +208,7 @@ public static class GameDB
         message.status = sqReader.GetInt32(sqReader.GetOrdinal("status"));
         message.url = sqReader.GetString(sqReader.GetOrdinal("url"));
 
-        // For friend challenge and friend request messages, otherId and url carry the other user's
+        // For encouragement and friend request messages, otherId and url carry the other user's
         // id and avatar. These rely on message.user already being constructed by MessageInfo.
         if (message.type == Model.MessageType.Encourage || message.type == Model.MessageType.Friend)
         {
