@@ -419,8 +419,8 @@ namespace UnityEngine.UI
                         // the line pitch.
                         float y = cornerY == 0 ? scroll.content.anchoredPosition.y : -scroll.content.anchoredPosition.y;
                         y -= sets.startOffset.y;
-                        int column = Mathf.FloorToInt(y / (cellSize.y + spaceVertical.value));
-                        return column * sets.cellCountMainAxis;
+                        int line = Mathf.FloorToInt(y / (cellSize.y + spaceVertical.value));
+                        return line * sets.cellCountMainAxis;
                     }
                 case Rank.Row:
                     {
@@ -428,8 +428,8 @@ namespace UnityEngine.UI
                         // the content to negative x.
                         float x = cornerX == 0 ? -scroll.content.anchoredPosition.x : scroll.content.anchoredPosition.x;
                         x -= sets.startOffset.x;
-                        int row = Mathf.FloorToInt(x / (cellSize.x + spaceHorizontal.value));
-                        return row * sets.cellCountMainAxis;
+                        int line = Mathf.FloorToInt(x / (cellSize.x + spaceHorizontal.value));
+                        return line * sets.cellCountMainAxis;
                     }
                 default:
                     return 0;
