@@ -39,7 +39,7 @@ public class Guidance : UnityEngine.UI.UIView
     protected Vector2 startPos;
     protected Vector2 endPos;
     protected Vector2 dropDir;
-    protected Vector2 tempPos;
+    protected Vector2 dropPos;
     
     public bool isLoop;
     
@@ -112,8 +112,8 @@ public class Guidance : UnityEngine.UI.UIView
 
                     // Progress runs 0 to 1 as the timer falls, e.g. 0.5 s left of 2 s puts the
                     // pointer 75% of the way to the end.
-                    tempPos = startPos + dropDir * (1 - dropTimer / dropInterval);
-                    Droping(tempPos);
+                    dropPos = startPos + dropDir * (1 - dropTimer / dropInterval);
+                    Droping(dropPos);
                 } else {
                     // The last frame snaps to the exact end, since the timer may skip past zero.
                     Droping(endPos);
