@@ -208,7 +208,7 @@ public static class GameDB
         message.status = sqReader.GetInt32(sqReader.GetOrdinal("status"));
         message.url = sqReader.GetString(sqReader.GetOrdinal("url"));
 
-        // For friend challenge and friend request messages, otherId and url carry the other user's
+        // For encouragement and friend request messages, otherId and url carry the other user's
         // id and avatar. These rely on message.user already being constructed by MessageInfo.
         if (message.type == Model.MessageType.Encourage || message.type == Model.MessageType.Friend)
         {
@@ -742,7 +742,7 @@ public static class GameDB
         {
             info.sponsorAnswerRecord.cardId = info.card.id;
         }
-        // A stored UnKnown result is recomputed from the loaded fields on every read. The
+        // A stored Default result is recomputed from the loaded fields on every read. The
         // recomputed value is not written back here.
         if (info.resultStatus == Model.PKResultStatus.Default)
         {
