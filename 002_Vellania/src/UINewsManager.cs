@@ -101,7 +101,7 @@ public class UINewsManager : UITableView
     {
         foreach (AdvertInfo info in infos.OrderBy(x => x.position))
         {
-            UIAdvertItem item = Instantiate(advertPrefab) as UIAdvertItem;
+            UIAdvertItem item = Instantiate(advertPrefab);
             item.transform.SetParent(advertParent, false);
             item.gameObject.SetActive(true);
             item.SetModel(info);

@@ -124,7 +124,7 @@ public class UIPKInfoManager : Scene
         // friend list is shown either way.
         if (panelStack.Count > 0)
         {
-            UIPanel panel = (UIPanel)panelStack.Pop();
+            UIPanel panel = panelStack.Pop();
             panel.SetActive(false);
         }
         else
