@@ -52,8 +52,7 @@ public abstract class UIPanelBaseGoodsViewController<Data> : ViewController, ITa
     public int GetDataCount()
     {
         // Number of pages, not items: 13 items at 6 per page gives 3.
-        int ret = Mathf.CeilToInt(dataList.Count / (float)pageItemCount);
-        return ret;
+        return Mathf.CeilToInt(dataList.Count / (float)pageItemCount);
     }
 
     /// <summary>
