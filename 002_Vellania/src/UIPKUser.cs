@@ -104,11 +104,11 @@ public class UIPKUser : MonoBehaviour
     {
         if (time > 0)
         {
-            int s = (int)time;
-            int m = s / 60;
-            int s1 = s % 60;
-            int ms = Mathf.CeilToInt(time * 100) % 100;
-            txt_time.text = string.Format("{0}'{1}\"{2:00}", m, s1, ms);
+            int totalSeconds = (int)time;
+            int minutes = totalSeconds / 60;
+            int seconds = totalSeconds % 60;
+            int hundredths = Mathf.CeilToInt(time * 100) % 100;
+            txt_time.text = string.Format("{0}'{1}\"{2:00}", minutes, seconds, hundredths);
         }
         else
         {
