@@ -84,12 +84,12 @@ public class UIIslandManager : MonoBehaviour, IDragHandler, IEndDragHandler
 
         // Flags made on earlier calls are reused, and extra flags are instantiated as needed.
         // Flags beyond the current chapter count stay as they were.
-        int index_photo = listFlag.Count, index_finished = 0;
+        int existingFlagCount = listFlag.Count, index_finished = 0;
         for (int i = 0; i < count; i++)
         {
             Chapter chapter = list[i];
             UIChapterFlag flag;
-            if (i < index_photo)
+            if (i < existingFlagCount)
             {
                 flag = listFlag[i];
             }
