@@ -15,7 +15,7 @@ public class UIMarquee : UIView
 
     private bool isPlay;
     private float length;
-    private Vector2 position;
+    private Vector2 velocity;
     public Rect maskRect;
 
     // Use this for initialization
@@ -38,7 +38,7 @@ public class UIMarquee : UIView
             }
 
             // At speed 200 and 60 fps the text moves about 3.3 units per frame.
-            rectTransform.anchoredPosition -= position * (ignoreTimeScale ? Time.unscaledDeltaTime : Time.deltaTime);
+            rectTransform.anchoredPosition -= velocity * (ignoreTimeScale ? Time.unscaledDeltaTime : Time.deltaTime);
         }
     }
 
@@ -73,7 +73,7 @@ public class UIMarquee : UIView
             isPlay = true;
             // Width is read after the text is set so the wrap point matches the current notice.
             length = txt_notice.preferredWidth;
-            position.x = speed;
+            velocity.x = speed;
             InitPosition();
         }
     }
