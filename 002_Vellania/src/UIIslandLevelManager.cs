@@ -174,8 +174,8 @@ public class UIIslandLevelManager : UIChapterListManager
 
         // The crystal count is the fourth dot-separated segment of the product id, so "a.b.c.60"
         // gives 60. An id with fewer than four segments throws.
-        int product = int.Parse(productId.Split('.')[3]);
-        PublicUIManager.instance.ShowAlert(string.Empty, string.Format("恭喜您，获得了{0}个水晶。", product), true);
+        int crystal = int.Parse(productId.Split('.')[3]);
+        PublicUIManager.instance.ShowAlert(string.Empty, string.Format("恭喜您，获得了{0}个水晶。", crystal), true);
     }
 
     void OnCloseReport()
