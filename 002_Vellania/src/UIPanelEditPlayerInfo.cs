@@ -160,7 +160,7 @@ public class UIPanelEditPlayerInfo : UIPanelAccountBindBase
         if (user.IsBindWeChat())
             count++;
 
-        bool weChat = ShareSDKManager.ssdk.IsClientValid(cn.sharesdk.unity3d.PlatformType.WeChat);
+        bool isWeChatValid = ShareSDKManager.ssdk.IsClientValid(cn.sharesdk.unity3d.PlatformType.WeChat);
 
         txt_editVellania.text = string.Format("学伴通：{0}", user.vellaniaNickname);
         txt_editQQ.text = string.Format("Q  Q：{0}", user.qqNickname);
@@ -171,13 +171,13 @@ public class UIPanelEditPlayerInfo : UIPanelAccountBindBase
         {
             ShowOpenButton(true, user.IsBindVellania(), btn_vellania, txt_editVellania);
             // The WeChat button appears only when the WeChat client is valid on the device.
-            ShowOpenButton(weChat, user.IsBindWeChat(), btn_wechat, txt_editWechat);
+            ShowOpenButton(isWeChatValid, user.IsBindWeChat(), btn_wechat, txt_editWechat);
             ShowOpenButton(true, user.IsBindQQ(), btn_qq, txt_editQQ);
         }
         else
         {
             ShowOpenButton(!user.IsBindVellania(), user.IsBindVellania(), btn_vellania, txt_editVellania);
-            ShowOpenButton(!user.IsBindWeChat() && weChat, user.IsBindWeChat(), btn_wechat, txt_editWechat);
+            ShowOpenButton(!user.IsBindWeChat() && isWeChatValid, user.IsBindWeChat(), btn_wechat, txt_editWechat);
             ShowOpenButton(!user.IsBindQQ(), user.IsBindQQ(), btn_qq, txt_editQQ);
         }
 
