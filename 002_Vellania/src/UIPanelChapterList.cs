@@ -155,14 +155,14 @@ public class UIPanelChapterList : GridView, ITableViewDelegate, ITableViewDataSo
     /// 章节选择切换回掉方法
     /// </summary>
     /// <param name="isOn">是否选择</param>
-    /// <param name="chapter">章节数据</param>
-    private void OnSelectChapterChanged(bool isOn, UIChapter chapter)
+    /// <param name="item">章节数据</param>
+    private void OnSelectChapterChanged(bool isOn, UIChapter item)
     {
         // Toggles also report isOn == false for the cell being left; only the newly selected cell
         // updates the panel.
         if (isOn)
         {
-            currentChapter = chapter.chapter;
+            currentChapter = item.chapter;
 
             if (go_played != null)
             {
@@ -185,7 +185,7 @@ public class UIPanelChapterList : GridView, ITableViewDelegate, ITableViewDataSo
 
             txt_title.text = currentChapter.name;
 
-            SelectCell(chapter);
+            SelectCell(item);
 
             SetLeftRightButtonDisplayStatus();
         }
