@@ -187,7 +187,7 @@ public class UIPanelBaseShare : UIView
     public void SetShareMessage(string msg, string userId, int chapterId)
     {
         SetShareMessage(msg);
-        SetShareUrl(UrlManager.GetShareChapterReportUrl2(userId,chapterId));
+        SetShareUrl(UrlManager.GetShareChapterReportUrl(userId,chapterId));
         // Clearing the image URL makes the share use the local screenshot file written by
         // SaveShareImage.
         message.SetImageUrl(string.Empty);

@@ -96,7 +96,7 @@ public static class UrlManager
     }
 
     /// <summary>The web page showing a chapter report, handed to the share services.</summary>
-    public static string GetShareChapterReportUrl2(string userId, int chapterId)
+    public static string GetShareChapterReportUrl(string userId, int chapterId)
     {
         return GetUrl(string.Format("/Share/ChapterReport?userId={0}&chapterId={1}", Uri.EscapeDataString(userId ?? string.Empty), chapterId));
     }
