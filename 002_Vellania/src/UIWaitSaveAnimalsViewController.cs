@@ -41,7 +41,7 @@ public class UIWaitSaveAnimalsViewController : ViewController, ITableViewDataSou
         gridView.SetDelegate(this).SetDataSource(this);
         // Appends to the existing callback, so other listeners on the saving controller are still
         // called.
-        this.savingViewController.didSavedAnimal = (UnityAction)Delegate.Combine(this.savingViewController.didSavedAnimal, new UnityAction(this.DidSavedAnimal));
+        this.savingViewController.didSavedAnimal += this.DidSavedAnimal;
         PublicUIManager.instance.ShowLoading();
         animalsAPI.RequestAnimalList(OnActionAnimalList);
     }
