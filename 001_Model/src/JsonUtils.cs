@@ -1485,8 +1485,8 @@ public class JsonUtils
         item.id = Convert.ToInt32(hash["id"]);
         item.type = type;
         item.description = Convert.ToString(hash["desp"]);
-        // The keys differ per goods type. Only Card reads status and imageUrl, and Health sets no
-        // name. Any other type keeps only id, type and description.
+        // The keys differ per goods type. Only Vip (the island cards) reads status and imageUrl, and
+        // Health sets no name. Any other type keeps only id, type and description.
         switch (type)
         {
             case GoodsType.Vip:

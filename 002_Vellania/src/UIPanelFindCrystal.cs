@@ -349,7 +349,7 @@ public class UIPanelFindCrystal : UIPanel
 
         inp_crystal.text = string.Empty;
 
-        // Subtracts the requested amount rather than addAmount from the reply; when it reaches
+        // Subtracts the requested amount rather than addCrystal from the reply; when it reaches
         // zero, ShowFindResult switches to the no-result node.
         findCrystalCount -= transferCrystalCount;
        
