@@ -324,8 +324,8 @@ public class UIPanelChapterList : GridView, ITableViewDelegate, ITableViewDataSo
     {
         if (btn_left != null)
         {
-            // Hides the left button only on the learn island with the first cell selected, and on the ice island with
-            // the last cell selected, so those two islands act as the ends of travel.
+            // Hides the left button only on the learn island with the first cell selected; the right button below hides
+            // on the ice island with the last cell selected, so those two islands act as the ends of travel.
             if (island.id == IslandType.Learn && lastSelect.id == 0)
             {
                 btn_left.Hide();
